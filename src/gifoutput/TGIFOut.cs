@@ -1,0 +1,369 @@
+namespace gifoutput
+{
+	using global::System;
+	using global::System.ComponentModel;
+	using global::Borland.Delphi;
+	using global::Borland.Vcl;
+	using global::Borland.Delphi.Types;
+	/// <summary>
+	///  TGIFOut
+	/// </summary>
+	[global::Borland.Delphi.TUnitName("gifoutput")]
+	public class TGIFOut : global::Borland.Vcl.TGraphic, IDisposable
+	{
+		internal global::Borland.Vcl.TBitmap FBitmap;
+		internal bool FIsTransparent;
+		internal byte FTransColour;
+		internal global::Borland.Vcl.TColor FTransTColor;
+		internal global::gifoutput.TGIFColourDepth FGIFColourDepth;
+		internal byte FGCTSize;
+		internal global::Borland.Vcl.TColor[] FGlobalColourTable;
+		protected internal override void AssignTo(global::System.MarshalByRefObject Dest)
+		{
+			// Copying to a TBitmap hands over the held bitmap. Every other target is left to the
+			// base class.
+			if ((Object)Dest is global::Borland.Vcl.TBitmap) 
+			{
+				((global::Borland.Vcl.TBitmap)Dest).Assign(FBitmap);
+			}
+			else
+			{
+				base.AssignTo(Dest);
+			}
+		}
+		protected internal override void Draw(global::Borland.Vcl.TCanvas ACanvas, [global::System.Runtime.InteropServices.In] global::Borland.Vcl.TRect Rect)
+		{
+		}
+		protected internal void SetTransColour(byte Value)
+		{
+			// The palette holds 2^(FGCTSize+1) entries. For example, FGCTSize 3 gives 16, so Value
+			// must be 0..15. Before any Assign, FGCTSize is 0, which allows only indices 0 and 1.
+			global::System.Double PaletteSize_ = (global::System.Double)((uint)(FGCTSize+1));
+			global::System.Double Colours = global::System.Math.Pow(2, PaletteSize_);
+			if ((uint)Value >= (uint)Colours) 
+			{
+				throw new global::Borland.Vcl.EInvalidGraphic("Index out of range");
+			}
+			else
+			{
+				FTransColour = Value;
+				// The colour is read from the table as it stands now. Changing that entry later
+				// does not update FTransTColor.
+				FTransTColor = ((global::Borland.Vcl.TColor)(this[Value]));
+			}
+		}
+		protected internal void SetTransTColor(global::Borland.Vcl.TColor Value)
+		{
+			Int32 I_ = 0;
+			Int32 Limit = 0;
+			global::System.Double PaletteSize_ = (global::System.Double)((uint)(FGCTSize+1));
+			global::System.Double Colours = global::System.Math.Pow(2, PaletteSize_);
+			// Limit is the last valid index. For example, FGCTSize 7 gives 255.
+			Limit = ((Int32)Math.Round(Colours))-1;
+			I_ = 0;
+			if (Limit >= I_) 
+			{
+				// The loop ends when I_ reaches one past the last index. The first matching entry
+				// wins. If no entry matches, both transparency fields keep their old values.
+				Limit = Limit+1;
+				do {
+					if (this[((byte)(I_))] == Value) 
+					{
+						FTransTColor = ((global::Borland.Vcl.TColor)(this[((byte)(I_))]));
+						FTransColour = ((byte)(I_));
+						break;
+					}
+					I_ = (int)unchecked(I_+1);
+				} while (!(I_ == Limit));
+			}
+		}
+		protected internal bool Disposed_;
+		protected internal override bool GetEmpty()
+		{
+			bool b;
+			if (FBitmap.Height == 0) 
+			{
+				b = true;
+			}
+			else
+			{
+				b = false;
+			}
+			return b;
+		}
+		protected internal override int GetHeight()
+		{
+			global::System.Int32 m = FBitmap.Height;
+			return m;
+		}
+		protected internal override void SetHeight(int Value)
+		{
+		}
+		protected internal override int GetWidth()
+		{
+			global::System.Int32 m = FBitmap.Width;
+			return m;
+		}
+		protected internal override void SetWidth(int Value)
+		{
+		}
+		protected internal ushort GetNumGCTEntries()
+		{
+			global::System.Double PaletteSize_ = (global::System.Double)((uint)(FGCTSize+1));
+			global::System.Double Colours = global::System.Math.Pow(2, PaletteSize_);
+			global::System.UInt16 m = (global::System.UInt16)(checked ((long)(global::System.Math.Round(Colours))));
+			return m;
+		}
+		protected internal global::Borland.Vcl.TColor GetGCTEntry(byte Index)
+		{
+			global::Borland.Vcl.TColor m = FGlobalColourTable[(int)Index];
+			return m;
+		}
+		protected internal void SetGCTEntry(byte Index, global::Borland.Vcl.TColor Value)
+		{
+			FGlobalColourTable[(int)Index] = Value;
+		}
+		public TGIFOut(String ID) : base()
+		{
+			FGlobalColourTable = new global::Borland.Vcl.TColor[256];
+			// Any ID other than this exact string is rejected, so callers must pass it unchanged.
+			if (String.CompareOrdinal(ID, "{CA18C347-C83B-458C-8599-9E2134556EAE}") != 0) 
+			{
+				throw new global::Borland.Vcl.EInvalidOperation("Class cannot be called directly.");
+			}
+			FBitmap = new global::Borland.Vcl.TBitmap();
+		}
+		public virtual void Dispose()
+		{
+			// The guard makes repeated calls free the bitmap only once.
+			if (!Disposed_) 
+			{
+				FBitmap.Free();
+				Disposed_ = true;
+			}
+		}
+		public override void LoadFromClipboardFormat(ushort AFormat, int AData, [global::Borland.Vcl.HPALETTE] uint APalette)
+		{
+		}
+		public override void LoadFromStream(global::Borland.Vcl.TStream Stream)
+		{
+		}
+		public override void SaveToClipboardFormat(ref ushort AFormat, ref int AData, [global::Borland.Vcl.HPALETTE] ref uint APalette)
+		{
+		}
+		public override void SaveToStream(global::Borland.Vcl.TStream Stream)
+		{
+			byte ColourBits;
+			global::gifoutput.TGIFOutput Encoder;
+			byte Trailer;
+			// The whole image is built in memory first, so Stream receives nothing if any step
+			// throws.
+			global::Borland.Vcl.TMemoryStream MS = new global::Borland.Vcl.TMemoryStream();
+			try
+			{
+				// These blocks follow the GIF layout order: header, logical screen descriptor,
+				// colour table, control extension, image descriptor, compressed data, trailer.
+				// Reordering them makes the file unreadable.
+				global::gifoutput.Units.gifoutput.WriteGIFHeader(MS);
+				switch (FGIFColourDepth)
+				{
+					case global::gifoutput.TGIFColourDepth.gcd1bit:
+						// ColourBits uses the same exponent rule as FGCTSize: 0 means 2 colours, 3
+						// means 16 and 7 means 256.
+						ColourBits = 0;
+						break;
+					case global::gifoutput.TGIFColourDepth.gcd4bit:
+						ColourBits = 3;
+						break;
+					case global::gifoutput.TGIFColourDepth.gcd8bit:
+						ColourBits = 7;
+						break;
+					default:
+						ColourBits = 7;
+						break;
+				}
+				// GIF stores width and height as 16-bit values.
+				global::gifoutput.Units.gifoutput.WriteGIFLSD(ref MS, (ushort)Height, (ushort)Width, true, ColourBits, GCTSize, 0);
+				global::gifoutput.Units.gifoutput.WriteGIFGCM(ref MS, FGlobalColourTable, ColourBits);
+				global::gifoutput.Units.gifoutput.WriteGIFGCE(ref MS, this);
+				global::gifoutput.Units.gifoutput.WriteGIFImageDesc(ref MS, (ushort)Height, (ushort)Width, 0, 0);
+				Encoder = new global::gifoutput.TGIFOutput();
+				try
+				{
+					Encoder.GetLZWStream(ref MS, FBitmap);
+				}
+				finally
+				{
+					Encoder.Dispose();
+				}
+				// 59 is the GIF trailer byte that ends the file.
+				Trailer = 59;
+				MS.Write(Trailer, 1);
+				// Writing left the position at the end, so rewind before copying out.
+				MS.Position = 0;
+				Stream.CopyFrom(MS, MS.Size);
+			}
+			finally
+			{
+				MS.Free();
+			}
+		}
+		public override void Assign(global::System.MarshalByRefObject Source)
+		{
+			if (Object.Equals((Object)Source, (Object)this))
+			{
+				return;
+			}
+			// A null source replaces the bitmap with an empty one, so GetEmpty then reports true.
+			if ((Object)Source == null)
+			{
+				FBitmap.Free();
+				FBitmap = new global::Borland.Vcl.TBitmap();
+			}
+			else if ((Object)Source is global::Borland.Vcl.TBitmap)
+			{
+				FBitmap.Assign(Source);
+				// Only palette formats with 2, 16 or 256 colours are accepted. Any other pixel
+				// format throws, but the bitmap has already been copied by then.
+				switch (FBitmap.PixelFormat)
+				{
+					case global::Borland.Vcl.TPixelFormat.pf1bit:
+						FGCTSize = 0;
+						FGIFColourDepth = global::gifoutput.TGIFColourDepth.gcd1bit;
+						global::gifoutput.Units.gifoutput.GetColourMap(FBitmap, ref FGlobalColourTable);
+						break;
+					case global::Borland.Vcl.TPixelFormat.pf4bit:
+						FGCTSize = 3;
+						FGIFColourDepth = global::gifoutput.TGIFColourDepth.gcd4bit;
+						global::gifoutput.Units.gifoutput.GetColourMap(FBitmap, ref FGlobalColourTable);
+						break;
+					case global::Borland.Vcl.TPixelFormat.pf8bit:
+						FGCTSize = 7;
+						FGIFColourDepth = global::gifoutput.TGIFColourDepth.gcd8bit;
+						global::gifoutput.Units.gifoutput.GetColourMap(FBitmap, ref FGlobalColourTable);
+						break;
+					default:
+						throw new global::Borland.Vcl.EInvalidGraphic("Invalid assignment - wrong colour depth.");
+				}
+			}
+			else
+			{
+				throw new global::Borland.Vcl.EInvalidGraphic("Invalid assignment.");
+			}
+		}
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public bool IsTransparent
+		{
+			get
+			{
+				bool m = FIsTransparent;
+				return m;
+			}
+			set
+			{
+				FIsTransparent = value;
+			}
+		}
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public byte TransColour
+		{
+			get
+			{
+				System.Byte m = FTransColour;
+				return m;
+			}
+			set
+			{
+				SetTransColour(value);
+			}
+		}
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public global::Borland.Vcl.TColor TransTColor
+		{
+			get
+			{
+				global::Borland.Vcl.TColor m = FTransTColor;
+				return m;
+			}
+			set
+			{
+				SetTransTColor(value);
+			}
+		}
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public byte GCTSize
+		{
+			get
+			{
+				System.Byte m = FGCTSize;
+				return m;
+			}
+		}
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public global::Borland.Vcl.TColor[] GlobalColourTable
+		{
+			get
+			{
+				// The getter returns a copy, so changing the result leaves the table unchanged.
+				global::Borland.Vcl.TColor[] m = new global::Borland.Vcl.TColor[256];
+				global::System.Array.Copy(((global::System.Array)(FGlobalColourTable)), ((global::System.Array)(m)), 256);
+				return m;
+			}
+			set
+			{
+				// Exactly 256 entries are copied, so value needs at least 256 elements or
+				// Array.Copy throws.
+				global::System.Array.Copy(((global::System.Array)(value)), ((global::System.Array)(FGlobalColourTable)), 256);
+			}
+		}
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public ushort NumGCTEntries
+		{
+			get
+			{
+				System.UInt16 m = this.GetNumGCTEntries();
+				return m;
+			}
+		}
+		[global::System.Runtime.CompilerServices.IndexerName("GCTEntry")]
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public global::Borland.Vcl.TColor this[byte Index]
+		{
+			get
+			{
+				global::Borland.Vcl.TColor m = this.GetGCTEntry(Index);
+				return m;
+			}
+			set
+			{
+				SetGCTEntry(Index, value);
+			}
+		}
+		static TGIFOut()
+		{
+		   // Forces the unit's static initialisation to run before this class is used.
+		   global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::gifoutput.Units.gifoutput).TypeHandle);
+		}
+		[System.CLSCompliantAttribute(false)]
+		[System.Runtime.InteropServices.ComVisibleAttribute(false)]
+		public class ov : global::Borland.Vcl.TGraphic.gf
+		{
+			public static global::gifoutput.TGIFOut.ov anm;
+			public ov() : base()
+			{
+				FInstanceTypeHandle = typeof(global::gifoutput.TGIFOut).TypeHandle;
+				FClassParent = global::Borland.Vcl.TGraphic.gf.afj;
+			}
+			static ov()
+			{
+				anm = new global::gifoutput.TGIFOut.ov();
+				global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::gifoutput.TGIFOut).TypeHandle);
+			}
+			public virtual Object __n44d8890f883820620ec58307(String ID)
+			{
+				Object m = new global::gifoutput.TGIFOut(ID);
+				return m;
+			}
+		}
+	}
+}
