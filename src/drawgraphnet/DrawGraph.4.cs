@@ -1,7 +1,6 @@
 namespace drawgraphnet
 {
 	using Borland.Vcl;
-	using csNetUtilities.Units;
 	using System;
 	using System.Drawing;
 	

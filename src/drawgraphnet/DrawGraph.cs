@@ -183,6 +183,7 @@ namespace drawgraphnet
         internal string FTrendLineName;
         internal bool FBarTotalVertical;
         internal bool FShowLinesWithBars;
+        protected internal bool Disposed_;
         /// <summary>
         /// Renders the chart selected by FGraphType into a freshly built FBitmap and, when
         /// FUseImageMap is set, leaves the HTML map markup in FImageMapText. Pie charts are not
@@ -412,9 +413,9 @@ namespace drawgraphnet
                 {
                     LogPalette.palVersion = 0x300;
                     LogPalette.palNumEntries = (ushort)NumColours;
-                    // In the 24-bit case CList can hold more than 256 entries while palNumEntries
-                    // stays at 256, so this loop writes more entries than palNumEntries declares.
-                    for (var TempInt = 0; TempInt < CList.Count; TempInt++)
+                    // In the 24-bit case CList can hold more than 256 entries; only the first
+                    // palNumEntries fit in the palette, and a 24-bit bitmap needs none of them.
+                    for (var TempInt = 0; TempInt < Math.Min(CList.Count, NumColours); TempInt++)
                         LogPalette.palPalEntry[TempInt] = (uint)csNetUtilities.StringToDelphiColour(CList.get_Strings(TempInt));
                     FBitmap.Palette = Borland.Vcl.Units.Windows.CreatePalette(ref LogPalette);
                 }

@@ -10,6 +10,7 @@ namespace drawgraphnet
 	using TGraphTypeTypeInfo = Borland.Delphi.EnumTypeInfo;
 	using TStackedTextAlignTypeInfo = Borland.Delphi.EnumTypeInfo;
 	using Borland.Vcl.Units;
+	using Math = System.Math;
 
 	public partial class DrawGraph : IDisposable
 	{
@@ -165,7 +166,7 @@ namespace drawgraphnet
 						for (I = 0; I < StackedValueList.Count; I++)
 						{
 							// Run through the entire List & if the Name is correct then draw it :)
-							if (StackedNameList[I] == StackedGroupList.get_Strings(K))
+							if (StackedNameList.get_Names(I) == StackedGroupList.get_Strings(K))
 							{
 								// The previous segment's value is added before the new one is
 								// read. TotalVal is therefore this segment's base, and TotalVal +
@@ -530,7 +531,7 @@ namespace drawgraphnet
 						for (I = 0; I < StackedValueList.Count; I++)
 						{
 							// Run through the entire List & if the Name is correct then draw it :)
-							if (StackedNameList[I] == StackedGroupList.get_Strings(K))
+							if (StackedNameList.get_Names(I) == StackedGroupList.get_Strings(K))
 							{
 								// As in the vertical chart, TotalVal is the segment's left edge in
 								// value units and TotalVal + _Value is its right edge.
@@ -633,8 +634,8 @@ namespace drawgraphnet
 
 
 		/// <summary>
-		/// Returns the largest group total, each item rounded up through Ceil before adding, so
-		/// that a scale built from it fits every stacked bar.
+		/// Returns the largest group total, each item rounded half up through RoundUpDown before
+		/// adding; the stacked scale is built from it.
 		/// </summary>
 		internal int GetMaxStackedValue()
 		{
@@ -652,11 +653,11 @@ namespace drawgraphnet
 				_IntermValue = 0;
 				for (I = 0; I < StackedValueList.Count; I++)
 				{
-					if (StackedNameList[I] == StackedGroupList.get_Strings(K))
+					if (StackedNameList.get_Names(I) == StackedGroupList.get_Strings(K))
 					{
-						// Each value is rounded up before summing. For example, 1.2 and 2.1 give 2
-						// + 3 = 5, not 3.3.
-						_IntermValue = (int)(_IntermValue + csNetUtilities.Units.csNetUtilities.Ceil(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true));
+						// Each value is rounded half up before summing. For example, 1.5 and 2.5 give
+						// 2 + 3 = 5, not 4.
+						_IntermValue = (int)(_IntermValue + csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true));
 					}
 
 				}
@@ -674,9 +675,9 @@ namespace drawgraphnet
 			{
 				for (I = 0; I < StackedValueList.Count; I++)
 				{
-					if (csNetUtilities.Units.csNetUtilities.Ceil(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true) < _Value)
+					if (csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true) < _Value)
 					{
-						_Value = (int)csNetUtilities.Units.csNetUtilities.Ceil(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true);
+						_Value = (int)csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true);
 					}
 				}
 			}

@@ -424,10 +424,10 @@ public partial class DrawGraph: IDisposable
 		MaxValue = 0;
 		for (i = 0; i <= (ValueList.Count - 1); i++)
 		{
-			if (DelfComp.RoundValue(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) > MaxValue)
+			if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) > MaxValue)
 			{
 				//Round the result up
-				MaxValue = DelfComp.RoundValue(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
+				MaxValue = DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
 			}
 		}
 
@@ -444,9 +444,9 @@ public partial class DrawGraph: IDisposable
 		{
 			for (i = 0; i <= (this.ValueList.Count - 1); i++)
 			{
-				if (DelfComp.RoundValue(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) < MaxValue)
+				if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) < MaxValue)
 				{
-					MaxValue = DelfComp.RoundValue(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
+					MaxValue = DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
 				}
 			}
 		}
@@ -462,10 +462,10 @@ public partial class DrawGraph: IDisposable
 		MaxValue = 0;
 		for (i = 0; i <= (this.XList.Count - 1); i++)
 		{
-			if (DelfComp.RoundValue(SysUtils.StrToFloat(this.XList.get_Strings(i)), true) > MaxValue)
+			if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.XList.get_Strings(i)), true) > MaxValue)
 			{
 				//Round the result up
-				MaxValue = DelfComp.RoundValue(SysUtils.StrToFloat(this.XList.get_Strings(i)), true);
+				MaxValue = DelfComp.RoundUpDown(SysUtils.StrToFloat(this.XList.get_Strings(i)), true);
 			}
 		}
 		return MaxValue;
@@ -479,10 +479,10 @@ public partial class DrawGraph: IDisposable
 		MaxValue = 0;
 		for (i = 0; i <= (this.YList.Count - 1); i++)
 		{
-			if (DelfComp.RoundValue(SysUtils.StrToFloat(this.YList.get_Strings(i)), true) > MaxValue)
+			if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.YList.get_Strings(i)), true) > MaxValue)
 			{
 				//Round the result up
-				MaxValue = (int) DelfComp.RoundValue(SysUtils.StrToFloat(this.YList.get_Strings(i)), true);
+				MaxValue = (int) DelfComp.RoundUpDown(SysUtils.StrToFloat(this.YList.get_Strings(i)), true);
 			}
 		}
 		return MaxValue;

@@ -1,6 +1,4 @@
 using Borland.Delphi;
-using Borland.Delphi.System;
-using Borland.Delphi.Types;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -157,7 +157,7 @@ namespace drawgraphnet {
 		    GetGraph();
 		    // FromHbitmap builds a new managed Bitmap from the VCL handle. The caller owns it and
 		    // must dispose it.
-		    GraphToBitmap = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		    GraphToBitmap = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		    return GraphToBitmap;
 		}
 		
@@ -179,7 +179,7 @@ namespace drawgraphnet {
 		        // are saved by System.Drawing, and this branch never applies transparency.
 		        if ((FBitmap.PixelFormat < TPixelFormat.pf1bit) || (FBitmap.PixelFormat >= TPixelFormat.pf15bit))
 		        {
-		            System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		            System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		            System.IO.MemoryStream MS = new System.IO.MemoryStream();
 		            try
 		            {
@@ -220,7 +220,7 @@ namespace drawgraphnet {
 		    }
 		    else // Use the .NET Graphics library
 		    {
-		        System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		        System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		        try
 		        {
 		            // Select the image format
@@ -298,7 +298,7 @@ namespace drawgraphnet {
 		        // encode a given bitmap the same way.
 		        if ((FBitmap.PixelFormat < TPixelFormat.pf1bit) || (FBitmap.PixelFormat >= TPixelFormat.pf15bit))
 		        {
-		            System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		            System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		            System.IO.MemoryStream MS = new System.IO.MemoryStream();
 		            try
 		            {
@@ -336,7 +336,7 @@ namespace drawgraphnet {
 		    }
 		    else // Use the .NET Graphics library
 		    {
-		        System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		        System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		        try
 		        {
 		            // Select the image format
@@ -394,7 +394,7 @@ namespace drawgraphnet {
 		        // Same pixel-format split as the stream and array outputs.
 		        if ((FBitmap.PixelFormat < TPixelFormat.pf1bit) || (FBitmap.PixelFormat >= TPixelFormat.pf15bit))
 		        {
-		            System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		            System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		            try
 		            {
 		                Image.Save(FileName, System.Drawing.Imaging.ImageFormat.Gif);
@@ -422,7 +422,7 @@ namespace drawgraphnet {
 		    }
 		    else // Use the .NET Graphics library
 		    {
-		        System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(new System.IntPtr((int)FBitmap.Handle));
+		        System.Drawing.Bitmap Image = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		        try
 		        {
 		            // Select the image format

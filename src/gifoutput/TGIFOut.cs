@@ -4,7 +4,6 @@ namespace gifoutput
 	using global::System.ComponentModel;
 	using global::Borland.Delphi;
 	using global::Borland.Vcl;
-	using global::Borland.Delphi.Types;
 	/// <summary>
 	///  TGIFOut
 	/// </summary>

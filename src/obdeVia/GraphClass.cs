@@ -50,9 +50,10 @@ namespace obdeVia
 				if (Components != null)
 					Components.Dispose();
 			}
-			// FGraph.Free runs whether or not Disposing is true. When disposing, the Disposed
+			// FGraph.Free runs whether or not Disposing is true, once the graph exists: an
+			// expired trial leaves it null for the finalizer. When disposing, the Disposed
 			// event raised by base.Dispose fires after the graph has been released.
-			FGraph.Free();
+			FGraph?.Free();
 			base.Dispose(Disposing);
 		}
 		

@@ -50,6 +50,11 @@ namespace Borland.Vcl
 	                }
 	            }
 	        }
+
+	        public TDataModule(Component AOwner) : this(AOwner, 0, TCreateNewKind.Default)
+	        {
+	            DoCreate();
+	        }
         
 	        #endregion
 
