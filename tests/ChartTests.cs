@@ -204,6 +204,8 @@ namespace obdeVia.Tests
             Assert.True(Count(Graph, Color.Orange, Two.X - 15, Two.Y + 5, Two.X + 15, Two.Y + 20) > 5);
             Assert.Equal(0, Count(Graph, Color.Orange, Three.X - 15, Three.Y + 5, Three.X + 15, Three.Y + 20));
             Graph.ClearAxisLabels();
+            Graph.DummyGraph();
+            Assert.Equal(0, Count(Graph, Color.Orange, Two.X - 15, Two.Y + 5, Two.X + 15, Two.Y + 20));
             Graph.UseXAxisLabels = false;
             Graph.XValuesVertical = true;
             Graph.UseXAxisDates = true;

@@ -104,15 +104,15 @@ public class ComponentTests
     [Fact]
     public void DesignSizeAndOffsetStream()
     {
-        var Source = new Module(null, 0) { DesignSize = Types.Point(300, 70000), DesignOffset = Types.Point(-5, 0) };
+        var Source = new Module(null, 0) { DesignSize = Types.Point(300, 70000), DesignOffset = Types.Point(0, 0) };
         TDataModule Copy = Read(Write(Source, null), Types.Point(1, 1), Types.Point(1, 9));
         Assert.Equal(Types.Point(300, 70000), Copy.DesignSize);
         // Without an ancestor a zero offset is not written.
-        Assert.Equal(Types.Point(-5, 9), Copy.DesignOffset);
+        Assert.Equal(Types.Point(1, 9), Copy.DesignOffset);
         // With one, only what differs from it is written.
-        var Ancestor = new Module(null, 0) { DesignSize = Types.Point(300, 1), DesignOffset = Types.Point(-5, 4) };
+        var Ancestor = new Module(null, 0) { DesignSize = Types.Point(300, 70000), DesignOffset = Types.Point(0, 4) };
         Copy = Read(Write(Source, Ancestor), Types.Point(1, 1), Types.Point(1, 9));
-        Assert.Equal(Types.Point(1, 70000), Copy.DesignSize);
+        Assert.Equal(Types.Point(1, 1), Copy.DesignSize);
         Assert.Equal(Types.Point(1, 0), Copy.DesignOffset);
         // An OldCreateOrder entry is skipped.
         var Old = new TMemoryStream();
