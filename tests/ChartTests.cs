@@ -131,7 +131,12 @@ namespace obdeVia.Tests
             Graph.GraphType = TGraphType.gtHBar;
             Graph.AddData("A", 30, Color.Red);
             Graph.AddData("B", 50, Color.Lime);
+            Graph.XAxisText = "Fruit";
+            Graph.YAxisText = "Sold";
+            Graph.AxisTextColor = Color.Teal;
             Graph.DummyGraph();
+            Assert.True(Count(Graph, Color.Teal, Graph.OriginX, Graph.OriginY + 15, Graph.OriginX + Graph.MaxY, Graph.Height) > 10);
+            Assert.True(Count(Graph, Color.Teal, 0, Graph.OriginY - Graph.MaxX, Graph.OriginX - 1, Graph.OriginY) > 10);
             double[] Values = { 30, 50 };
             Color[] Colours = { Color.Red, Color.Lime };
             for (int I = 0; I < 2; I++)

@@ -114,7 +114,7 @@ public class ComponentTests
         Copy = Read(Write(Source, Ancestor), Types.Point(1, 1), Types.Point(1, 9));
         Assert.Equal(Types.Point(1, 1), Copy.DesignSize);
         Assert.Equal(Types.Point(1, 0), Copy.DesignOffset);
-        // An OldCreateOrder entry is skipped.
+        // An OldCreateOrder entry (an ident, in the stand-in filer's format) is skipped.
         var Old = new TMemoryStream();
         byte[] Bytes = Encoding.ASCII.GetBytes("\u000eOldCreateOrder\u0007\u0005False\u0005Width\u0001\u000a");
         Old.Write(Bytes, Bytes.Length);
