@@ -122,6 +122,12 @@ namespace Borland.Vcl
         public TColor Color;
         public int Orientation;
 
+        /// <summary>
+        /// Held while fonts are measured or drawn: libgdiplus's font code is not safe to run on two
+        /// threads at once.
+        /// </summary>
+        internal static readonly object FontLock = new object();
+
         public int Size
         {
             get { return -MulDiv(Height, 72, 96); }
@@ -192,6 +198,7 @@ namespace Borland.Vcl
         /// <summary>The font's ascent and descent in pixels, rounded.</summary>
         internal void Metrics(out int Ascent, out int Descent)
         {
+            lock (FontLock)
             using (FontFamily F = Family)
             {
                 FontStyle NetStyle = (FontStyle)(int)Style;
@@ -403,6 +410,7 @@ namespace Borland.Vcl
         internal Size TextExtent(string S)
         {
             Font.Metrics(out int Ascent, out int Descent);
+            lock (TFont.FontLock)
             using (FontFamily F = Font.Family)
             using (System.Drawing.Font NetFont = new System.Drawing.Font(F, Font.EmSize(F), (FontStyle)(int)Font.Style, GraphicsUnit.Pixel))
             using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Measurer))
@@ -440,6 +448,7 @@ namespace Borland.Vcl
                 G.RotateTransform(-Font.Orientation / 10f);
                 if (Brush.Style != TBrushStyle.bsClear)
                     G.FillRectangle(new SolidBrush(ToNet(Brush.Color)), DX, DY, Extent.Width, Extent.Height);
+                lock (TFont.FontLock)
                 using (FontFamily F = Font.Family)
                 using (GraphicsPath Path = new GraphicsPath())
                 {
