@@ -140,24 +140,11 @@ namespace Borland.Vcl
         }
 
         /// <summary>
-        /// A logical font handle. Setting it takes on that font's face, height, style and
-        /// escapement.
+        /// A logical font handle from Windows.CreateFontIndirect: the font takes on its face,
+        /// height, style and escapement.
         /// </summary>
         public uint Handle
         {
-            get
-            {
-                tagLOGFONT LogFont = new tagLOGFONT();
-                LogFont.lfHeight = Height;
-                LogFont.lfEscapement = Orientation;
-                LogFont.lfOrientation = Orientation;
-                LogFont.lfWeight = (Style & TFontStyles.fsBold) != 0 ? 700 : 400;
-                LogFont.lfItalic = (byte)((Style & TFontStyles.fsItalic) != 0 ? 1 : 0);
-                LogFont.lfUnderline = (byte)((Style & TFontStyles.fsUnderline) != 0 ? 1 : 0);
-                LogFont.lfStrikeOut = (byte)((Style & TFontStyles.fsStrikeOut) != 0 ? 1 : 0);
-                LogFont.lfFaceName = Name;
-                return Windows.CreateFontIndirect(ref LogFont);
-            }
             set
             {
                 tagLOGFONT LogFont = (tagLOGFONT)Windows.GetObject(value);
@@ -352,9 +339,10 @@ namespace Borland.Vcl
             PenPos = Types.Point(X, Y);
         }
 
-        private static System.Drawing.Rectangle Normalise(int X1, int Y1, int X2, int Y2)
+        /// <summary>The box with its corners in order, less Shrink at its right and bottom.</summary>
+        private static System.Drawing.Rectangle Normalise(int X1, int Y1, int X2, int Y2, int Shrink = 0)
         {
-            return System.Drawing.Rectangle.FromLTRB(Math.Min(X1, X2), Math.Min(Y1, Y2), Math.Max(X1, X2), Math.Max(Y1, Y2));
+            return System.Drawing.Rectangle.FromLTRB(Math.Min(X1, X2), Math.Min(Y1, Y2), Math.Max(X1, X2) - Shrink, Math.Max(Y1, Y2) - Shrink);
         }
 
         public void Rectangle(int X1, int Y1, int X2, int Y2)
@@ -373,7 +361,7 @@ namespace Borland.Vcl
 
         public void Ellipse(int X1, int Y1, int X2, int Y2)
         {
-            System.Drawing.Rectangle R = Normalise(X1, Y1, X2 - 1, Y2 - 1);
+            System.Drawing.Rectangle R = Normalise(X1, Y1, X2, Y2, 1);
             Paint(G =>
             {
                 if (Brush.Style != TBrushStyle.bsClear)
@@ -389,7 +377,7 @@ namespace Borland.Vcl
         /// </summary>
         public void Pie(int X1, int Y1, int X2, int Y2, int X3, int Y3, int X4, int Y4)
         {
-            System.Drawing.Rectangle R = Normalise(X1, Y1, X2 - 1, Y2 - 1);
+            System.Drawing.Rectangle R = Normalise(X1, Y1, X2, Y2, 1);
             double CX = R.Left + R.Width / 2.0, CY = R.Top + R.Height / 2.0;
             double Start = Math.Atan2(Y3 - CY, X3 - CX) * 180 / Math.PI;
             double Sweep = Math.Atan2(Y4 - CY, X4 - CX) * 180 / Math.PI - Start;
