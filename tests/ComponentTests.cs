@@ -15,6 +15,8 @@ using Xunit;
 using Hooks = Borland.Vcl.Units.Classes;
 using Types = Borland.Vcl.Units.Types;
 
+namespace obdeVia.Tests;
+
 // One class: its tests never run in parallel, since the Classes hooks and LicenseManager's
 // context are global.
 public class ComponentTests
