@@ -394,10 +394,15 @@ namespace Borland.Vcl
 
         private static readonly Bitmap Measurer = new Bitmap(1, 1);
 
-        /// <summary>Width and height of S in the current font, in pixels.</summary>
         internal Size TextExtent(string S)
         {
-            Font.Metrics(out int Ascent, out int Descent);
+            return TextExtent(S, out int Ascent);
+        }
+
+        /// <summary>Width and height of S in the current font, in pixels, and the font's ascent.</summary>
+        private Size TextExtent(string S, out int Ascent)
+        {
+            Font.Metrics(out Ascent, out int Descent);
             lock (TFont.FontLock)
             using (FontFamily F = Font.Family)
             using (System.Drawing.Font NetFont = new System.Drawing.Font(F, Font.EmSize(F), (FontStyle)(int)Font.Style, GraphicsUnit.Pixel))
@@ -426,8 +431,7 @@ namespace Borland.Vcl
         /// </summary>
         public void TextOut(int X, int Y, string S)
         {
-            Size Extent = TextExtent(S);
-            Font.Metrics(out int Ascent, out int Descent);
+            Size Extent = TextExtent(S, out int Ascent);
             float DX = (FTextAlign & 6) == 6 ? -Extent.Width / 2f : (FTextAlign & 6) == 2 ? -Extent.Width : 0;
             float DY = (FTextAlign & 24) == 24 ? -Ascent : (FTextAlign & 24) == 8 ? -Extent.Height : 0;
             Paint(G =>
