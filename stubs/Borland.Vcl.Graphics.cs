@@ -1,6 +1,7 @@
 // Stand-in for Borland's VCL for .NET Graphics unit (bitmap, canvas, pen, brush, font), written
 // from this project's callers; it holds only the members they use. Drawing is handed on to
-// System.Drawing without antialiasing, so every pixel is a colour the caller asked for.
+// System.Drawing without antialiasing, and text is smoothed only into a mask that decides its
+// pixels, so every pixel is a colour the caller asked for.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -434,21 +435,91 @@ namespace Borland.Vcl
             Size Extent = TextExtent(S, out int Ascent);
             float DX = (FTextAlign & 6) == 6 ? -Extent.Width / 2f : (FTextAlign & 6) == 2 ? -Extent.Width : 0;
             float DY = (FTextAlign & 24) == 24 ? -Ascent : (FTextAlign & 24) == 8 ? -Extent.Height : 0;
+            float Angle = -Font.Orientation / 10f;
             Paint(G =>
             {
                 G.TranslateTransform(X, Y);
-                G.RotateTransform(-Font.Orientation / 10f);
+                G.RotateTransform(Angle);
                 if (Brush.Style != TBrushStyle.bsClear)
                     G.FillRectangle(new SolidBrush(ToNet(Brush.Color)), DX, DY, Extent.Width, Extent.Height);
+            });
+            if (FBitmap.FImage != null && !string.IsNullOrEmpty(S))
+                WriteGlyphs(X, Y, DX, DY, Angle, Extent, S);
+            MoveTo(X + Extent.Width, Y);
+        }
+
+        /// <summary>
+        /// Draws S antialiased into a coverage mask over the turned text box, with a margin for
+        /// overhanging glyphs, and sets the pixels at least half covered to the font's colour, so
+        /// that text reads clearly and holds no blended colours.
+        /// </summary>
+        private void WriteGlyphs(int X, int Y, float DX, float DY, float Angle, Size Extent, string S)
+        {
+            Bitmap Image = FBitmap.FImage;
+            float Margin = Extent.Height;
+            PointF[] Corners = { new PointF(DX - Margin, DY - Margin), new PointF(DX + Extent.Width + Margin, DY - Margin),
+                new PointF(DX - Margin, DY + Extent.Height + Margin), new PointF(DX + Extent.Width + Margin, DY + Extent.Height + Margin) };
+            using (Matrix Turn = new Matrix())
+            {
+                Turn.Translate(X, Y);
+                Turn.Rotate(Angle);
+                Turn.TransformPoints(Corners);
+            }
+            System.Drawing.Rectangle Box = System.Drawing.Rectangle.FromLTRB(
+                (int)Math.Floor(Math.Min(Math.Min(Corners[0].X, Corners[1].X), Math.Min(Corners[2].X, Corners[3].X))),
+                (int)Math.Floor(Math.Min(Math.Min(Corners[0].Y, Corners[1].Y), Math.Min(Corners[2].Y, Corners[3].Y))),
+                (int)Math.Ceiling(Math.Max(Math.Max(Corners[0].X, Corners[1].X), Math.Max(Corners[2].X, Corners[3].X))),
+                (int)Math.Ceiling(Math.Max(Math.Max(Corners[0].Y, Corners[1].Y), Math.Max(Corners[2].Y, Corners[3].Y))));
+            Box.Intersect(new System.Drawing.Rectangle(0, 0, Image.Width, Image.Height));
+            if (Box.Width <= 0 || Box.Height <= 0)
+                return;
+            using (Bitmap Mask = new Bitmap(Box.Width, Box.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            {
                 lock (TFont.FontLock)
                 using (FontFamily F = Font.Family)
-                using (GraphicsPath Path = new GraphicsPath())
+                using (System.Drawing.Font NetFont = new System.Drawing.Font(F, Font.EmSize(F), (FontStyle)(int)Font.Style, GraphicsUnit.Pixel))
+                using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Mask))
                 {
-                    Path.AddString(S ?? "", F, (int)Font.Style, Font.EmSize(F), new PointF(DX, DY), StringFormat.GenericTypographic);
-                    G.FillPath(new SolidBrush(ToNet(Font.Color)), Path);
+                    G.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+                    G.TranslateTransform(X - Box.Left, Y - Box.Top);
+                    G.RotateTransform(Angle);
+                    G.DrawString(S, NetFont, Brushes.White, DX, DY, StringFormat.GenericTypographic);
                 }
-            });
-            MoveTo(X + Extent.Width, Y);
+                int[] Coverage = Pixels(Mask, new System.Drawing.Rectangle(Point.Empty, Box.Size), null);
+                int[] Surface = Pixels(Image, Box, null);
+                int Colour = ToNet(Font.Color).ToArgb();
+                for (int I = 0; I < Surface.Length; I++)
+                    if ((Coverage[I] >> 24 & 255) >= 128)
+                        Surface[I] = Colour;
+                Pixels(Image, Box, Surface);
+            }
+        }
+
+        /// <summary>
+        /// Reads the 32bpp ARGB pixels of Area row by row, or writes them from Values. The whole
+        /// image is locked: libgdiplus writes a locked part back at the image's corner.
+        /// </summary>
+        private static int[] Pixels(Bitmap Image, System.Drawing.Rectangle Area, int[] Values)
+        {
+            BitmapData Data = Image.LockBits(new System.Drawing.Rectangle(0, 0, Image.Width, Image.Height), ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            try
+            {
+                bool Read = Values == null;
+                Values = Values ?? new int[Area.Width * Area.Height];
+                for (int Y = 0; Y < Area.Height; Y++)
+                {
+                    IntPtr Line = Data.Scan0 + (Area.Top + Y) * Data.Stride + Area.Left * 4;
+                    if (Read)
+                        Marshal.Copy(Line, Values, Y * Area.Width, Area.Width);
+                    else
+                        Marshal.Copy(Values, Y * Area.Width, Line, Area.Width);
+                }
+                return Values;
+            }
+            finally
+            {
+                Image.UnlockBits(Data);
+            }
         }
     }
 
