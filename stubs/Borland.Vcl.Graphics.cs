@@ -457,19 +457,15 @@ namespace Borland.Vcl
         {
             Bitmap Image = FBitmap.FImage;
             float Margin = Extent.Height;
-            PointF[] Corners = { new PointF(DX - Margin, DY - Margin), new PointF(DX + Extent.Width + Margin, DY - Margin),
-                new PointF(DX - Margin, DY + Extent.Height + Margin), new PointF(DX + Extent.Width + Margin, DY + Extent.Height + Margin) };
+            System.Drawing.Rectangle Box;
+            using (GraphicsPath Cell = new GraphicsPath())
             using (Matrix Turn = new Matrix())
             {
                 Turn.Translate(X, Y);
                 Turn.Rotate(Angle);
-                Turn.TransformPoints(Corners);
+                Cell.AddRectangle(new RectangleF(DX - Margin, DY - Margin, Extent.Width + 2 * Margin, Extent.Height + 2 * Margin));
+                Box = System.Drawing.Rectangle.Round(Cell.GetBounds(Turn));
             }
-            System.Drawing.Rectangle Box = System.Drawing.Rectangle.FromLTRB(
-                (int)Math.Floor(Math.Min(Math.Min(Corners[0].X, Corners[1].X), Math.Min(Corners[2].X, Corners[3].X))),
-                (int)Math.Floor(Math.Min(Math.Min(Corners[0].Y, Corners[1].Y), Math.Min(Corners[2].Y, Corners[3].Y))),
-                (int)Math.Ceiling(Math.Max(Math.Max(Corners[0].X, Corners[1].X), Math.Max(Corners[2].X, Corners[3].X))),
-                (int)Math.Ceiling(Math.Max(Math.Max(Corners[0].Y, Corners[1].Y), Math.Max(Corners[2].Y, Corners[3].Y))));
             Box.Intersect(new System.Drawing.Rectangle(0, 0, Image.Width, Image.Height));
             if (Box.Width <= 0 || Box.Height <= 0)
                 return;
