@@ -481,40 +481,23 @@ namespace Borland.Vcl
                     G.RotateTransform(Angle);
                     G.DrawString(S, NetFont, Brushes.White, DX, DY, StringFormat.GenericTypographic);
                 }
-                int[] Coverage = Pixels(Mask, new System.Drawing.Rectangle(Point.Empty, Box.Size), null);
-                int[] Surface = Pixels(Image, Box, null);
+                // The whole image is locked: libgdiplus writes a locked part back at the image's corner.
+                BitmapData Covered = Mask.LockBits(new System.Drawing.Rectangle(Point.Empty, Box.Size), ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                BitmapData Surface = Image.LockBits(new System.Drawing.Rectangle(0, 0, Image.Width, Image.Height), ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                int[] Coverage = new int[Box.Width], Row = new int[Box.Width];
                 int Colour = ToNet(Font.Color).ToArgb();
-                for (int I = 0; I < Surface.Length; I++)
-                    if ((Coverage[I] >> 24 & 255) >= 128)
-                        Surface[I] = Colour;
-                Pixels(Image, Box, Surface);
-            }
-        }
-
-        /// <summary>
-        /// Reads the 32bpp ARGB pixels of Area row by row, or writes them from Values. The whole
-        /// image is locked: libgdiplus writes a locked part back at the image's corner.
-        /// </summary>
-        private static int[] Pixels(Bitmap Image, System.Drawing.Rectangle Area, int[] Values)
-        {
-            BitmapData Data = Image.LockBits(new System.Drawing.Rectangle(0, 0, Image.Width, Image.Height), ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            try
-            {
-                bool Read = Values == null;
-                Values = Values ?? new int[Area.Width * Area.Height];
-                for (int Y = 0; Y < Area.Height; Y++)
+                for (int Line = 0; Line < Box.Height; Line++)
                 {
-                    IntPtr Line = Data.Scan0 + (Area.Top + Y) * Data.Stride + Area.Left * 4;
-                    if (Read)
-                        Marshal.Copy(Line, Values, Y * Area.Width, Area.Width);
-                    else
-                        Marshal.Copy(Values, Y * Area.Width, Line, Area.Width);
+                    IntPtr Start = Surface.Scan0 + (Box.Top + Line) * Surface.Stride + Box.Left * 4;
+                    Marshal.Copy(Covered.Scan0 + Line * Covered.Stride, Coverage, 0, Box.Width);
+                    Marshal.Copy(Start, Row, 0, Box.Width);
+                    for (int I = 0; I < Box.Width; I++)
+                        if ((Coverage[I] >> 24 & 255) >= 128)
+                            Row[I] = Colour;
+                    Marshal.Copy(Row, 0, Start, Box.Width);
                 }
-                return Values;
-            }
-            finally
-            {
-                Image.UnlockBits(Data);
+                Image.UnlockBits(Surface);
+                Mask.UnlockBits(Covered);
             }
         }
     }
