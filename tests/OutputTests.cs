@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.Hosting;
 using drawgraphnet;
@@ -141,6 +143,80 @@ namespace obdeVia.Tests
             Gif.TransColour = 15;
             Assert.Equal("Index out of range", Assert.Throws<Borland.Vcl.EInvalidGraphic>(() => Gif.TransColour = 16).Message);
             Assert.Throws<Borland.Vcl.EInvalidOperation>(() => new TGIFOut("{00000000-0000-0000-0000-000000000000}"));
+        }
+
+        /// <summary>
+        /// The palette indices in a GIF's image data, decoded as the GIF rules read its LZW codes:
+        /// the code width grows once the next free entry reaches it, and the data must end with
+        /// the end code.
+        /// </summary>
+        private static List<int> DecodeGif(byte[] Gif)
+        {
+            int Pos = 13 + ((Gif[10] & 0x80) != 0 ? 3 << ((Gif[10] & 7) + 1) : 0);
+            for (; Gif[Pos] == 0x21; Pos++)
+                for (Pos += 2; Gif[Pos] != 0; Pos += Gif[Pos] + 1) ;
+            Pos += 10;
+            int MinSize = Gif[Pos++], Width = MinSize + 1, Bit = 0;
+            List<byte> Data = new List<byte>();
+            for (; Gif[Pos] != 0; Pos += Gif[Pos] + 1)
+                Data.AddRange(Gif.Skip(Pos + 1).Take(Gif[Pos]));
+            List<List<int>> Table = null;
+            List<int> Previous = null, Result = new List<int>();
+            while (true)
+            {
+                int Code = 0;
+                for (int I = 0; I < Width; I++, Bit++)
+                    Code |= (Data[Bit / 8] >> Bit % 8 & 1) << I;
+                if (Code == 1 << MinSize)
+                {
+                    Table = Enumerable.Range(0, Code + 2).Select(I => new List<int> { I }).ToList();
+                    Width = MinSize + 1;
+                    Previous = null;
+                    continue;
+                }
+                if (Code == (1 << MinSize) + 1)
+                    return Result;
+                Assert.True(Code <= Table.Count);
+                List<int> Entry = Code < Table.Count ? Table[Code] : Previous.Concat(new[] { Previous[0] }).ToList();
+                if (Previous != null)
+                {
+                    Table.Add(Previous.Concat(new[] { Entry[0] }).ToList());
+                    if (Table.Count == 1 << Width && Width < 12)
+                        Width++;
+                }
+                Result.AddRange(Entry);
+                Previous = Entry;
+            }
+        }
+
+        [Fact]
+        public void GifCodesWidenWhereTheDecoderWidensThem()
+        {
+            // A row of distinct pixels adds a table entry for each pixel after the first; 15 and
+            // 16 of them leave the last entry one below and at the 5-bit code limit.
+            Borland.Vcl.TMaxLogPalette LogPalette = new Borland.Vcl.TMaxLogPalette();
+            LogPalette.__Initialize__();
+            LogPalette.palNumEntries = 16;
+            for (int I = 0; I < 16; I++)
+                LogPalette.palPalEntry[I] = (uint)(I * 16);
+            foreach (int Width in new[] { 15, 16 })
+            {
+                Borland.Vcl.TBitmap Bitmap = new Borland.Vcl.TBitmap();
+                Bitmap.PixelFormat = Borland.Vcl.TPixelFormat.pf4bit;
+                Bitmap.Palette = Borland.Vcl.Units.Windows.CreatePalette(ref LogPalette);
+                Bitmap.Width = Width;
+                Bitmap.Height = 1;
+                for (int X = 0; X < Width; X++)
+                    Bitmap.Canvas[X, 0] = (Borland.Vcl.TColor)(X * 16);
+                TGIFOut Gif = new TGIFOut("{CA18C347-C83B-458C-8599-9E2134556EAE}");
+                Gif.Assign(Bitmap);
+                Borland.Vcl.TMemoryStream Stream = new Borland.Vcl.TMemoryStream();
+                Gif.SaveToStream(Stream);
+                byte[] Bytes = new byte[(int)Stream.Size];
+                Stream.Position = 0;
+                Stream.Read(ref Bytes, Bytes.Length);
+                Assert.Equal(Enumerable.Range(0, Width), DecodeGif(Bytes));
+            }
         }
 
         /// <summary>An ASP.NET request that keeps what the response sends.</summary>

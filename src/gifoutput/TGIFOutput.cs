@@ -168,7 +168,7 @@ namespace gifoutput
 			// The first pixel becomes the first prefix, so an empty InStream still reads one byte.
 			InStream.Read(ref prefix, 1);
 			char value = '\0';
-			do
+			while (InStream.Position < InStream.Size)
 			{
 				InStream.Read(ref value, 1);
 				// A prefix code is below 4096 and fits in 12 bits, so putting it above an 8-bit
@@ -203,11 +203,16 @@ namespace gifoutput
 					}
 				}
 			}
-			while (InStream.Position < InStream.Size);
+			// A decoder adds its table entries one code later than the encoder, so the last prefix
+			// and the end code are written at the widths it reads them at.
 			state.DataOut = prefix;
+			if (state.FreeEntry == codeLimit + 1u)
+				this.FCurrentCodeSize++;
 			TGIFOutput.WriteCode(ref state, this);
 			state.Finished = true;
 			state.DataOut = EndCode;
+			if (state.FreeEntry == codeLimit)
+				this.FCurrentCodeSize++;
 			TGIFOutput.WriteCode(ref state, this);
 			// Cuts OutStream to the bytes written, since it was first sized to the input length.
 			OutStream.SetSize(OutStream.Position);
@@ -451,7 +456,7 @@ namespace gifoutput
 			while (written < Self.CurrentCodeSize);
 			// On the last code, a byte that still holds bits is written out so those bits are
 			// kept.
-			if (state.Finished && state.CurrentDataOut != 0)
+			if (state.Finished && state.FilledBits != 0)
 			{
 				Self.OutStream.Write(state.CurrentDataOut, 1);
 				state.FilledBits = 0;

@@ -159,7 +159,8 @@ namespace gifoutput.Units
                             r.Assign(bmp);
                             r.SaveToStream(f);
                             // 54 skips the 14-byte file header and the 40-byte info header. Each
-                            // entry is four bytes and the last one is skipped.
+                            // entry is blue, green, red and a skipped byte; red goes into the low
+                            // byte, as in the branch below.
                             f.Position = 54;
 
                             n = (ushort)(PalMax - 1);
@@ -172,7 +173,7 @@ namespace gifoutput.Units
                                     f.Read(ref u, 1);
                                     f.Read(ref t, 1);
                                     f.Read(ref s, 1);
-                                    RGBArray[b] = (uint)(u) + ((uint)(t) << 8) + ((uint)(s) << 16);
+                                    RGBArray[b] = (uint)(s) + ((uint)(t) << 8) + ((uint)(u) << 16);
                                     f.Position += 1;
                                     b++;
                                 } while (b != n);
