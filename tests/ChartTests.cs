@@ -264,6 +264,12 @@ namespace obdeVia.Tests
             Graph.DummyGraph();
             int Middle = Graph.OriginY - (int)Math.Round(5 * Graph.YPixelsPerUnit);
             Assert.True(Count(Graph, Color.Orange, Graph.FirstBarPos - 10, Middle - 8, Graph.FirstBarPos + 10, Middle + 8) > 5);
+            Graph.AddGroupedData("Q2", "", 2, Color.Blue);
+            Graph.LegendInvert = true;
+            Graph.LegendHideEmptyNames = true;
+            Graph.DummyGraph();
+            Assert.True(Is(Color.Lime, LegendSquare(Graph, 0)));
+            Assert.True(Is(Color.Red, LegendSquare(Graph, 1)));
         }
 
         [Fact]

@@ -53,7 +53,7 @@ namespace obdeVia.Tests
             DrawGraph Graph = BarChart();
             string Dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(Dir);
-            var Cases = new (string, ImageFormat)[] { (".GIF", ImageFormat.Gif), (".png", ImageFormat.Png), (".jpg", ImageFormat.Jpeg), (".tiff", ImageFormat.Tiff), (".jpeg", ImageFormat.Bmp) };
+            var Cases = new (string, ImageFormat)[] { (".GIF", ImageFormat.Gif), (".png", ImageFormat.Png), (".jpg", ImageFormat.Jpeg), (".tiff", ImageFormat.Tiff), (".jpeg", ImageFormat.Jpeg), (".bmp", ImageFormat.Bmp) };
             foreach (var (Extension, Format) in Cases)
             {
                 string File = Path.Combine(Dir, "chart" + Extension);
@@ -97,6 +97,13 @@ namespace obdeVia.Tests
             Gif = Graph.GraphToArray(1);
             Assert.Equal(7, Gif[10] & 7);
             Assert.Equal(0, Differences(Graph, Load(Gif, ImageFormat.Gif)));
+            // The background and the lines over bars keep their own colours.
+            Graph = BarChart();
+            Graph.BGColor = Color.FromArgb(200, 180, 40);
+            Graph.AddPoint(0, 40, Color.Purple, "Plan");
+            Graph.AddPoint(2, 10, Color.Purple, "Plan");
+            Graph.ShowLinesWithBars = true;
+            Assert.Equal(0, Differences(Graph, Load(Graph.GraphToArray(1), ImageFormat.Gif)));
         }
 
         [Fact]

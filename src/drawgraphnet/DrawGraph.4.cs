@@ -344,10 +344,9 @@ namespace drawgraphnet
 											break;
 									}
 								}
-								// This checks the exact angle, while the checks above use
-								// Int(Angle). A label at an angle such as 0.5 gets a horizontal
-								// box, but the sign of Bottom is flipped here.
-								if (this.LineGraphTextList[J - 1].Angle == 0)
+								// Int(Angle), as above: a label at an angle such as 0.5 has a
+								// horizontal box, whose Bottom lies below the anchor.
+								if (Borland.Delphi.Units.System.Int(this.LineGraphTextList[J - 1].Angle) == 0F)
 								{
 									C.Rectangle((XPos + TextRect.Left), (YPos - TextRect.Top), (XPos + TextRect.Right), (YPos + TextRect.Bottom));
 								}

@@ -360,13 +360,14 @@ namespace drawgraphnet
                         }
                         break;
                 }
-                // When lines are drawn over bars, FBGColour is added once per line colour; the
-                // duplicates collapse in the sorted list.
+                // When lines are drawn over bars, their colours are added too; the duplicates
+                // collapse in the sorted list.
                 if ((GraphType == TGraphType.gtVBar || GraphType == TGraphType.gtHBar) && FShowLinesWithBars)
                     for (var TempInt = 0; TempInt < LColourList.Count; TempInt++)
-                        CList.Add(csNetUtilities.NetColourToString(FBGColour));
+                        CList.Add(LColourList.get_Strings(TempInt).ToUpper());
                 // Every fixed colour the drawing routines may use goes into the palette too, so
                 // text, grid and border colours are not mapped to a near palette entry.
+                CList.Add(csNetUtilities.NetColourToString(FBGColour));
                 CList.Add(csNetUtilities.NetColourToString(FLabelBGColour));
                 CList.Add(csNetUtilities.NetColourToString(FLabelColour));
                 CList.Add(csNetUtilities.NetColourToString(FLegendBGColour));
@@ -466,7 +467,7 @@ namespace drawgraphnet
                 Temp = 0.0 + FStartAngle * Math.PI / 180;
                 StartAngle = Temp;
                 X3 = (int)Math.Round(FCentreX + Borland.Delphi.Units.System.Sin(Temp) * (FPieDia / 2.0));
-                Y3 = (int)Math.Round(FCentreY + Borland.Delphi.Units.System.Cos(Temp) * (FPieDia / 2));
+                Y3 = (int)Math.Round(FCentreY + Borland.Delphi.Units.System.Cos(Temp) * (FPieDia / 2.0));
                 csNetUtilities.NetFontToDelphiFont(Canvas.Font, FLabelFont);
                 Canvas.Font.Color = csNetUtilities.NetColourToDelphiColour(FLabelColour);
                 Canvas.Pen.Width = 1;

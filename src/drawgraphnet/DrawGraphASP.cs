@@ -318,7 +318,7 @@ namespace drawgraphnet
 					Canvas.TextOut(TextLeft - Canvas.TextHeight(FYAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble((FMaxY - Canvas.TextWidth(FYAxisText)) / 2.0)) + FYAxisNegative), FYAxisText);
 					break;
 				default:
-					Canvas.TextOut(TextLeft - Canvas.TextHeight(FXAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble((FMaxX - Canvas.TextWidth(FXAxisText)) / 2.0)) - FXAxisNegative), FXAxisText);
+					Canvas.TextOut(TextLeft - Canvas.TextHeight(FXAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble((FMaxX - Canvas.TextWidth(FXAxisText)) / 2.0)) + FXAxisNegative), FXAxisText);
 					break;
 			}
 			Canvas.Brush.Style = saveStyle;

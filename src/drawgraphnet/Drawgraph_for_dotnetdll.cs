@@ -31,8 +31,8 @@ namespace drawgraphnet
 
 		/// <summary>
 		/// Draws the vertical stacked bar chart onto FBitmap. Bar width and gap may be sized
-		/// automatically for this draw only; the configured values are restored once the bars are
-		/// drawn.
+		/// automatically for this draw only; the configured values are restored at its end, even
+		/// when no bars are drawn.
 		/// </summary>
 		internal void DrawVStackedBar()
 		{
@@ -403,12 +403,11 @@ namespace drawgraphnet
 							}
 						}
 					} //end of each namelist ie DrawBar for StackedValueList[K] which shows all items with that name.
-
-					FBarGap = OldBarGap;
-					FBarWidth = OldBarWidth;
-					FYGrad = FGrad;
-					FYTop = FTop;
 				}
+				FBarGap = OldBarGap;
+				FBarWidth = OldBarWidth;
+				FYGrad = FGrad;
+				FYTop = FTop;
 			}
 		}
 
@@ -624,11 +623,11 @@ namespace drawgraphnet
 						}
 						FCanvas.Brush.Style = FBrushStyle;
 					} //end of each namelist ie DrawBar for StackedValueList[K] which shows all items with that name.
-					FBarGap = OldBarGap;
-					FBarWidth = OldBarWidth;
-					FYGrad = FGrad;
-					FYTop = FTop;
 				}
+				FBarGap = OldBarGap;
+				FBarWidth = OldBarWidth;
+				FYGrad = FGrad;
+				FYTop = FTop;
 			}
 		}
 

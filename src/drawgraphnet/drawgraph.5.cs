@@ -81,7 +81,7 @@ namespace drawgraphnet {
                                 }
                                 else
                                 {
-                                    if ( !FLegendHideEmptyNames || Borland.Vcl.Units.SysUtils.CompareStr(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, i), "") != 0 )
+                                    if ( !FLegendHideEmptyNames || Borland.Vcl.Units.SysUtils.CompareStr(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, StackedNameList.Count - 1 - i), "") != 0 )
                                     {
                                         if ( sl.IndexOf(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, StackedNameList.Count - 1 - i)) == -1 )
                                         {
@@ -190,6 +190,7 @@ namespace drawgraphnet {
                     // With no names, only the empty box is drawn before returning.
                     if ( sl.Count == 0 )
                     {
+                        canvas.Brush.Style = TempBrushStyle;
                         Borland.Delphi.Units.System.anx = null;
                         return;
                     }

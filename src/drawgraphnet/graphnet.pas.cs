@@ -385,9 +385,9 @@ namespace drawgraphnet {
 		
 		
 		    GetGraph();
-		    // The extension is lower-cased, so ".GIF" and ".gif" match. Only ".jpg" selects JPEG.
-		    // Any other extension, including none, falls through to BMP, while the file keeps the
-		    // name given.
+		    // The extension is lower-cased, so ".GIF" and ".gif" match. ".jpg" and ".jpeg" select
+		    // JPEG. Any other extension, including none, falls through to BMP, while the file keeps
+		    // the name given.
 		    Extension = System.IO.Path.GetExtension(FileName).ToLower();
 		    if (Extension==".gif") // GIF
 		    {
@@ -434,7 +434,7 @@ namespace drawgraphnet {
 		                    Image.MakeTransparent(FTransColour);
 		                }
 		            }
-		            else if (Extension == ".jpg") // JPEG
+		            else if ((Extension == ".jpg") || (Extension == ".jpeg")) // JPEG
 		            {
 		                ImageFormat = System.Drawing.Imaging.ImageFormat.Jpeg;
 		            }
