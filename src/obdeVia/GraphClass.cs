@@ -876,14 +876,14 @@ namespace obdeVia
 		{
 			get
 			{
-				// The getter returns the TPenStyle underlying integer, so it equals the number
-				// passed to the setter only where the enum order agrees with the cases below.
+				// The getter returns the TPenStyle underlying integer, which is the number the
+				// setter takes.
 				return (System.Int32) (int) FGraph.GridStyle;
 			}
 			set
 			{
-				// 0 is psSolid, 1 psDot, 2 psDash; other values are ignored. AddExtraLine numbers
-				// the same styles differently, with 1 as psDash and 2 as psDot.
+				// 0 is psSolid, 1 psDash, 2 psDot, in the enum's order and as AddExtraLine numbers
+				// them; other values are ignored.
 				switch (value)
 				{
 					
@@ -892,11 +892,11 @@ namespace obdeVia
 						break;
 					
 					case 1: 
-						FGraph.GridStyle = Borland.Vcl.TPenStyle.psDot;
+						FGraph.GridStyle = Borland.Vcl.TPenStyle.psDash;
 						break;
 					
 					case 2: 
-						FGraph.GridStyle = Borland.Vcl.TPenStyle.psDash;
+						FGraph.GridStyle = Borland.Vcl.TPenStyle.psDot;
 						break;
 					}
 			}
