@@ -9,12 +9,12 @@ namespace Borland.Delphi
     /// Base of every metaclass: it names the class it describes and, where set, that class's parent
     /// metaclass.
     /// </summary>
-    public class c
+    public class TClass
     {
         protected internal RuntimeTypeHandle FInstanceTypeHandle;
-        protected internal c FClassParent;
+        protected internal TClass FClassParent;
 
-        public c()
+        public TClass()
         {
         }
 
@@ -24,22 +24,22 @@ namespace Borland.Delphi
         }
 
         /// <summary>
-        /// The metaclass of AType: the shared instance of its nested c subclass when it declares
+        /// The metaclass of AType: the shared instance of its nested TClass subclass when it declares
         /// one, otherwise a plain metaclass holding its type handle.
         /// </summary>
-        internal static c Of(Type AType)
+        internal static TClass Of(Type AType)
         {
             foreach (Type Nested in AType.GetNestedTypes())
             {
-                if (!typeof(c).IsAssignableFrom(Nested))
+                if (!typeof(TClass).IsAssignableFrom(Nested))
                     continue;
                 foreach (FieldInfo Field in Nested.GetFields(BindingFlags.Public | BindingFlags.Static))
                 {
-                    if (Field.FieldType == Nested && Field.GetValue(null) is c Meta && Meta.InstanceType == AType)
+                    if (Field.FieldType == Nested && Field.GetValue(null) is TClass Meta && Meta.InstanceType == AType)
                         return Meta;
                 }
             }
-            c Result = new c();
+            TClass Result = new TClass();
             Result.FInstanceTypeHandle = AType.TypeHandle;
             return Result;
         }
@@ -56,45 +56,45 @@ namespace Borland.Delphi
                 Disposable.Dispose();
         }
 
-        public static c ClassType(object Self)
+        public static TClass ClassType(object Self)
         {
-            return c.Of(Self.GetType());
+            return TClass.Of(Self.GetType());
         }
 
-        public static string ClassName(c Self)
+        public static string ClassName(TClass Self)
         {
             return Self.InstanceType.Name;
         }
 
-        public static bool ClassNameIs(c Self, string Name)
+        public static bool ClassNameIs(TClass Self, string Name)
         {
             return string.Equals(ClassName(Self), Name, StringComparison.OrdinalIgnoreCase);
         }
 
-        public static c ClassParent(c Self)
+        public static TClass ClassParent(TClass Self)
         {
             if (Self.FClassParent != null)
                 return Self.FClassParent;
             Type Parent = Self.InstanceType.BaseType;
-            return Parent == null ? null : c.Of(Parent);
+            return Parent == null ? null : TClass.Of(Parent);
         }
 
-        public static Type ClassInfo(c Self)
+        public static Type ClassInfo(TClass Self)
         {
             return Self.InstanceType;
         }
 
-        public static bool InheritsFrom(c Self, c AClass)
+        public static bool InheritsFrom(TClass Self, TClass AClass)
         {
             return AClass != null && AClass.InstanceType.IsAssignableFrom(Self.InstanceType);
         }
 
-        public static MemberInfo MethodAddress(c Self, string AName)
+        public static MemberInfo MethodAddress(TClass Self, string AName)
         {
             return Self.InstanceType.GetMethod(AName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.IgnoreCase);
         }
 
-        public static string MethodName(c Self, MemberInfo ACode)
+        public static string MethodName(TClass Self, MemberInfo ACode)
         {
             return ACode == null ? "" : ACode.Name;
         }
@@ -231,13 +231,13 @@ namespace Borland.Delphi.Units
         /// The exception object being handled, set at the start of an except block and cleared at
         /// its end.
         /// </summary>
-        public static object anx;
+        public static object ExceptObject;
 
         /// <summary>
         /// Copy(S, Index, Count): Index is 1-based, and whatever part of the range lies outside S
         /// is left out, so a short or nil string gives a shorter or empty result.
         /// </summary>
-        public static string arg(string S, int Index, int Count)
+        public static string Copy(string S, int Index, int Count)
         {
             if (S == null)
                 return "";
@@ -246,11 +246,6 @@ namespace Borland.Delphi.Units
             if (Index > S.Length || Count <= 0)
                 return "";
             return S.Substring(Index - 1, global::System.Math.Min(Count, S.Length - Index + 1));
-        }
-
-        public static string Mid(string S, int Index, int Count)
-        {
-            return arg(S, Index, Count);
         }
 
         /// <summary>
@@ -270,7 +265,7 @@ namespace Borland.Delphi.Units
         /// <summary>
         /// Trunc: drops the fraction, towards zero.
         /// </summary>
-        public static long aoa(double X)
+        public static long Trunc(double X)
         {
             return (long)global::System.Math.Truncate(X);
         }
@@ -294,9 +289,9 @@ namespace Borland.Delphi.Units
         /// Casts Obj to an interface that its class helper implements for it. A component that
         /// does not implement the component interface itself gets the helper's adapter.
         /// </summary>
-        public static object api(object Obj, global::System.Type Helper)
+        public static object HelperInterface(object Obj, global::System.Type Helper)
         {
-            if (Helper == typeof(Borland.Vcl.TComponentHelper) && Obj is global::System.ComponentModel.Component Component && !(Obj is Borland.Vcl.q))
+            if (Helper == typeof(Borland.Vcl.TComponentHelper) && Obj is global::System.ComponentModel.Component Component && !(Obj is Borland.Vcl.IComponentMethods))
                 return Borland.Vcl.TComponentHelper.GetInterface(Component);
             return Obj;
         }

@@ -30,7 +30,7 @@ namespace Borland.Vcl
     /// <summary>
     /// The ancestor that TDataModule's Is*Stored checks compare against.
     /// </summary>
-    public struct bw
+    public struct DefinePropertiesFrame
     {
         public TDataModule Ancestor;
     }
@@ -45,7 +45,7 @@ namespace Borland.Vcl
     /// <summary>
     /// TComponent's virtual methods, so that calls reach a descendant's override.
     /// </summary>
-    public interface q
+    public interface IComponentMethods
     {
         bool HasParent();
         void SetName(string NewName);
@@ -67,7 +67,7 @@ namespace Borland.Vcl
     /// <summary>
     /// TPersistent's virtual methods.
     /// </summary>
-    public interface ab
+    public interface IPersistentMethods
     {
         void DefineProperties(TFiler Filer);
         MarshalByRefObject GetOwner();
@@ -249,14 +249,14 @@ namespace Borland.Vcl
         private static readonly ConditionalWeakTable<Component, TComponentSite> Sites = new ConditionalWeakTable<Component, TComponentSite>();
 
         /// <summary>
-        /// Gives Self's q: Self itself when it implements q, else one that forwards here.
+        /// Gives Self's IComponentMethods: Self itself when it implements it, else one that forwards here.
         /// </summary>
-        private static q Intf(Component Self)
+        private static IComponentMethods Intf(Component Self)
         {
-            return Self as q ?? GetInterface(Self);
+            return Self as IComponentMethods ?? GetInterface(Self);
         }
 
-        internal static q GetInterface(Component Self)
+        internal static IComponentMethods GetInterface(Component Self)
         {
             return new Adapter(Self);
         }
@@ -527,12 +527,12 @@ namespace Borland.Vcl
         public static void ReadState(Component Self, TReader Reader)
         {
             SetState(Self, TComponentSite.TState.Loading, true);
-            (Self as ab)?.DefineProperties(Reader);
+            (Self as IPersistentMethods)?.DefineProperties(Reader);
         }
 
         public static void WriteState(Component Self, TWriter Writer)
         {
-            (Self as ab)?.DefineProperties(Writer);
+            (Self as IPersistentMethods)?.DefineProperties(Writer);
         }
 
         public static void Loaded(Component Self)
@@ -644,11 +644,11 @@ namespace Borland.Vcl
         /// COM server classes record themselves in the registry; a plain component class has no
         /// registration.
         /// </summary>
-        public static void UpdateRegistry(c Self, bool Register, string ClassID, string ProgID)
+        public static void UpdateRegistry(TClass Self, bool Register, string ClassID, string ProgID)
         {
         }
 
-        private sealed class Adapter : q
+        private sealed class Adapter : IComponentMethods
         {
             internal readonly Component Self;
 
@@ -685,7 +685,7 @@ namespace Borland.Vcl
         /// </summary>
         public static void Assign(MarshalByRefObject Self, MarshalByRefObject Source)
         {
-            if (Source is ab P)
+            if (Source is IPersistentMethods P)
                 P.AssignTo(Self);
             else
                 AssignTo(Source, Self);
@@ -704,7 +704,7 @@ namespace Borland.Vcl
         /// </summary>
         public static IDesignerNotify GetRootDesigner(MarshalByRefObject Self)
         {
-            MarshalByRefObject Owner = Self is ab P ? P.GetOwner() : Self is Component C ? TComponentHelper.GetOwner(C) : null;
+            MarshalByRefObject Owner = Self is IPersistentMethods P ? P.GetOwner() : Self is Component C ? TComponentHelper.GetOwner(C) : null;
             if (Owner != null)
                 return GetRootDesigner(Owner);
             return Self is Component Root ? TComponentHelper.GetSiteObject(Root).Designer : null;

@@ -503,7 +503,7 @@ namespace Borland.Vcl
     }
 
     /// <summary>
-    /// A VCL graphic. Its metaclass gf.afj describes TGraphic itself.
+    /// A VCL graphic. Its metaclass TGraphicClass.Instance describes TGraphic itself.
     /// </summary>
     public abstract class TGraphic : MarshalByRefObject
     {
@@ -568,11 +568,11 @@ namespace Borland.Vcl
             TObjectHelper.Free(this);
         }
 
-        public class gf : c
+        public class TGraphicClass : TClass
         {
-            public static gf afj = new gf();
+            public static TGraphicClass Instance = new TGraphicClass();
 
-            public gf()
+            public TGraphicClass()
             {
                 FInstanceTypeHandle = typeof(TGraphic).TypeHandle;
             }

@@ -217,7 +217,7 @@ namespace Borland.Vcl.Units
     {
         public static string LeftStr(string S, int Count)
         {
-            return Borland.Delphi.Units.System.arg(S, 1, Count);
+            return Borland.Delphi.Units.System.Copy(S, 1, Count);
         }
     }
 

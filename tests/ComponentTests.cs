@@ -126,7 +126,7 @@ public class ComponentTests
     static TMemoryStream Write(TDataModule Module, TDataModule Ancestor)
     {
         var Stream = new TMemoryStream();
-        ((ab)Module).DefineProperties(new TWriter(Stream) { Ancestor = Ancestor });
+        ((IPersistentMethods)Module).DefineProperties(new TWriter(Stream) { Ancestor = Ancestor });
         return Stream;
     }
 
@@ -134,7 +134,7 @@ public class ComponentTests
     {
         var Result = new Module(null, 0) { DesignSize = Size, DesignOffset = Offset };
         Stream.Position = 0;
-        ((ab)Result).DefineProperties(new TReader(Stream));
+        ((IPersistentMethods)Result).DefineProperties(new TReader(Stream));
         return Result;
     }
 
@@ -145,7 +145,7 @@ public class ComponentTests
         Module.Handler = Sender => throw Failure;
         Assert.Same(Failure, Record.Exception(() => new Module(null)));
         var Handled = new List<object>();
-        Hooks.ApplicationHandleException = Sender => Handled.Add(Borland.Delphi.Units.System.anx);
+        Hooks.ApplicationHandleException = Sender => Handled.Add(Borland.Delphi.Units.System.ExceptObject);
         var M = new Module(null);
         M.OnDestroy += Sender => throw Failure;
         M.Dispose();
@@ -178,9 +178,9 @@ public class ComponentTests
         Assert.IsType<csLicenseProvider>(csLicenseProvider.csLicenseProviderMeta.Instance.CreateInstance());
         Assert.IsType<csASPNetGraphLicenseProvider>(csASPNetGraphLicenseProvider.csASPNetGraphLicenseProviderMeta.Instance.CreateInstance());
         Assert.Equal("K", ((csLicense)csLicense.csLicenseMeta.Instance.CreateInstance(null, "K")).LicenseKey);
-        Assert.IsType<DrawGraph>(DrawGraph.ox.ano.__n44d8890f883820620ec58307("{81DEFAA9-302F-4A16-9166-829B26678CDB}"));
-        Assert.IsType<TGIFOut>(TGIFOut.ov.anm.__n44d8890f883820620ec58307("{CA18C347-C83B-458C-8599-9E2134556EAE}"));
-        Assert.Throws<EInvalidOperation>(() => DrawGraph.ox.ano.__n44d8890f883820620ec58307("{CA18C347-C83B-458C-8599-9E2134556EAE}"));
-        Assert.Throws<EInvalidOperation>(() => TGIFOut.ov.anm.__n44d8890f883820620ec58307("{81DEFAA9-302F-4A16-9166-829B26678CDB}"));
+        Assert.IsType<DrawGraph>(DrawGraph.DrawGraphClass.Instance.CreateInstance("{81DEFAA9-302F-4A16-9166-829B26678CDB}"));
+        Assert.IsType<TGIFOut>(TGIFOut.TGIFOutClass.Instance.CreateInstance("{CA18C347-C83B-458C-8599-9E2134556EAE}"));
+        Assert.Throws<EInvalidOperation>(() => DrawGraph.DrawGraphClass.Instance.CreateInstance("{CA18C347-C83B-458C-8599-9E2134556EAE}"));
+        Assert.Throws<EInvalidOperation>(() => TGIFOut.TGIFOutClass.Instance.CreateInstance("{81DEFAA9-302F-4A16-9166-829B26678CDB}"));
     }
 }

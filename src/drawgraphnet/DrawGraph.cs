@@ -269,7 +269,7 @@ namespace drawgraphnet
         {
             var result = default(string);
             if (Value[0] == '-')
-                result = "-" + FPrefix + Borland.Delphi.Units.System.arg(Value, 2, (Value?.Length ?? 0) - 1) + FSuffix;
+                result = "-" + FPrefix + Borland.Delphi.Units.System.Copy(Value, 2, (Value?.Length ?? 0) - 1) + FSuffix;
             else
                 result = FPrefix + Value + FSuffix;
             return result;

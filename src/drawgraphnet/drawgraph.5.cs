@@ -191,7 +191,7 @@ namespace drawgraphnet {
                     if ( sl.Count == 0 )
                     {
                         canvas.Brush.Style = TempBrushStyle;
-                        Borland.Delphi.Units.System.anx = null;
+                        Borland.Delphi.Units.System.ExceptObject = null;
                         return;
                     }
                     {
@@ -289,10 +289,10 @@ namespace drawgraphnet {
                             // integer. A non-numeric field makes StrToInt throw.
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", ExtraLines.get_Strings(i));
                             line = ExtraLines.get_Strings(i);
-                            pColor = (Borland.Vcl.TColor) Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.arg(line, pos + 1, (line != null ? line.Length : 0) - pos));
+                            pColor = (Borland.Vcl.TColor) Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.Copy(line, pos + 1, (line != null ? line.Length : 0) - pos));
                             temp = Borland.Vcl.Units.StrUtils.LeftStr(ExtraLines.get_Strings(i), pos - 1);
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", temp);
-                            field = Borland.Delphi.Units.System.arg(temp, pos + 1, (temp != null ? temp.Length : 0) - pos);
+                            field = Borland.Delphi.Units.System.Copy(temp, pos + 1, (temp != null ? temp.Length : 0) - pos);
                             // Style codes run from 0 to 6. Any other value falls back to a solid
                             // pen.
                             if ( Borland.Vcl.Units.SysUtils.CompareStr(field, "0") == 0 )
@@ -330,19 +330,19 @@ namespace drawgraphnet {
                             // if
                             temp = Borland.Vcl.Units.StrUtils.LeftStr(temp, pos - 1);
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", temp);
-                            width = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.arg(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
+                            width = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.Copy(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
                             temp = Borland.Vcl.Units.StrUtils.LeftStr(temp, pos - 1);
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", temp);
-                            y2 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.arg(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
+                            y2 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.Copy(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
                             temp = Borland.Vcl.Units.StrUtils.LeftStr(temp, pos - 1);
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", temp);
-                            x2 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.arg(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
+                            x2 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.Copy(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
                             temp = Borland.Vcl.Units.StrUtils.LeftStr(temp, pos - 1);
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", temp);
-                            y1 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.arg(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
+                            y1 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.Copy(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
                             temp = Borland.Vcl.Units.StrUtils.LeftStr(temp, pos - 1);
                             pos = Borland.Vcl.Units.SysUtils.LastDelimiter(",", temp);
-                            x1 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.arg(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
+                            x1 = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.Copy(temp, pos + 1, (temp != null ? temp.Length : 0) - pos));
                             canvas = FBitmap.Canvas;
                             canvas.Pen.Width = width;
                             canvas.Pen.Style = PenStyle;
@@ -780,9 +780,9 @@ namespace drawgraphnet {
             {
                 object E2 = E is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException) E).WrappedException : E;
                 
-                Borland.Delphi.Units.System.anx = E2;
+                Borland.Delphi.Units.System.ExceptObject = E2;
                 ValueList.Add("0");
-                Borland.Delphi.Units.System.anx = null;
+                Borland.Delphi.Units.System.ExceptObject = null;
             }
             // With random colours on, the colour comes from ColourArray at FRNDColour, and SetSeed
             // then changes the index for the next call. The Colour argument is then ignored.
@@ -905,9 +905,9 @@ namespace drawgraphnet {
             {
                 object E2 = E is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException) E).WrappedException : E;
                 
-                Borland.Delphi.Units.System.anx = E2;
+                Borland.Delphi.Units.System.ExceptObject = E2;
                 StackedValueList.Add("0");
-                Borland.Delphi.Units.System.anx = null;
+                Borland.Delphi.Units.System.ExceptObject = null;
             }
             StackedColourList.Add(csNetUtilities.Units.csNetUtilities.NetColourToString(Colour));
         }

@@ -4,8 +4,7 @@ using System.Web;
 using Borland.Vcl;
 using Borland.Delphi;
 using DelfComp = csNetUtilities.Units.csNetUtilities;
-using Operators = Borland.Delphi.Units.System;
-using Strings = Borland.Delphi.Units.System;
+using DelphiSystem = Borland.Delphi.Units.System;
 using SysUtils = Borland.Vcl.Units.SysUtils;
 using Types = Borland.Vcl.Units.Types;
 
@@ -39,11 +38,11 @@ public partial class DrawGraph: IDisposable
 			// the next run of the same colour.
 			for (i = 0; i <= (this.LColourList.Count - 1); i++)
 			{
-				if (Operators.CompareString(LastName, this.LColourList.get_Strings(i)) != 0)
+				if (DelphiSystem.CompareString(LastName, this.LColourList.get_Strings(i)) != 0)
 				{
 					// With FLegendHideEmptyNames, runs with an empty name get no entry and no
 					// legend colour square.
-					if (! this.FLegendHideEmptyNames || Operators.CompareString(this.LNameList.get_Strings(i), "") != 0)
+					if (! this.FLegendHideEmptyNames || DelphiSystem.CompareString(this.LNameList.get_Strings(i), "") != 0)
 					{
 						Colours.Add(this.LColourList.get_Strings(i));
 						Names.Add(this.LNameList.get_Strings(i));
@@ -329,7 +328,7 @@ public partial class DrawGraph: IDisposable
 		LineCanvas.Pen.Width = this.FLineWidth;
 		for (i = 0; i <= (this.XList.Count - 1); i++)
 		{
-			if (Operators.CompareString(this.LColourList.get_Strings(i), LastColour) != 0)
+			if (DelphiSystem.CompareString(this.LColourList.get_Strings(i), LastColour) != 0)
 			{
 				LastColour = this.LColourList.get_Strings(i);
 				LineCanvas.Pen.Color = DelfComp.StringToDelphiColour(LastColour);
@@ -545,7 +544,7 @@ public partial class DrawGraph: IDisposable
 		string OutputValue, LPrefix, LSuffix;
 
 		// A non-empty shared FPrefix or FSuffix overrides the X-specific one.
-		if (Operators.CompareString(this.FPrefix, "") == 0)
+		if (DelphiSystem.CompareString(this.FPrefix, "") == 0)
 		{
 			LPrefix = this.FPrefixX;
 		}
@@ -554,7 +553,7 @@ public partial class DrawGraph: IDisposable
 			LPrefix = this.FPrefix;
 		}
 
-		if (Operators.CompareString(this.FSuffix, "") == 0)
+		if (DelphiSystem.CompareString(this.FSuffix, "") == 0)
 		{
 			LSuffix = this.FSuffixX;
 		}
@@ -567,7 +566,7 @@ public partial class DrawGraph: IDisposable
 		// Value must not be empty, because the first character is read.
 		if (Value[0] == '-')
 		{
-            OutputValue = "-" + LPrefix + Strings.Mid(Value, 2, (Value?.Length ?? 0) - 1) + LSuffix;
+            OutputValue = "-" + LPrefix + DelphiSystem.Copy(Value, 2, (Value?.Length ?? 0) - 1) + LSuffix;
 		}
 		else
 		{
@@ -581,7 +580,7 @@ public partial class DrawGraph: IDisposable
 	{
 		string OutputValue, LPrefix, LSuffix;
 
-		if (Operators.CompareString(this.FPrefix, "") == 0)
+		if (DelphiSystem.CompareString(this.FPrefix, "") == 0)
 		{
 			LPrefix = this.FPrefixY;
 		}
@@ -590,7 +589,7 @@ public partial class DrawGraph: IDisposable
 			LPrefix = this.FPrefix;
 		}
 
-		if (Operators.CompareString(this.FSuffix, "") == 0)
+		if (DelphiSystem.CompareString(this.FSuffix, "") == 0)
 		{
 			LSuffix = this.FSuffixY;
 		}
@@ -601,7 +600,7 @@ public partial class DrawGraph: IDisposable
 
 		if (Value[0] == '-')
 		{
-            OutputValue = "-" + LPrefix + Strings.Mid(Value, 2, (Value?.Length ?? 0) - 1) + LSuffix;
+            OutputValue = "-" + LPrefix + DelphiSystem.Copy(Value, 2, (Value?.Length ?? 0) - 1) + LSuffix;
 		}
 		else
 		{
@@ -619,7 +618,7 @@ public partial class DrawGraph: IDisposable
 
 		if (this.IMURLList.Count > Index)
 		{
-			if (Operators.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
+			if (DelphiSystem.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
 			{
 				OnPart = "";
 			}
@@ -662,7 +661,7 @@ public partial class DrawGraph: IDisposable
 			@out = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p3) * (this.FPieDia / 2d));
 			v = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p3) * (this.FPieDia / 2d));
 
-			if (Operators.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
+			if (DelphiSystem.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
 			{
 				OnPart = "";
 			}
@@ -684,7 +683,7 @@ public partial class DrawGraph: IDisposable
 
 		if (this.IMURLList.Count > Index)
 		{
-			if (Operators.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
+			if (DelphiSystem.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
 			{
 				OnPart = "";
 			}
@@ -711,7 +710,7 @@ public partial class DrawGraph: IDisposable
 		this.DefaultShortDate = SysUtils.ShortDateFormat;
 		this.DefaultLongTime = SysUtils.LongTimeFormat;
 
-		if (Operators.CompareString(this.FDateFormat, "") == 0)
+		if (DelphiSystem.CompareString(this.FDateFormat, "") == 0)
 		{
 			SysUtils.ShortDateFormat = this.DefaultShortDate;
 		}
@@ -720,7 +719,7 @@ public partial class DrawGraph: IDisposable
 			SysUtils.ShortDateFormat = this.FDateFormat;
 		}
 
-		if (Operators.CompareString(this.FTimeFormat, "") == 0)
+		if (DelphiSystem.CompareString(this.FTimeFormat, "") == 0)
 		{
 			SysUtils.LongTimeFormat = this.DefaultLongTime;
 		}
@@ -757,7 +756,7 @@ public partial class DrawGraph: IDisposable
 		OutValue = OutDateTime;
 		// A single space is returned in place of an empty string, including when FDateTimeFormat
 		// matches no case.
-		if (Operators.CompareString(OutValue, "") == 0)
+		if (DelphiSystem.CompareString(OutValue, "") == 0)
 		{
 			OutValue = " ";
 		}

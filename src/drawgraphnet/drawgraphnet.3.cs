@@ -19,20 +19,20 @@ namespace drawgraphnet
 		/// type handle, so it describes DrawGraph rather than itself.
 		/// </summary>
 		[ComVisible(false), CLSCompliant(false)]
-		public  class ox : c
+		public  class DrawGraphClass : TClass
 		{
 			/// <summary>
 			/// Single shared instance, created once in the static constructor below.
 			/// </summary>
-			public  static DrawGraph.ox ano;
-			static ox()
+			public  static DrawGraph.DrawGraphClass Instance;
+			static DrawGraphClass()
 			{
-				ano = new DrawGraph.ox();
+				Instance = new DrawGraph.DrawGraphClass();
 				// Forces DrawGraph's static constructor to run, so the unit initialisation it
 				// triggers is done before this type is used.
 				RuntimeHelpers.RunClassConstructor(typeof(DrawGraph).TypeHandle);
 			}
-			public  ox() 
+			public  DrawGraphClass() 
 			{
 				this.FInstanceTypeHandle = typeof(DrawGraph).TypeHandle;
 			}
@@ -40,7 +40,7 @@ namespace drawgraphnet
 			/// Factory entry point. It builds a DrawGraph from the given ID, so callers holding
 			/// only this type can still create the component.
 			/// </summary>
-			public  virtual object __n44d8890f883820620ec58307(string ID)
+			public  virtual object CreateInstance(string ID)
 			{
 				return new DrawGraph(ID);
 			}
@@ -766,47 +766,47 @@ namespace drawgraphnet
 		/// The class-reflection helpers below all forward to TObjectHelper and add no logic of
 		/// their own.
 		/// </summary>
-		[return: TAliasType(typeof(c))]
-		public  c ClassType()
+		[return: TAliasType(typeof(TClass))]
+		public  TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}
 		/// <summary>
-		/// The static helpers take an ox instance explicitly as Self and forward it unchanged.
+		/// The static helpers take a DrawGraphClass instance explicitly as Self and forward it unchanged.
 		/// </summary>
 		[TMethod(4u)]
-		public static string ClassName(DrawGraph.ox Self)
+		public static string ClassName(DrawGraph.DrawGraphClass Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 		[TMethod(4u)]
-		public static bool ClassNameIs(DrawGraph.ox Self, [In] string Name)
+		public static bool ClassNameIs(DrawGraph.DrawGraphClass Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		[TMethod(4u)]
-		[return: TAliasType(typeof(c))]
-		public static c ClassParent(DrawGraph.ox Self)
+		[return: TAliasType(typeof(TClass))]
+		public static TClass ClassParent(DrawGraph.DrawGraphClass Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 		[TMethod(4u)]
-		public static Type ClassInfo(DrawGraph.ox Self)
+		public static Type ClassInfo(DrawGraph.DrawGraphClass Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 		[TMethod(4u)]
-		public static bool InheritsFrom(DrawGraph.ox Self, c AClass)
+		public static bool InheritsFrom(DrawGraph.DrawGraphClass Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		[TMethod(4u)]
-		public static MemberInfo MethodAddress(DrawGraph.ox Self, [In] string AName)
+		public static MemberInfo MethodAddress(DrawGraph.DrawGraphClass Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 		[TMethod(4u)]
-		public static string MethodName(DrawGraph.ox Self, MemberInfo ACode)
+		public static string MethodName(DrawGraph.DrawGraphClass Self, MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

@@ -345,20 +345,20 @@ namespace gifoutput
 		}
 		[System.CLSCompliantAttribute(false)]
 		[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-		public class ov : global::Borland.Vcl.TGraphic.gf
+		public class TGIFOutClass : global::Borland.Vcl.TGraphic.TGraphicClass
 		{
-			public static global::gifoutput.TGIFOut.ov anm;
-			public ov() : base()
+			public static global::gifoutput.TGIFOut.TGIFOutClass Instance;
+			public TGIFOutClass() : base()
 			{
 				FInstanceTypeHandle = typeof(global::gifoutput.TGIFOut).TypeHandle;
-				FClassParent = global::Borland.Vcl.TGraphic.gf.afj;
+				FClassParent = global::Borland.Vcl.TGraphic.TGraphicClass.Instance;
 			}
-			static ov()
+			static TGIFOutClass()
 			{
-				anm = new global::gifoutput.TGIFOut.ov();
+				Instance = new global::gifoutput.TGIFOut.TGIFOutClass();
 				global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::gifoutput.TGIFOut).TypeHandle);
 			}
-			public virtual Object __n44d8890f883820620ec58307(String ID)
+			public virtual Object CreateInstance(String ID)
 			{
 				Object m = new global::gifoutput.TGIFOut(ID);
 				return m;

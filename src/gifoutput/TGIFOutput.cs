@@ -339,8 +339,8 @@ namespace gifoutput
 			TObjectHelper.Free(this);
 		}
 
-		[return: TAliasType(typeof(c))]
-		public c ClassType()
+		[return: TAliasType(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}
@@ -358,8 +358,8 @@ namespace gifoutput
 		}
 
 		[TMethodAttribute(4U)]
-		[return: TAliasType(typeof(c))]
-		public static c ClassParent(TGIFOutput.TGIFOutputClass Self)
+		[return: TAliasType(typeof(TClass))]
+		public static TClass ClassParent(TGIFOutput.TGIFOutputClass Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
@@ -371,7 +371,7 @@ namespace gifoutput
 		}
 
 		[TMethodAttribute(4U)]
-		public static bool InheritsFrom(TGIFOutput.TGIFOutputClass Self, c AClass)
+		public static bool InheritsFrom(TGIFOutput.TGIFOutputClass Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
@@ -478,7 +478,7 @@ namespace gifoutput
 		}
 
 		[ComVisibleAttribute(false), CLSCompliantAttribute(false)]
-		public class TGIFOutputClass : c
+		public class TGIFOutputClass : TClass
 		{
 			public static TGIFOutput.TGIFOutputClass Instance;
 

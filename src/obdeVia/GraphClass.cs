@@ -2245,12 +2245,12 @@ namespace obdeVia
 		}
 		
 		/// <summary>
-		/// Nested class deriving from Borland.Delphi.c. CLSCompliant(false) and ComVisible(false)
+		/// Nested class deriving from Borland.Delphi.TClass. CLSCompliant(false) and ComVisible(false)
 		/// keep it out of CLS checks and COM export.
 		/// </summary>
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public class _DelphiClass : Borland.Delphi.c
+		public class _DelphiClass : Borland.Delphi.TClass
 		{
 			/// <summary>
 			/// One shared instance is built when this nested type initialises.

@@ -23,7 +23,7 @@ namespace Borland.Delphi
 
         [System.CLSCompliantAttribute(false)]
         [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-        public class MetaEConvertError : Borland.Delphi.c
+        public class MetaEConvertError : Borland.Delphi.TClass
         {
             public static Borland.Delphi.EConvertError.MetaEConvertError Instance;
 

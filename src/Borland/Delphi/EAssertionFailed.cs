@@ -35,7 +35,7 @@ namespace Borland.Delphi
     }
 
     [ComVisible(false), CLSCompliant(false)]
-    public class MetaEAssertionFailed : c
+    public class MetaEAssertionFailed : TClass
     {
       /// <summary>
       /// One shared instance, created in the static constructor below.

@@ -20,7 +20,7 @@ namespace Borland.Vcl
         [Borland.Delphi.TUnitName("Borland.Vcl.Classes")]
 	    [RootDesignerSerializer("","",false)]
 	    [ToolboxItem(false)]
-	    public partial class TDataModule : Component, System.IDisposable, q, ab
+	    public partial class TDataModule : Component, System.IDisposable, IComponentMethods, IPersistentMethods
 	    {
 	        #region _decl
 	        #endregion
@@ -37,7 +37,7 @@ namespace Borland.Vcl
 	        #region Construction/Destruction
 	        
 	        [Borland.Delphi.TIdentifier("CreateNew")]
-	        public TDataModule(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TDataModule.TCreateNewKind.Default)] TDataModule.TCreateNewKind b)
+	        public TDataModule(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TDataModule.TCreateNewKind.Default)] TDataModule.TCreateNewKind Kind)
 	        {
 	            TComponentHelper.Create(this, AOwner);
 	            // AddDataModule is a global hook and may be unassigned. In that case the module is
@@ -246,13 +246,13 @@ namespace Borland.Vcl
 	                    // Exceptions thrown as non-Exception objects arrive wrapped. The original
 	                    // thrown object is unwrapped so handlers see what was actually thrown.
 	                    object Exceptobj = __Exception is RuntimeWrappedException ? ((RuntimeWrappedException)__Exception).WrappedException : __Exception;
-                        Borland.Delphi.Units.System.anx = Exceptobj;
+                        Borland.Delphi.Units.System.ExceptObject = Exceptobj;
 	                    if (!HandleCreateException())
 	                    {
 	                        // Rethrows the original exception with its stack intact.
 	                        throw;
 	                    }
-	                    Borland.Delphi.Units.System.anx = null;
+	                    Borland.Delphi.Units.System.ExceptObject = null;
 	                }
 	            }
 	        }
@@ -273,12 +273,12 @@ namespace Borland.Vcl
 	                catch (System.Exception __Exception)
 	                {
 	                    object Exceptobj = __Exception is RuntimeWrappedException ? ((RuntimeWrappedException)__Exception).WrappedException : __Exception;
-                        Borland.Delphi.Units.System.anx = Exceptobj;
+                        Borland.Delphi.Units.System.ExceptObject = Exceptobj;
 	                    if (Borland.Vcl.Units.Classes.ApplicationHandleException != null)
 	                    {
 	                        Borland.Vcl.Units.Classes.ApplicationHandleException(this);
 	                    }
-	                    Borland.Delphi.Units.System.anx = null;
+	                    Borland.Delphi.Units.System.ExceptObject = null;
 	                }
 	            }
 	        }
@@ -290,19 +290,19 @@ namespace Borland.Vcl
 	        protected internal virtual void DefineProperties(TFiler Filer)
 	        {
 	            TComponentHelper.DefineProperties(this,Filer);
-	            bw _r;
+	            DefinePropertiesFrame Frame;
 	            // Ancestor is null when the filer has no ancestor or the ancestor is not a
 	            // TDataModule. The Is*Stored checks then fall back to their defaults.
-	            _r.Ancestor = Filer.Ancestor as TDataModule;
-	            Filer.DefineProperty("Height",new TReaderProc(ReadHeight),new TWriterProc(WriteHeight),IsHeightStored(this,ref _r));
-	            Filer.DefineProperty("HorizontalOffset",new TReaderProc(ReadHorizontalOffset),new TWriterProc(WriteHorizontalOffset),IsHorizontalOffsetStored(this,ref _r));
+	            Frame.Ancestor = Filer.Ancestor as TDataModule;
+	            Filer.DefineProperty("Height",new TReaderProc(ReadHeight),new TWriterProc(WriteHeight),IsHeightStored(this,ref Frame));
+	            Filer.DefineProperty("HorizontalOffset",new TReaderProc(ReadHorizontalOffset),new TWriterProc(WriteHorizontalOffset),IsHorizontalOffsetStored(this,ref Frame));
 	            // OldCreateOrder is read and discarded so streams containing it still load. It has
 	            // no writer and is never stored.
 	            Filer.DefineProperty("OldCreateOrder",new TReaderProc(IgnoreIdent),null,false);
-	            Filer.DefineProperty("VerticalOffset",new TReaderProc(ReadVerticalOffset),new TWriterProc(WriteVerticalOffset),IsVerticalOffsetStored(this,ref _r));
-	            Filer.DefineProperty("Width",new TReaderProc(ReadWidth),new TWriterProc(WriteWidth),IsWidthStored(this,ref _r));
+	            Filer.DefineProperty("VerticalOffset",new TReaderProc(ReadVerticalOffset),new TWriterProc(WriteVerticalOffset),IsVerticalOffsetStored(this,ref Frame));
+	            Filer.DefineProperty("Width",new TReaderProc(ReadWidth),new TWriterProc(WriteWidth),IsWidthStored(this,ref Frame));
 	        }
-	        void ab.DefineProperties(TFiler Filer)
+	        void IPersistentMethods.DefineProperties(TFiler Filer)
 	        {
 	            this.DefineProperties(Filer);
 	        }
@@ -331,7 +331,7 @@ namespace Borland.Vcl
 	        #region Closure-related methods and nested classes
 	        [System.Runtime.InteropServices.ComVisibleAttribute(false)]
 	        [CLSCompliant(false)]
-	        public class TDataModuleMeta : Borland.Delphi.c
+	        public class TDataModuleMeta : Borland.Delphi.TClass
 	        {
 	            public static TDataModule.TDataModuleMeta Instance;
 			    #region _decl
@@ -366,9 +366,9 @@ namespace Borland.Vcl
                     return Result;
 			    }
 
-			    public virtual object CreateNewInstance(Component AOwner,[DefaultParameterValue(0)] int Dummy,[In] [DefaultParameterValue(TDataModule.TCreateNewKind.Default)] TDataModule.TCreateNewKind b)
+			    public virtual object CreateNewInstance(Component AOwner,[DefaultParameterValue(0)] int Dummy,[In] [DefaultParameterValue(TDataModule.TCreateNewKind.Default)] TDataModule.TCreateNewKind Kind)
 			    {
-			        object Result = new TDataModule(AOwner,Dummy,b);
+			        object Result = new TDataModule(AOwner,Dummy,Kind);
 			        return Result;
 			    }
 	
@@ -463,7 +463,7 @@ namespace Borland.Vcl
 	                    do
 	                    {
 	                        n = TComponentHelper.get_Components(this,iTmp2);
-	                        if (!(Borland.Delphi.Units.System.api(n,typeof(TComponentHelper)) as q).HasParent())
+	                        if (!(Borland.Delphi.Units.System.HelperInterface(n,typeof(TComponentHelper)) as IComponentMethods).HasParent())
 	                        {
 	                            Proc(n);
 	                        }
@@ -493,7 +493,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.SetName(this,NewName);
 	        }
-	        void q.SetName(string NewName)
+	        void IComponentMethods.SetName(string NewName)
 	        {
 	            this.SetName(NewName);
 	        }
@@ -528,7 +528,7 @@ namespace Borland.Vcl
 	        {
 	            return TComponentHelper.GetChildOwner(this);
 	        }
-	        Component q.GetChildOwner()
+	        Component IComponentMethods.GetChildOwner()
 	        {
 	            return this.GetChildOwner();
 	        }
@@ -537,7 +537,7 @@ namespace Borland.Vcl
 	        {
 	            return TComponentHelper.GetChildParent(this);
 	        }
-	        Component q.GetChildParent()
+	        Component IComponentMethods.GetChildParent()
 	        {
 	            return this.GetChildParent();
 	        }
@@ -546,7 +546,7 @@ namespace Borland.Vcl
 	        {
 	            return TComponentHelper.GetOwner(this);
 	        }
-	        MarshalByRefObject ab.GetOwner()
+	        MarshalByRefObject IPersistentMethods.GetOwner()
 	        {
 	            return this.GetOwner();
 	        }
@@ -565,7 +565,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.Loaded(this);
 	        }
-	        void q.Loaded()
+	        void IComponentMethods.Loaded()
 	        {
 	            this.Loaded();
 	        }
@@ -574,7 +574,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.Notification(this,AComponent,Operation);
 	        }
-	        void q.Notification(Component AComponent,TOperation Operation)
+	        void IComponentMethods.Notification(Component AComponent,TOperation Operation)
 	        {
 	            this.Notification(AComponent,Operation);
 	        }
@@ -583,7 +583,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.PaletteCreated(this);
 	        }
-	        void q.PaletteCreated()
+	        void IComponentMethods.PaletteCreated()
 	        {
 	            this.PaletteCreated();
 	        }
@@ -592,7 +592,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.ReadState(this,Reader);
 	        }
-	        void q.ReadState(TReader Reader)
+	        void IComponentMethods.ReadState(TReader Reader)
 	        {
 	            this.ReadState(Reader);
 	        }
@@ -621,7 +621,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.SetChildOrder(this,Child,Order);
 	        }
-	        void q.SetChildOrder(Component Child,int Order)
+	        void IComponentMethods.SetChildOrder(Component Child,int Order)
 	        {
 	            this.SetChildOrder(Child,Order);
 	        }
@@ -630,7 +630,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.Updating(this);
 	        }
-	        void q.Updating()
+	        void IComponentMethods.Updating()
 	        {
 	            this.Updating();
 	        }
@@ -639,7 +639,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.Updated(this);
 	        }
-	        void q.Updated()
+	        void IComponentMethods.Updated()
 	        {
 	            this.Updated();
 	        }
@@ -648,7 +648,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.ValidateRename(this,AComponent,CurName,NewName);
 	        }
-	        void q.ValidateRename(Component AComponent,string CurName,string NewName)
+	        void IComponentMethods.ValidateRename(Component AComponent,string CurName,string NewName)
 	        {
 	            this.ValidateRename(AComponent,CurName,NewName);
 	        }
@@ -657,7 +657,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.ValidateContainer(this,AComponent);
 	        }
-	        void q.ValidateContainer(Component AComponent)
+	        void IComponentMethods.ValidateContainer(Component AComponent)
 	        {
 	            this.ValidateContainer(AComponent);
 	        }
@@ -666,7 +666,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.ValidateInsert(this,AComponent);
 	        }
-	        void q.ValidateInsert(Component AComponent)
+	        void IComponentMethods.ValidateInsert(Component AComponent)
 	        {
 	            this.ValidateInsert(AComponent);
 	        }
@@ -675,7 +675,7 @@ namespace Borland.Vcl
 	        {
 	            TComponentHelper.WriteState(this,Writer);
 	        }
-	        void q.WriteState(TWriter Writer)
+	        void IComponentMethods.WriteState(TWriter Writer)
 	        {
 	            this.WriteState(Writer);
 	        }
@@ -779,7 +779,7 @@ namespace Borland.Vcl
 	        {
 	            TPersistentHelper.AssignTo(this,Dest);
 	        }
-	        void ab.AssignTo(MarshalByRefObject Dest)
+	        void IPersistentMethods.AssignTo(MarshalByRefObject Dest)
 	        {
 	            this.AssignTo(Dest);
 	        }
@@ -799,8 +799,8 @@ namespace Borland.Vcl
 	            TObjectHelper.Free(this);
 	        }
 
-	        [return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.c))]
-	        public Borland.Delphi.c ClassType()
+	        [return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.TClass))]
+	        public Borland.Delphi.TClass ClassType()
 	        {
 	            return TObjectHelper.ClassType(this);
 	        }
@@ -816,8 +816,8 @@ namespace Borland.Vcl
 	          return Borland.Delphi.TObjectHelper.ClassNameIs(Self,Name);
 	        }
 	        [Borland.Delphi.TMethodAttribute(4)]
-	        [return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.c))]
-	        public static Borland.Delphi.c ClassParent(TDataModule.TDataModuleMeta Self)
+	        [return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.TClass))]
+	        public static Borland.Delphi.TClass ClassParent(TDataModule.TDataModuleMeta Self)
 	        {
 	          return Borland.Delphi.TObjectHelper.ClassParent(Self);
 	        }
@@ -827,7 +827,7 @@ namespace Borland.Vcl
 	          return Borland.Delphi.TObjectHelper.ClassInfo(Self);
 	        }
 	        [Borland.Delphi.TMethodAttribute(4)]
-	        public static bool InheritsFrom(TDataModule.TDataModuleMeta Self,Borland.Delphi.c AClass)
+	        public static bool InheritsFrom(TDataModule.TDataModuleMeta Self,Borland.Delphi.TClass AClass)
 	        {
 	          return Borland.Delphi.TObjectHelper.InheritsFrom(Self,AClass);
 	        }
@@ -855,12 +855,12 @@ namespace Borland.Vcl
 	        /// With an ancestor, width is stored only when it differs from the ancestor's width.
 	        /// Without one, it is always stored.
 	        /// </summary>
-	        private static bool IsWidthStored([In] TDataModule Self,[In] ref bw b)
+	        private static bool IsWidthStored([In] TDataModule Self,[In] ref DefinePropertiesFrame Frame)
 	        {
 	            bool Result = true;
-	            if (b.Ancestor != null)
+	            if (Frame.Ancestor != null)
 	            {
-	                Result = Self.FDesignSize.X != b.Ancestor.FDesignSize.X;
+	                Result = Self.FDesignSize.X != Frame.Ancestor.FDesignSize.X;
 	            }
 	            return Result;
 	        }
@@ -870,12 +870,12 @@ namespace Borland.Vcl
 	        /// stored only when non-zero; for example, an X of 0 is omitted and an X of 12 is
 	        /// written.
 	        /// </summary>
-	        private static bool IsHorizontalOffsetStored([In] TDataModule Self,[In] ref bw b)
+	        private static bool IsHorizontalOffsetStored([In] TDataModule Self,[In] ref DefinePropertiesFrame Frame)
 	        {
 	            bool Result;
-	            if (b.Ancestor != null)
+	            if (Frame.Ancestor != null)
 	            {
-	                Result = Self.FDesignOffset.X != b.Ancestor.FDesignOffset.X;
+	                Result = Self.FDesignOffset.X != Frame.Ancestor.FDesignOffset.X;
 	            }
 	            else
 	            {
@@ -887,12 +887,12 @@ namespace Borland.Vcl
 	        /// <summary>
 	        /// Same rule as the horizontal offset, applied to Y.
 	        /// </summary>
-	        private static bool IsVerticalOffsetStored([In] TDataModule Self,[In] ref bw b)
+	        private static bool IsVerticalOffsetStored([In] TDataModule Self,[In] ref DefinePropertiesFrame Frame)
 	        {
 	            bool Result;
-	            if (b.Ancestor != null)
+	            if (Frame.Ancestor != null)
 	            {
-	                Result = Self.FDesignOffset.Y != b.Ancestor.FDesignOffset.Y;
+	                Result = Self.FDesignOffset.Y != Frame.Ancestor.FDesignOffset.Y;
 	            }
 	            else
 	            {
@@ -904,12 +904,12 @@ namespace Borland.Vcl
 	        /// <summary>
 	        /// Same rule as width: always stored when there is no ancestor.
 	        /// </summary>
-	        private static bool IsHeightStored([In] TDataModule Self,[In] ref bw b)
+	        private static bool IsHeightStored([In] TDataModule Self,[In] ref DefinePropertiesFrame Frame)
 	        {
 	            bool Result = true;
-	            if (b.Ancestor != null)
+	            if (Frame.Ancestor != null)
 	            {
-	                Result = Self.FDesignSize.Y != b.Ancestor.FDesignSize.Y;
+	                Result = Self.FDesignSize.Y != Frame.Ancestor.FDesignSize.Y;
 	            }
 	            return Result;
 	        }
@@ -1030,7 +1030,7 @@ namespace cslicences
         }
         [System.Runtime.InteropServices.ComVisibleAttribute(false)]
         [CLSCompliant(false)]
-        public class csLicenseProviderMeta : Borland.Delphi.c
+        public class csLicenseProviderMeta : Borland.Delphi.TClass
         {
             public static csLicenseProvider.csLicenseProviderMeta Instance;
 		    #region _create/_destroy
@@ -1121,7 +1121,7 @@ namespace cslicences
 	    }
 	    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
 	    [CLSCompliant(false)]
-	    public class csLicenseMeta : Borland.Delphi.c
+	    public class csLicenseMeta : Borland.Delphi.TClass
 	    {
 	        public static csLicense.csLicenseMeta Instance;
 		    #region _create/_destroy

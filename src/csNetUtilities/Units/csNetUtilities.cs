@@ -114,7 +114,7 @@ namespace csNetUtilities.Units
             {
                 if (Colour[0] == '#' || Colour[0] == '$')
                 {
-                    Result = Borland.Delphi.Units.System.arg(Colour, 2, Colour.Length - 1);
+                    Result = Borland.Delphi.Units.System.Copy(Colour, 2, Colour.Length - 1);
                 }
             }
             Result = StringReplace(Result, "o", "0", rfReplaceAll | rfIgnoreCase);
@@ -130,14 +130,14 @@ namespace csNetUtilities.Units
         {
             int IntX;
             long Result;
-            var I = Borland.Delphi.Units.System.aoa(X);
+            var I = Borland.Delphi.Units.System.Trunc(X);
             if (X == (double)(I))
             {
-                Result = Borland.Delphi.Units.System.aoa(X);
+                Result = Borland.Delphi.Units.System.Trunc(X);
             }
             else
             {
-                IntX = (int)(Borland.Delphi.Units.System.aoa(X));
+                IntX = (int)(Borland.Delphi.Units.System.Trunc(X));
                 if (RoundUp)
                 {
                     if (X >= (double)(IntX + 0.5))
@@ -165,14 +165,14 @@ namespace csNetUtilities.Units
         {
             int IntX;
             long Result;
-            var I = Borland.Delphi.Units.System.aoa(X);
+            var I = Borland.Delphi.Units.System.Trunc(X);
             if (X == (double)(I))
             {
-                Result = Borland.Delphi.Units.System.aoa(X);
+                Result = Borland.Delphi.Units.System.Trunc(X);
             }
             else
             {
-                IntX = (int)(Borland.Delphi.Units.System.aoa(X));
+                IntX = (int)(Borland.Delphi.Units.System.Trunc(X));
                 if (RoundUp)
                 {
                     if (X >= (double)(IntX + 0.5))
@@ -200,14 +200,14 @@ namespace csNetUtilities.Units
         {
             int IntX;
             long Result;
-            var I = Borland.Delphi.Units.System.aoa(X);
+            var I = Borland.Delphi.Units.System.Trunc(X);
             if (X == (double)(I))
             {
-                Result = Borland.Delphi.Units.System.aoa(X);
+                Result = Borland.Delphi.Units.System.Trunc(X);
             }
             else
             {
-                IntX = (int)(Borland.Delphi.Units.System.aoa(X));
+                IntX = (int)(Borland.Delphi.Units.System.Trunc(X));
                 if (RoundUp)
                 {
                     if (X >= (double)(IntX + 0.5))
@@ -241,16 +241,16 @@ namespace csNetUtilities.Units
             Colour = RemoveHash(Colour);
             try
             {
-                string R = Borland.Delphi.Units.System.arg(Colour, 1, 2);
-                string G = Borland.Delphi.Units.System.arg(Colour, 3, 2);
-                string B = Borland.Delphi.Units.System.arg(Colour, 5, 2);
+                string R = Borland.Delphi.Units.System.Copy(Colour, 1, 2);
+                string G = Borland.Delphi.Units.System.Copy(Colour, 3, 2);
+                string B = Borland.Delphi.Units.System.Copy(Colour, 5, 2);
                 Result = StringToColor("$00" + B + G + R);
             }
             catch (Exception E)
             {
-                Borland.Delphi.Units.System.anx = E;
+                Borland.Delphi.Units.System.ExceptObject = E;
                 Result = clBlack;
-                Borland.Delphi.Units.System.anx = null;
+                Borland.Delphi.Units.System.ExceptObject = null;
             }
             return Result;
         }
@@ -266,9 +266,9 @@ namespace csNetUtilities.Units
             System.Drawing.Color Result;
             try
             {
-                string R = Borland.Delphi.Units.System.arg(Colour, 1, 2);
-                string G = Borland.Delphi.Units.System.arg(Colour, 3, 2);
-                string B = Borland.Delphi.Units.System.arg(Colour, 5, 2);
+                string R = Borland.Delphi.Units.System.Copy(Colour, 1, 2);
+                string G = Borland.Delphi.Units.System.Copy(Colour, 3, 2);
+                string B = Borland.Delphi.Units.System.Copy(Colour, 5, 2);
                 DelphiColour = StringToColor("$00" + B + G + R);
                 // Unpacks the reversed TColor back into red, green and blue, starting from the low
                 // byte.
@@ -279,9 +279,9 @@ namespace csNetUtilities.Units
             }
             catch (Exception E)
             {
-                Borland.Delphi.Units.System.anx = E;
+                Borland.Delphi.Units.System.ExceptObject = E;
                 Result = System.Drawing.Color.Black;
-                Borland.Delphi.Units.System.anx = null;
+                Borland.Delphi.Units.System.ExceptObject = null;
             }
             return Result;
         }
@@ -296,7 +296,7 @@ namespace csNetUtilities.Units
             int pos = LastDelimiter("=", StringList.get_Strings(Index)) + 1;
             string x = StringList.get_Strings(Index);
             int count = pos;
-            Result = Borland.Delphi.Units.System.arg(x, count, (x?.Length ?? 0) - pos + 1);
+            Result = Borland.Delphi.Units.System.Copy(x, count, (x?.Length ?? 0) - pos + 1);
             return Result;
         }
 

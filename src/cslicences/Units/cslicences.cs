@@ -7,12 +7,12 @@ namespace cslicences.Units {
             // Forces the Delphi runtime System unit's static constructor to run first, before this
             // unit initializes.
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::Borland.Delphi.Units.System).TypeHandle);
-            avt();
+            Initialization();
         }
-        public static void avt() {
+        public static void Initialization() {
         }
 
-        private static class qi {
+        private static class UnitTypes {
             private static csLicenseProvider csLicenseProvider;
             private static csLicense csLicense;
             private static csASPNetGraphLicenseProvider csASPNetGraphLicenseProvider;
