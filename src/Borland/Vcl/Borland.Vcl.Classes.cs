@@ -15,27 +15,18 @@ using Borland.Vcl.Units;
 
 namespace Borland.Vcl
 {
-        #region _decl
-
         [Borland.Delphi.TUnitName("Borland.Vcl.Classes")]
 	    [RootDesignerSerializer("","",false)]
 	    [ToolboxItem(false)]
 	    public partial class TDataModule : Component, System.IDisposable, IComponentMethods, IPersistentMethods
 	    {
-	        #region _decl
-	        #endregion
-        
-	        #region _fields
 	        internal TPoint FDesignSize;
 	        internal TPoint FDesignOffset;
 	        internal TNotifyEvent FOnCreate;
 	        internal TNotifyEvent FOnDestroy;
         
 	        protected internal bool Disposed_;
-	        #endregion
 
-	        #region Construction/Destruction
-	        
 	        [Borland.Delphi.TIdentifier("CreateNew")]
 	        public TDataModule(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TDataModule.TCreateNewKind.Default)] TDataModule.TCreateNewKind Kind)
 	        {
@@ -56,10 +47,6 @@ namespace Borland.Vcl
 	            DoCreate();
 	        }
         
-	        #endregion
-
-	        #region Properities
-
 	        [System.ComponentModel.Browsable(false)]
 	        public TPoint DesignOffset
 	        {
@@ -181,9 +168,7 @@ namespace Borland.Vcl
 	                SetTag(value);
 	            }
 	        }
-	        #endregion
         
-	        #region Conversion-specific
 	        internal void IgnoreIdent(TReader Reader)
 	        {
 	            Reader.ReadIdent();
@@ -326,23 +311,11 @@ namespace Borland.Vcl
 	            return Result;
 	        }
         
-	        #endregion
-        
-	        #region Closure-related methods and nested classes
 	        [System.Runtime.InteropServices.ComVisibleAttribute(false)]
 	        [CLSCompliant(false)]
 	        public class TDataModuleMeta : Borland.Delphi.TClass
 	        {
 	            public static TDataModule.TDataModuleMeta Instance;
-			    #region _decl
-
-			    #endregion
-
-			    #region _fields
-
-			    #endregion
-
-			    #region _create/_destroy
 
 			    public TDataModuleMeta()
 			    {
@@ -357,9 +330,7 @@ namespace Borland.Vcl
 			        Instance = new TDataModule.TDataModuleMeta();
 			        RuntimeHelpers.RunClassConstructor(typeof(TDataModule).TypeHandle);
 			    }
-			    #endregion
 
-			    #region methods
 			    public virtual object CreateInstance(Component AOwner)
 			    {
 			        object Result = new TDataModule(AOwner);
@@ -376,12 +347,6 @@ namespace Borland.Vcl
 			    {
 			        TComponentHelper.UpdateRegistry(this,Register,ClassID,ProgID);
 			    }
-
-			    #endregion
-
-			    #region otherFieldDeclarations
-
-			    #endregion
 	        } // TDataModuleMeta
 
 	        /// <summary>
@@ -391,9 +356,7 @@ namespace Borland.Vcl
 	        {
 	            Default = 0,
 	        } // TCreateNewKind
-	        #endregion
 
-	        #region OptimisticSynchronizeStuff
 	        public void Dispatch(ref object Message)
 	        {
 	            TObjectHelper.Dispatch(this,ref Message);
@@ -403,9 +366,7 @@ namespace Borland.Vcl
 	        {
 	            return TObjectHelper.FieldAddress(this,AName);
 	        }
-	        #endregion
 
-	        #region methods
 	        /// <summary>
 	        /// Runs the teardown once, while holding the writer lock on GlobalNameSpace.
 	        /// </summary>
@@ -473,9 +434,6 @@ namespace Borland.Vcl
 	            }
 	        }
 
-	        #endregion
-	
-	        #region Converted-code methods
 	        [return: TComponentName]
 	        protected internal string GetName()
 	        {
@@ -913,10 +871,8 @@ namespace Borland.Vcl
 	            }
 	            return Result;
 	        }
-	        #endregion
         
         }
-	    #endregion
 }
 
 namespace cslicences
