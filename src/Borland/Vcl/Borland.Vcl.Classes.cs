@@ -877,14 +877,9 @@ namespace Borland.Vcl
 
 namespace cslicences
 {
-    #region _decl
     [Borland.Delphi.TUnitName("cslicences")]
     public class csLicenseProvider : System.ComponentModel.LicFileLicenseProvider
     {
-        #region _decl
-        #endregion
-
-        #region methods
         public override System.ComponentModel.License GetLicense(System.ComponentModel.LicenseContext Context,System.Type AType,object Instance,bool AllowExceptions)
         {
             csLicense Result = null;
@@ -976,7 +971,6 @@ namespace cslicences
             }
             return GetLicense;
         }
-        #endregion
         /// <summary>
         /// Forces the cslicences unit's static initialization before the provider is used.
         /// </summary>
@@ -989,7 +983,6 @@ namespace cslicences
         public class csLicenseProviderMeta : Borland.Delphi.TClass
         {
             public static csLicenseProvider.csLicenseProviderMeta Instance;
-		    #region _create/_destroy
 
 		    public csLicenseProviderMeta()
 		    {
@@ -1001,37 +994,20 @@ namespace cslicences
 		        Instance = new csLicenseProvider.csLicenseProviderMeta();
 		        RuntimeHelpers.RunClassConstructor(typeof(csLicenseProvider).TypeHandle);
 		    }
-		    #endregion
 
-		    #region methods
 		    public virtual object CreateInstance()
 		    {
 		        object Result = new csLicenseProvider();
                 return Result;
 		    }
-		
-		    #endregion
-
-		    #region OtherDecl
-		    #endregion
         }
-
-	    #endregion
     }
-    #region _decl
     [Borland.Delphi.TUnitName("cslicences")]
     public class csLicense : System.ComponentModel.License
     {
-        #region _decl
-        #endregion
-        
-	    #region _fields
 	    internal csLicenseProvider FOwner;
 	    internal string FKey;
-	    #endregion
 
-	    #region Construction/Destruction
-	    
 	    /// <summary>
 	    /// Key is kept as given and may be null when the licence comes from the runtime branch that
 	    /// reads no file.
@@ -1042,9 +1018,6 @@ namespace cslicences
 	        FKey = Key;
 	    }
 
-	    #endregion
-
-	    #region Properities
 	    /// <summary>
 	    /// Returns the stored key unchanged, null included.
 	    /// </summary>
@@ -1058,9 +1031,6 @@ namespace cslicences
 	        }
 	    }
 
-	    #endregion
-        
-	    #region Closure-related methods and nested classes
 	    /// <summary>
 	    /// Holds no resources, so there is nothing to release.
 	    /// </summary>
@@ -1080,7 +1050,6 @@ namespace cslicences
 	    public class csLicenseMeta : Borland.Delphi.TClass
 	    {
 	        public static csLicense.csLicenseMeta Instance;
-		    #region _create/_destroy
 
 		    public csLicenseMeta()
 		    {
@@ -1092,29 +1061,17 @@ namespace cslicences
 		        Instance = new csLicense.csLicenseMeta();
 		        RuntimeHelpers.RunClassConstructor(typeof(csLicense).TypeHandle);
 		    }
-		    #endregion
 
-		    #region methods
 		    public virtual object CreateInstance(csLicenseProvider Owner,string Key)
 		    {
 		        object Result = new csLicense(Owner,Key);
 		        return Result;
 		    }
-		
-		    #endregion
-
-		    #region OtherDecl
-		    #endregion
 	    } // csLicenseMeta
-
-	    #endregion
     }
-    #endregion
-    #region _decl
     [Borland.Delphi.TUnitName("cslicences")]
     public class csASPNetGraphLicenseProvider : csLicenseProvider
     {
-        #region methods
         /// <summary>
         /// Replaces the key check inherited from LicFileLicenseProvider. GetLicense calls this once
         /// for whichever file it finds.
@@ -1135,7 +1092,6 @@ namespace cslicences
             }
             return IsKeyValid;
         }
-        #endregion
         static csASPNetGraphLicenseProvider()
         {
             RuntimeHelpers.RunClassConstructor(typeof(cslicences.Units.cslicences).TypeHandle);
@@ -1148,7 +1104,6 @@ namespace cslicences
             /// Hides the base metaclass Instance. Each level keeps its own singleton.
             /// </summary>
             public static new csASPNetGraphLicenseProvider.csASPNetGraphLicenseProviderMeta Instance;
-		    #region _create/_destroy
 
 		    public csASPNetGraphLicenseProviderMeta()
 		    {
@@ -1164,21 +1119,12 @@ namespace cslicences
 		        Instance = new csASPNetGraphLicenseProvider.csASPNetGraphLicenseProviderMeta();
 		        RuntimeHelpers.RunClassConstructor(typeof(csASPNetGraphLicenseProvider).TypeHandle);
 		    }
-		    #endregion
 
-		    #region methods
 		    public virtual object CreateInstance()
 		    {
 		        object Result = new csASPNetGraphLicenseProvider();
                 return Result;
 		    }
-		
-		    #endregion
-
-		    #region OtherDecl
-		    #endregion
         }
-
-	    #endregion
     }
 }
