@@ -52,8 +52,7 @@ namespace Borland.Vcl
 	        {
 	            get
 	            {
-	                TPoint Result = FDesignOffset;
-	                return Result;
+	                return FDesignOffset;
 	            }
 	            set
 	            {
@@ -66,8 +65,7 @@ namespace Borland.Vcl
 	        {
 	            get
 	            {
-	                TPoint Result = FDesignSize;
-	                return Result;
+	                return FDesignSize;
 	            }
 	            set
 	            {
@@ -82,9 +80,7 @@ namespace Borland.Vcl
 	        [MethodImpl(MethodImplOptions.Synchronized)]
 	        public TNotifyEvent get_OnCreate()
 	        {
-	            TNotifyEvent Result;
-	            Result = FOnCreate;
-	            return Result;
+	            return FOnCreate;
 	        }
         
 	        [MethodImpl(MethodImplOptions.Synchronized)]
@@ -120,9 +116,7 @@ namespace Borland.Vcl
 	        [MethodImpl(MethodImplOptions.Synchronized)]
 	        public TNotifyEvent get_OnDestroy()
 	        {
-	            TNotifyEvent Result;
-	            Result = FOnDestroy;
-	            return Result;
+	            return FOnDestroy;
 	        }
         
 	        [MethodImpl(MethodImplOptions.Synchronized)]
@@ -159,8 +153,7 @@ namespace Borland.Vcl
 	            [return: Variant]
 	            get
 	            {
-	                object Result = GetTag();
-	                return Result;
+	                return GetTag();
 	            }
 	            [param: Variant]
 	            set
@@ -333,14 +326,12 @@ namespace Borland.Vcl
 
 			    public virtual object CreateInstance(Component AOwner)
 			    {
-			        object Result = new TDataModule(AOwner);
-                    return Result;
+			        return new TDataModule(AOwner);
 			    }
 
 			    public virtual object CreateNewInstance(Component AOwner,[DefaultParameterValue(0)] int Dummy,[In] [DefaultParameterValue(TDataModule.TCreateNewKind.Default)] TDataModule.TCreateNewKind Kind)
 			    {
-			        object Result = new TDataModule(AOwner,Dummy,Kind);
-			        return Result;
+			        return new TDataModule(AOwner,Dummy,Kind);
 			    }
 	
 			    protected internal virtual void UpdateRegistry(bool Register,[In] string ClassID,[In] string ProgID)
@@ -443,8 +434,7 @@ namespace Borland.Vcl
 	        [return: TComponentName]
 	        public string get_Name()
 	        {
-	            string Result = GetName();
-	            return Result;
+	            return GetName();
 	        }
 
 	        protected internal virtual void SetName([In] [TComponentName] string NewName)
