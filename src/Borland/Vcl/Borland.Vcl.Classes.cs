@@ -987,8 +987,7 @@ namespace cslicences
 
 		    public virtual object CreateInstance()
 		    {
-		        object Result = new csLicenseProvider();
-                return Result;
+		        return new csLicenseProvider();
 		    }
         }
     }
@@ -1016,8 +1015,7 @@ namespace cslicences
 	    {
 	        get
 	        {
-	            string Result = FKey;
-	            return Result;
+	            return FKey;
 	        }
 	    }
 
@@ -1054,8 +1052,7 @@ namespace cslicences
 
 		    public virtual object CreateInstance(csLicenseProvider Owner,string Key)
 		    {
-		        object Result = new csLicense(Owner,Key);
-		        return Result;
+		        return new csLicense(Owner,Key);
 		    }
 	    } // csLicenseMeta
     }
@@ -1112,8 +1109,7 @@ namespace cslicences
 
 		    public virtual object CreateInstance()
 		    {
-		        object Result = new csASPNetGraphLicenseProvider();
-                return Result;
+		        return new csASPNetGraphLicenseProvider();
 		    }
         }
     }
