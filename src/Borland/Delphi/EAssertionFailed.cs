@@ -55,20 +55,17 @@ namespace Borland.Delphi
 
       public virtual object Create()
       {
-        object b = new EAssertionFailed();
-        return b;
+        return new EAssertionFailed();
       }
 
       public virtual object Create(string message)
       {
-        object b = new EAssertionFailed(message);
-        return b;
+        return new EAssertionFailed(message);
       }
 
       public virtual object Create(string message, Exception innerException)
       {
-        object b = new EAssertionFailed(message, innerException);
-        return b;
+        return new EAssertionFailed(message, innerException);
       }
     }
   }

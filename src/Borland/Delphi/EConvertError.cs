@@ -47,23 +47,17 @@ namespace Borland.Delphi
             /// </summary>
             public virtual object Create()
             {
-                object result;
-                result = new Borland.Delphi.EConvertError();
-                return result;
+                return new Borland.Delphi.EConvertError();
             }
 
             public virtual object Create(string message)
             {
-                object result;
-                result = new Borland.Delphi.EConvertError(message);
-                return result;
+                return new Borland.Delphi.EConvertError(message);
             }
 
             public virtual object Create(string message, System.Exception innerException)
             {
-                object result;
-                result = new Borland.Delphi.EConvertError(message, innerException);
-                return result;
+                return new Borland.Delphi.EConvertError(message, innerException);
             }
 
         } /* End of class MetaEConvertError */
