@@ -365,11 +365,11 @@ namespace Borland.Vcl
 	        {
 	            if (!Disposed_)
 	            {
-	                var pTmp1 = Borland.Vcl.Units.Classes.GlobalNameSpace;
+	                var NameSpaceLock = Borland.Vcl.Units.Classes.GlobalNameSpace;
 	                // The int.MaxValue timeout, about 24.8 days in milliseconds, makes the wait
 	                // effectively unbounded. Upgrading also works when the thread already holds a
 	                // reader lock.
-	                LockCookie tLock = pTmp1.UpgradeToWriterLock(int.MaxValue);
+	                LockCookie tLock = NameSpaceLock.UpgradeToWriterLock(int.MaxValue);
                     try
                     {
                         // OnDestroy fires first, while owned components still exist.
@@ -385,7 +385,7 @@ namespace Borland.Vcl
                     {
                         // Restores whatever lock state the thread had before the upgrade, even if
                         // teardown throws.
-                        pTmp1.DowngradeFromWriterLock(ref tLock);
+                        NameSpaceLock.DowngradeFromWriterLock(ref tLock);
                     }
 	                // Set only after the locked block completes. If base.Dispose throws, the flag
 	                // stays false and a later call runs the teardown again.
@@ -402,25 +402,25 @@ namespace Borland.Vcl
 	            TComponentHelper.GetChildren(this,Proc,Root);
 	            if (object.Equals(Root,this))
 	            {
-	                int _temp_1;
-	                int iTmp1;
-	                Component n = null;
-	                _temp_1 = TComponentHelper.get_ComponentCount(this) - 1;
-	                int iTmp2= 0;
+	                int LastIndex;
+	                int StopIndex;
+	                Component Child = null;
+	                LastIndex = TComponentHelper.get_ComponentCount(this) - 1;
+	                int I = 0;
 	                // With no owned components the count minus one is -1, so the loop body never
 	                // runs.
-	                if (_temp_1 >= iTmp2)
+	                if (LastIndex >= I)
 	                {
-	                    iTmp1 = _temp_1 + 1;
+	                    StopIndex = LastIndex + 1;
 	                    do
 	                    {
-	                        n = TComponentHelper.get_Components(this,iTmp2);
-	                        if (!(Borland.Delphi.Units.System.HelperInterface(n,typeof(TComponentHelper)) as IComponentMethods).HasParent())
+	                        Child = TComponentHelper.get_Components(this,I);
+	                        if (!(Borland.Delphi.Units.System.HelperInterface(Child,typeof(TComponentHelper)) as IComponentMethods).HasParent())
 	                        {
-	                            Proc(n);
+	                            Proc(Child);
 	                        }
-	                        iTmp2 += 1;
-	                    } while (iTmp2 != iTmp1);
+	                        I += 1;
+	                    } while (I != StopIndex);
 	                }
 	            }
 	        }
