@@ -219,11 +219,11 @@ namespace Borland.Vcl
 	                {
 	                    FOnCreate(this);
 	                }
-	                catch (System.Exception __Exception)
+	                catch (System.Exception E)
 	                {
 	                    // Exceptions thrown as non-Exception objects arrive wrapped. The original
 	                    // thrown object is unwrapped so handlers see what was actually thrown.
-	                    object Exceptobj = __Exception is RuntimeWrappedException ? ((RuntimeWrappedException)__Exception).WrappedException : __Exception;
+	                    object Exceptobj = E is RuntimeWrappedException ? ((RuntimeWrappedException)E).WrappedException : E;
                         Borland.Delphi.Units.System.ExceptObject = Exceptobj;
 	                    if (!HandleCreateException())
 	                    {
@@ -248,9 +248,9 @@ namespace Borland.Vcl
 	                {
 	                    FOnDestroy(this);
 	                }
-	                catch (System.Exception __Exception)
+	                catch (System.Exception E)
 	                {
-	                    object Exceptobj = __Exception is RuntimeWrappedException ? ((RuntimeWrappedException)__Exception).WrappedException : __Exception;
+	                    object Exceptobj = E is RuntimeWrappedException ? ((RuntimeWrappedException)E).WrappedException : E;
                         Borland.Delphi.Units.System.ExceptObject = Exceptobj;
 	                    if (Borland.Vcl.Units.Classes.ApplicationHandleException != null)
 	                    {
