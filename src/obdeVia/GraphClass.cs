@@ -428,7 +428,7 @@ namespace obdeVia
 			// TTextAlign is declared in the same order as the cases below.
 			get
 			{
-				return (System.Int32) (int) FGraph.LegendAlign;
+				return (int) FGraph.LegendAlign;
 			}
 			set
 			{
@@ -573,7 +573,7 @@ namespace obdeVia
 		{
 			get
 			{
-				return (System.Int32) (int) FGraph.TitleTextAlign;
+				return (int) FGraph.TitleTextAlign;
 			}
 			set
 			{
@@ -878,7 +878,7 @@ namespace obdeVia
 			{
 				// The getter returns the TPenStyle underlying integer, which is the number the
 				// setter takes.
-				return (System.Int32) (int) FGraph.GridStyle;
+				return (int) FGraph.GridStyle;
 			}
 			set
 			{
@@ -1011,7 +1011,7 @@ namespace obdeVia
 		{
 			get
 			{
-				return (System.Int32) (int) FGraph.PointStyle;
+				return (int) FGraph.PointStyle;
 			}
 			set
 			{
@@ -1503,7 +1503,7 @@ namespace obdeVia
 		{
 			get
 			{
-				return (System.Int32) (int) FGraph.LineGraphTextAlign;
+				return (int) FGraph.LineGraphTextAlign;
 			}
 			set
 			{
@@ -1698,7 +1698,7 @@ namespace obdeVia
 		{
 			get
 			{
-				return (System.Int32) (int) FGraph.DateTimeFormat;
+				return (int) FGraph.DateTimeFormat;
 			}
 			set
 			{
@@ -1778,7 +1778,7 @@ namespace obdeVia
 		{
 			get
 			{
-				return (System.Int32) (int) FGraph.StackedTextAlign;
+				return (int) FGraph.StackedTextAlign;
 			}
 			set
 			{
@@ -1858,7 +1858,7 @@ namespace obdeVia
 		{
 			get
 			{
-				return (System.Int32) (int) FGraph.GraphType;
+				return (int) FGraph.GraphType;
 			}
 			set
 			{
