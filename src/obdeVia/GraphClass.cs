@@ -1997,27 +1997,27 @@ namespace obdeVia
 		/// Coordinates and Thickness are forwarded unchanged.
 		/// </summary>
 		public void  AddExtraLine(System.Int32 X1, System.Int32 Y1, System.Int32 X2, System.Int32 Y2, System.Int32 Thickness, System.Int32 PenStyle, System.String Colour) {
-			Borland.Vcl.TPenStyle tempPenStyle0;
+			Borland.Vcl.TPenStyle LineStyle;
 			switch (PenStyle)
 			{
 							
 				case 0: 
-					tempPenStyle0 = Borland.Vcl.TPenStyle.psSolid;
+					LineStyle = Borland.Vcl.TPenStyle.psSolid;
 					break;
 							
 				case 1: 
-					tempPenStyle0 = Borland.Vcl.TPenStyle.psDash;
+					LineStyle = Borland.Vcl.TPenStyle.psDash;
 					break;
 							
 				case 2: 
-					tempPenStyle0 = Borland.Vcl.TPenStyle.psDot;
+					LineStyle = Borland.Vcl.TPenStyle.psDot;
 					break;
 							
 				default: 
-					tempPenStyle0 = Borland.Vcl.TPenStyle.psSolid;
+					LineStyle = Borland.Vcl.TPenStyle.psSolid;
 					break;
 				}
-			FGraph.AddExtraLine(X1, Y1, X2, Y2, Thickness, tempPenStyle0, csNetUtilities.Units.csNetUtilities.StringToNetColour(Colour));
+			FGraph.AddExtraLine(X1, Y1, X2, Y2, Thickness, LineStyle, csNetUtilities.Units.csNetUtilities.StringToNetColour(Colour));
 		}
 		
 		/// <summary>
