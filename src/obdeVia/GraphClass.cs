@@ -1992,7 +1992,7 @@ namespace obdeVia
 		}
 		
 		/// <summary>
-		/// PenStyle 0 is psSolid, 1 psDash, 2 psDot, the reverse of GridStyle for 1 and 2. Unlike
+		/// PenStyle 0 is psSolid, 1 psDash, 2 psDot, numbered as in GridStyle. Unlike
 		/// the property setters, an unknown value is not ignored but falls back to psSolid.
 		/// Coordinates and Thickness are forwarded unchanged.
 		/// </summary>
