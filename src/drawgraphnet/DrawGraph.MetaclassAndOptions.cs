@@ -54,8 +54,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FTextColour;
-				return result;
+				return this.FTextColour;
 			}
 			set
 			{
@@ -67,8 +66,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FTextBGColour;
-				return result;
+				return this.FTextBGColour;
 			}
 			set
 			{
@@ -80,8 +78,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FTextTransparent;
-				return result;
+				return this.FTextTransparent;
 			}
 			set
 			{
@@ -96,8 +93,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FShowTotalIfZero;
-				return result;
+				return this.FShowTotalIfZero;
 			}
 			set
 			{
@@ -113,8 +109,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				string result = this.FImageMapText;
-				return result;
+				return this.FImageMapText;
 			}
 		}
 		/// <summary>
@@ -125,8 +120,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				string result = this.FImageMapExtra;
-				return result;
+				return this.FImageMapExtra;
 			}
 			set
 			{
@@ -138,8 +132,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				string result = this.FIMName;
-				return result;
+				return this.FIMName;
 			}
 			set
 			{
@@ -151,8 +144,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FIMLegend;
-				return result;
+				return this.FIMLegend;
 			}
 			set
 			{
@@ -164,8 +156,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FIMDataArea;
-				return result;
+				return this.FIMDataArea;
 			}
 			set
 			{
@@ -177,8 +168,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FIMLabel;
-				return result;
+				return this.FIMLabel;
 			}
 			set
 			{
@@ -190,8 +180,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Font result = this.FLineGraphFont;
-				return result;
+				return this.FLineGraphFont;
 			}
 			set
 			{
@@ -203,8 +192,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FLineGraphTextColour;
-				return result;
+				return this.FLineGraphTextColour;
 			}
 			set
 			{
@@ -216,8 +204,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FLineGraphTextBGColour;
-				return result;
+				return this.FLineGraphTextBGColour;
 			}
 			set
 			{
@@ -229,8 +216,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FLineGraphTextTransparent;
-				return result;
+				return this.FLineGraphTextTransparent;
 			}
 			set
 			{
@@ -242,8 +228,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				TTextAlign result = this.FLineGraphTextAlign;
-				return result;
+				return this.FLineGraphTextAlign;
 			}
 			set
 			{
@@ -255,8 +240,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FLineGraphTextXOffset;
-				return result;
+				return this.FLineGraphTextXOffset;
 			}
 			set
 			{
@@ -268,8 +252,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FLineGraphTextYOffset;
-				return result;
+				return this.FLineGraphTextYOffset;
 			}
 			set
 			{
@@ -281,8 +264,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FLineGraphTextLeader;
-				return result;
+				return this.FLineGraphTextLeader;
 			}
 			set
 			{
@@ -294,8 +276,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FLineGraphTextBorder;
-				return result;
+				return this.FLineGraphTextBorder;
 			}
 			set
 			{
@@ -307,8 +288,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FLineGraphLeaderColour;
-				return result;
+				return this.FLineGraphLeaderColour;
 			}
 			set
 			{
@@ -320,8 +300,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FLineGraphBorderColour;
-				return result;
+				return this.FLineGraphBorderColour;
 			}
 			set
 			{
@@ -333,8 +312,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FShowPlotBorder;
-				return result;
+				return this.FShowPlotBorder;
 			}
 			set
 			{
@@ -346,8 +324,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FHideVGrid;
-				return result;
+				return this.FHideVGrid;
 			}
 			set
 			{
@@ -359,8 +336,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FHideHGrid;
-				return result;
+				return this.FHideHGrid;
 			}
 			set
 			{
@@ -376,8 +352,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FUseXAxisDates;
-				return result;
+				return this.FUseXAxisDates;
 			}
 			set
 			{
@@ -389,8 +364,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FUseYAxisDates;
-				return result;
+				return this.FUseYAxisDates;
 			}
 			set
 			{
@@ -402,8 +376,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				TDateTimeFormat result = this.FDateTimeFormat;
-				return result;
+				return this.FDateTimeFormat;
 			}
 			set
 			{
@@ -415,8 +388,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FShowStackedValue;
-				return result;
+				return this.FShowStackedValue;
 			}
 			set
 			{
@@ -428,8 +400,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FStackedTextTransparent;
-				return result;
+				return this.FStackedTextTransparent;
 			}
 			set
 			{
@@ -441,8 +412,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FStackedTextColour;
-				return result;
+				return this.FStackedTextColour;
 			}
 			set
 			{
@@ -454,8 +424,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FStackedTextBGColour;
-				return result;
+				return this.FStackedTextBGColour;
 			}
 			set
 			{
@@ -467,8 +436,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				TStackedTextAlign result = this.FStackedTextAlign;
-				return result;
+				return this.FStackedTextAlign;
 			}
 			set
 			{
@@ -480,8 +448,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Font result = this.FStackedTextFont;
-				return result;
+				return this.FStackedTextFont;
 			}
 			set
 			{
@@ -497,8 +464,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				string result = this.FDateFormat;
-				return result;
+				return this.FDateFormat;
 			}
 			set
 			{
@@ -510,8 +476,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				string result = this.FTimeFormat;
-				return result;
+				return this.FTimeFormat;
 			}
 			set
 			{
@@ -523,8 +488,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				TGraphType result = this.FGraphType;
-				return result;
+				return this.FGraphType;
 			}
 			set
 			{
@@ -539,8 +503,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FUseRNDColour;
-				return result;
+				return this.FUseRNDColour;
 			}
 			set
 			{
@@ -556,8 +519,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				float result = this.FStartAngle;
-				return result;
+				return this.FStartAngle;
 			}
 			set
 			{
@@ -573,8 +535,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				double result = this.FXPixelsPerUnit;
-				return result;
+				return this.FXPixelsPerUnit;
 			}
 		}
 		/// <summary>
@@ -585,8 +546,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				double result = this.FYPixelsPerUnit;
-				return result;
+				return this.FYPixelsPerUnit;
 			}
 		}
 		/// <summary>
@@ -598,8 +558,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FFirstBarPos;
-				return result;
+				return this.FFirstBarPos;
 			}
 		}
 		/// <summary>
@@ -611,8 +570,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FLastBarPos;
-				return result;
+				return this.FLastBarPos;
 			}
 		}
 		[Browsable(false)]
@@ -620,8 +578,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FShowTrendLine;
-				return result;
+				return this.FShowTrendLine;
 			}
 			set
 			{
@@ -633,8 +590,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				Color result = this.FTrendLineColour;
-				return result;
+				return this.FTrendLineColour;
 			}
 			set
 			{
@@ -646,8 +602,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FTrendLineWidth;
-				return result;
+				return this.FTrendLineWidth;
 			}
 			set
 			{
@@ -659,8 +614,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				string result = this.FTrendLineName;
-				return result;
+				return this.FTrendLineName;
 			}
 			set
 			{
@@ -676,8 +630,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				double result = this.FReadXGrad;
-				return result;
+				return this.FReadXGrad;
 			}
 		}
 		[Browsable(false)]
@@ -685,8 +638,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				double result = this.FReadXTop;
-				return result;
+				return this.FReadXTop;
 			}
 		}
 		[Browsable(false)]
@@ -694,8 +646,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				double result = this.FReadYGrad;
-				return result;
+				return this.FReadYGrad;
 			}
 		}
 		[Browsable(false)]
@@ -703,8 +654,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				double result = this.FReadYTop;
-				return result;
+				return this.FReadYTop;
 			}
 		}
 		[Browsable(false)]
@@ -712,8 +662,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FReadBarGap;
-				return result;
+				return this.FReadBarGap;
 			}
 		}
 		[Browsable(false)]
@@ -721,8 +670,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				int result = this.FReadBarWidth;
-				return result;
+				return this.FReadBarWidth;
 			}
 		}
 		/// <summary>
@@ -733,8 +681,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FBarTotalVertical;
-				return result;
+				return this.FBarTotalVertical;
 			}
 			set
 			{
@@ -746,8 +693,7 @@ namespace drawgraphnet
 		{
 			get
 			{
-				bool result = this.FShowLinesWithBars;
-				return result;
+				return this.FShowLinesWithBars;
 			}
 			set
 			{
