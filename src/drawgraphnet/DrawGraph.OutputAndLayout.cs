@@ -81,11 +81,9 @@ namespace drawgraphnet {
 
 		public System.Drawing.Color PixelColor(int X, int Y)
 		{
-		    System.Drawing.Color PixelColor= default;
 		    // Reads from the last drawn bitmap, so a graph must be drawn first. The VCL colour is
 		    // converted to a .NET Color.
-		    PixelColor = csNetUtilities.Units.csNetUtilities.DelphiColourToNetColour(FBitmap.Canvas[X, Y]);
-		    return PixelColor;
+		    return csNetUtilities.Units.csNetUtilities.DelphiColourToNetColour(FBitmap.Canvas[X, Y]);
 		}
 		
 		public double GraphX(int PixelX)
@@ -151,14 +149,12 @@ namespace drawgraphnet {
 		
 		public System.Drawing.Bitmap GraphToBitmap()
 		{
-		    System.Drawing.Bitmap GraphToBitmap= default;
 		    // Every output method calls GetGraph first, so each call redraws the bitmap from the
 		    // current data and settings.
 		    GetGraph();
 		    // FromHbitmap builds a new managed Bitmap from the VCL handle. The caller owns it and
 		    // must dispose it.
-		    GraphToBitmap = System.Drawing.Image.FromHbitmap(FBitmap.Handle);
-		    return GraphToBitmap;
+		    return System.Drawing.Image.FromHbitmap(FBitmap.Handle);
 		}
 		
 		public System.IO.MemoryStream GraphToStream(int ImageType)
