@@ -20,7 +20,7 @@ public partial class DrawGraph: IDisposable
 		TStringList Names;
 		TStringList Colours;
 		int LX, LY, LW, LH, LegendHeight, YPos, MaxWidth, TotalWidth;
-		string LastName;
+		string LastColour;
 
 		//Variable Initialisation
 		LX = 0;
@@ -32,13 +32,13 @@ public partial class DrawGraph: IDisposable
 			Names = new TStringList();
 			Colours = new TStringList();
 
-			LastName = @"nil";
+			LastColour = @"nil";
 			// One legend entry per run of equal colours, using the first point's name in each run.
-			// LastName holds the last colour added, so a run whose name is hidden does not block
+			// LastColour holds the last colour added, so a run whose name is hidden does not block
 			// the next run of the same colour.
 			for (i = 0; i <= (this.LColourList.Count - 1); i++)
 			{
-				if (DelphiSystem.CompareString(LastName, this.LColourList.get_Strings(i)) != 0)
+				if (DelphiSystem.CompareString(LastColour, this.LColourList.get_Strings(i)) != 0)
 				{
 					// With FLegendHideEmptyNames, runs with an empty name get no entry and no
 					// legend colour square.
@@ -47,7 +47,7 @@ public partial class DrawGraph: IDisposable
 						Colours.Add(this.LColourList.get_Strings(i));
 						Names.Add(this.LNameList.get_Strings(i));
 
-						LastName = this.LColourList.get_Strings(i);
+						LastColour = this.LColourList.get_Strings(i);
 					}
 				}
 			}
@@ -239,14 +239,13 @@ public partial class DrawGraph: IDisposable
 		int YAxRightLim;
 		int YAxTopLim;
 		TFont AFont;
-		double ValueA, ValueB, ValueC, ValueD; //Store these temporarily originals as they
-		//are rebuilt in the Draw?Axis procedures
+		double SavedXGrad, SavedXTop, SavedYGrad, SavedYTop;
 
 		//Store these temporarily originals as they are rebuilt in the Draw?Axis procedures
-		ValueA = this.FXGrad;
-		ValueB = this.FXTop;
-		ValueC = this.FYGrad;
-		ValueD = this.FYTop;
+		SavedXGrad = this.FXGrad;
+		SavedXTop = this.FXTop;
+		SavedYGrad = this.FYGrad;
+		SavedYTop = this.FYTop;
 
 		LineCanvas = this.FBitmap.Canvas;
 		LineCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FBGColour);
@@ -364,17 +363,17 @@ public partial class DrawGraph: IDisposable
 			}
 		}
 
-		this.FXGrad = ValueA;
-		this.FXTop = ValueB;
-		this.FYGrad = ValueC;
-		this.FYTop = ValueD;
+		this.FXGrad = SavedXGrad;
+		this.FXTop = SavedXTop;
+		this.FYGrad = SavedYGrad;
+		this.FYTop = SavedYTop;
 
 	}
 
 	internal void DrawPoint(int X, int Y)
 	{
 
-		int Q;
+		int Radius;
 		TCanvas PointCanvas;
 
 		PointCanvas = this.FBitmap.Canvas;
@@ -384,33 +383,33 @@ public partial class DrawGraph: IDisposable
 			// A dot is filled with the line colour. The brush is then set to the background colour
 			// and bsSolid, so later fills are not left in the series colour.
 			PointCanvas.Brush.Color = PointCanvas.Pen.Color;
-			Q = this.FPointSize;
-			PointCanvas.Ellipse(X - Q, Y - Q, X + Q, Y + Q);
+			Radius = this.FPointSize;
+			PointCanvas.Ellipse(X - Radius, Y - Radius, X + Radius, Y + Radius);
 			PointCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FBGColour);
 		}
 
 		if (this.FPointStyle == TPointStyle.ptCircle)
 		{
-			Q = this.FPointSize;
-			PointCanvas.Ellipse(X - Q, Y - Q, X + Q, Y + Q);
+			Radius = this.FPointSize;
+			PointCanvas.Ellipse(X - Radius, Y - Radius, X + Radius, Y + Radius);
 		}
 		if (this.FPointStyle == TPointStyle.ptDCross)
 		{
-			Q = this.FPointSize;
-			PointCanvas.PenPos = Types.Point(X - Q, Y - Q);
+			Radius = this.FPointSize;
+			PointCanvas.PenPos = Types.Point(X - Radius, Y - Radius);
 			// The +1 makes the stroke reach the far corner, because LineTo stops one pixel short
 			// of its end point.
-			PointCanvas.LineTo(X + Q + 1, Y + Q + 1);
-			PointCanvas.PenPos = Types.Point(X - Q, Y + Q);
-			PointCanvas.LineTo(X + Q + 1, Y - Q - 1);
+			PointCanvas.LineTo(X + Radius + 1, Y + Radius + 1);
+			PointCanvas.PenPos = Types.Point(X - Radius, Y + Radius);
+			PointCanvas.LineTo(X + Radius + 1, Y - Radius - 1);
 		}
 		if (this.FPointStyle == TPointStyle.ptVCross)
 		{
-			Q = this.FPointSize;
-			PointCanvas.PenPos = Types.Point(X, Y - Q);
-			PointCanvas.LineTo(X, Y + Q + 1);
-			PointCanvas.PenPos = Types.Point(X - Q, Y);
-			PointCanvas.LineTo(X + Q + 1, Y);
+			Radius = this.FPointSize;
+			PointCanvas.PenPos = Types.Point(X, Y - Radius);
+			PointCanvas.LineTo(X, Y + Radius + 1);
+			PointCanvas.PenPos = Types.Point(X - Radius, Y);
+			PointCanvas.LineTo(X + Radius + 1, Y);
 		}
 		PointCanvas.Brush.Style = TBrushStyle.bsSolid;
 	}
@@ -639,7 +638,7 @@ public partial class DrawGraph: IDisposable
 		double SubA;
 		double p1, p2, p3;
 		string OnPart;
-		int w, x, y, z, @out, v;
+		int Arc1X, Arc1Y, Arc2X, Arc2Y, Arc3X, Arc3Y;
 		//OnPart contains either 'href="<something" or ''
 		//If these is a supplied URL then build the href part of the <area> element else do not
 
@@ -654,12 +653,12 @@ public partial class DrawGraph: IDisposable
 			p2 = theta + 2 * SubA;
 			p3 = theta + 3 * SubA;
 
-			w = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p1) * (this.FPieDia / 2d));
-			x = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p1) * (this.FPieDia / 2d));
-			y = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p2) * (this.FPieDia / 2d));
-			z = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p2) * (this.FPieDia / 2d));
-			@out = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p3) * (this.FPieDia / 2d));
-			v = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p3) * (this.FPieDia / 2d));
+			Arc1X = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p1) * (this.FPieDia / 2d));
+			Arc1Y = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p1) * (this.FPieDia / 2d));
+			Arc2X = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p2) * (this.FPieDia / 2d));
+			Arc2Y = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p2) * (this.FPieDia / 2d));
+			Arc3X = (int) System.Math.Round(this.FCentreX + System.Math.Sin(p3) * (this.FPieDia / 2d));
+			Arc3Y = (int) System.Math.Round(this.FCentreY + System.Math.Cos(p3) * (this.FPieDia / 2d));
 
 			if (DelphiSystem.CompareString(this.IMURLList.get_Strings(Index), "") == 0)
 			{
@@ -669,7 +668,7 @@ public partial class DrawGraph: IDisposable
 			{
 				OnPart = "\" href=\"" + HttpUtility.HtmlAttributeEncode(this.IMURLList.get_Strings(Index));
 			}
-			this.FImageMapText = this.FImageMapText + "<area shape=\"poly\" coords=\"" + Convert.ToString(X1) + "," + Convert.ToString(Y1) + "," + Convert.ToString(this.FCentreX) + "," + Convert.ToString(this.FCentreY) + "," + Convert.ToString(X2) + "," + Convert.ToString(Y2) + "," + Convert.ToString(w) + "," + Convert.ToString(x) + "," + Convert.ToString(y) + "," + Convert.ToString(z) + "," + Convert.ToString(@out) + "," + Convert.ToString(v) + OnPart + "\" title=\"" + HttpUtility.HtmlAttributeEncode(this.IMTitleList.get_Strings(Index)) + "\" " + this.IMAreaExtra.get_Strings(Index) + " alt=\"" + HttpUtility.HtmlAttributeEncode(this.IMTitleList.get_Strings(Index)) + "\"" + " />";
+			this.FImageMapText = this.FImageMapText + "<area shape=\"poly\" coords=\"" + Convert.ToString(X1) + "," + Convert.ToString(Y1) + "," + Convert.ToString(this.FCentreX) + "," + Convert.ToString(this.FCentreY) + "," + Convert.ToString(X2) + "," + Convert.ToString(Y2) + "," + Convert.ToString(Arc1X) + "," + Convert.ToString(Arc1Y) + "," + Convert.ToString(Arc2X) + "," + Convert.ToString(Arc2Y) + "," + Convert.ToString(Arc3X) + "," + Convert.ToString(Arc3Y) + OnPart + "\" title=\"" + HttpUtility.HtmlAttributeEncode(this.IMTitleList.get_Strings(Index)) + "\" " + this.IMAreaExtra.get_Strings(Index) + " alt=\"" + HttpUtility.HtmlAttributeEncode(this.IMTitleList.get_Strings(Index)) + "\"" + " />";
 		}
 	}
 
