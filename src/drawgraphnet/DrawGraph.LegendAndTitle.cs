@@ -195,14 +195,14 @@ namespace drawgraphnet
                         // font height and raised by one pixel.
                         canvas.Rectangle(FLegendX + FPadding - posxmod, (int)(posy - (long)System.Math.Round((double)FSquare / 2) - posymod), FLegendX + FPadding + FSquare - posxmod, (int)(posy - (long)System.Math.Round((double)FSquare / 2) + FSquare - posymod));
                         canvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLegendBGColour);
-                        canvas.TextOut(FLegendX + 2 * FPadding + FSquare - posxmod, (int)(posy - (long)System.Math.Round((double)Math.Abs(canvas.Font.Height) / 2d) - posymod - 1), xnamelist.get_Strings(colourno));
+                        canvas.TextOut(FLegendX + 2 * FPadding + FSquare - posxmod, (int)(posy - (long)System.Math.Round(Math.Abs(canvas.Font.Height) / 2d) - posymod - 1), xnamelist.get_Strings(colourno));
                         if ((FUseImageMap == true) && (FIMLegend == true)) {
                             // Two areas are registered per entry, one for the square and one for
                             // the text. Both carry the entry index.
                             AddRectIMArea(FLegendX + FPadding - posxmod, (int)(posy - (long)System.Math.Round((double)FSquare / 2) - posymod), FLegendX + FPadding + FSquare - posxmod, (int)(posy - (long)System.Math.Round((double)FSquare / 2) + FSquare - posymod), colourno);
-                            AddRectIMArea(FLegendX + 2 * FPadding + FSquare - posxmod, (int)(posy - (long)System.Math.Round((double)Math.Abs(canvas.Font.Height) / 2d) - posymod), FLegendX + 2 * FPadding + FSquare + canvas.TextWidth(xnamelist.get_Strings(colourno)) - posxmod, (int)(posy + (long)System.Math.Round((double)Math.Abs(canvas.Font.Height) / 2d) - posymod - 1), colourno);
+                            AddRectIMArea(FLegendX + 2 * FPadding + FSquare - posxmod, (int)(posy - (long)System.Math.Round(Math.Abs(canvas.Font.Height) / 2d) - posymod), FLegendX + 2 * FPadding + FSquare + canvas.TextWidth(xnamelist.get_Strings(colourno)) - posxmod, (int)(posy + (long)System.Math.Round(Math.Abs(canvas.Font.Height) / 2d) - posymod - 1), colourno);
                         }
-                        posy = (int)(posy + rectsposy);
+                        posy = posy + rectsposy;
                     }
                 } else {
                     for (colourno = 0; colourno <= xnamelist.Count - 1; colourno++) {
@@ -213,10 +213,10 @@ namespace drawgraphnet
                         // in rectheight.
                         canvas.Rectangle(FLegendX + FPadding * (2 * colourno + 1) + FSquare * colourno + posx - posxmod, FLegendY + (rectheight - FSquare) / 2 - posymod, FLegendX + FPadding * (2 * colourno + 1) + FSquare * colourno + posx + FSquare - posxmod, FLegendY + (rectheight - FSquare) / 2 + FSquare - posymod);
                         canvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLegendBGColour);
-                        canvas.TextOut(FLegendX + FPadding * (2 * colourno + 2) + FSquare * (colourno + 1) + posx - posxmod, (int)(posy - (long)System.Math.Round((double)System.Math.Abs(canvas.Font.Height) / 2d) - posymod - 1), xnamelist.get_Strings(colourno));
+                        canvas.TextOut(FLegendX + FPadding * (2 * colourno + 2) + FSquare * (colourno + 1) + posx - posxmod, (int)(posy - (long)System.Math.Round(System.Math.Abs(canvas.Font.Height) / 2d) - posymod - 1), xnamelist.get_Strings(colourno));
                         if ((FUseImageMap == true) && (FIMLegend == true)) {
                             AddRectIMArea(FLegendX + FPadding * (2 * colourno + 1) + FSquare * colourno + posx - posxmod, FLegendY + (rectheight - FSquare) / 2 - posymod, FLegendX + FPadding * (2 * colourno + 1) + FSquare * colourno + posx + FSquare - posxmod, FLegendY + (rectheight - FSquare) / 2 + FSquare - posymod, colourno);
-                            AddRectIMArea(FLegendX + FPadding * (2 * colourno + 2) + FSquare * (colourno + 1) + posx - posxmod, (int)(posy - (long)System.Math.Round((double)Math.Abs(canvas.Font.Height) / 2d) - posymod), FLegendX + FPadding * (2 * colourno + 2) + FSquare * (colourno + 1) + posx + canvas.TextWidth(xnamelist.get_Strings(colourno)) - posxmod, (int)(posy - (long)System.Math.Round((double)Math.Abs(canvas.Font.Height) / 2d) + (long)System.Math.Round((double)Math.Abs(canvas.Font.Height)) - posymod - 1), colourno);
+                            AddRectIMArea(FLegendX + FPadding * (2 * colourno + 2) + FSquare * (colourno + 1) + posx - posxmod, (int)(posy - (long)System.Math.Round(Math.Abs(canvas.Font.Height) / 2d) - posymod), FLegendX + FPadding * (2 * colourno + 2) + FSquare * (colourno + 1) + posx + canvas.TextWidth(xnamelist.get_Strings(colourno)) - posxmod, (int)(posy - (long)System.Math.Round(Math.Abs(canvas.Font.Height) / 2d) + (long)System.Math.Round((double)Math.Abs(canvas.Font.Height)) - posymod - 1), colourno);
                         }
                         // posx is advanced after drawing, so the next entry starts past this text.
                         posx = posx + canvas.TextWidth(xnamelist.get_Strings(colourno));
