@@ -433,7 +433,7 @@ public partial class DrawGraph: IDisposable
 			{
 				// In percent mode the maximum becomes a share of Total. For example, a max of 50
 				// with a Total of 200 gives 25. The check on Total avoids dividing by zero.
-				MaxValue = DelfComp.RoundUpDown((double) MaxValue * (100 / this.Total), true);
+				MaxValue = DelfComp.RoundUpDown(MaxValue * (100 / this.Total), true);
 			}
 
 		// If no value is above zero, the result is the smallest (most negative) rounded value
