@@ -674,7 +674,7 @@ public partial class DrawGraph: IDisposable
 
 	internal void AddPointIMArea(int X, int Y, int Index)
 	{
-		int Diameter;
+		int AreaRadius;
 		string PointSize;
 		string OnPart;
 		//OnPart contains either 'href="<something" or ''
@@ -692,8 +692,8 @@ public partial class DrawGraph: IDisposable
 			}
 			// The area radius is twice FPointSize, so the clickable circle is wider than the
 			// marker drawn with radius FPointSize.
-			Diameter = this.FPointSize * 2;
-			PointSize = Convert.ToString(Diameter);
+			AreaRadius = this.FPointSize * 2;
+			PointSize = Convert.ToString(AreaRadius);
 			this.FImageMapText = this.FImageMapText + "<area shape=\"circle\" coords=\"" + Convert.ToString(X) + "," + Convert.ToString(Y) + "," + PointSize + OnPart + "\" title=\"" + HttpUtility.HtmlAttributeEncode(this.IMTitleList.get_Strings(Index)) + "\" " + this.IMAreaExtra.get_Strings(Index) + " alt=\"" + HttpUtility.HtmlAttributeEncode(this.IMTitleList.get_Strings(Index)) + "\"" + " />";
 		}
 	}
