@@ -15,12 +15,12 @@ namespace drawgraphnet
           // Bar gap, bar width, Y top and Y grad are saved here because the sizing below may
           // overwrite the fields, and they are put back after the bars are drawn so the next call
           // sizes again from the caller's settings.
-          int BarGap = this.FBarGap;;
-          int BarWidth = this.FBarWidth;;
-          double YGrad = this.FYGrad;;
-          double YTop = this.FYTop;;
+          int BarGap = this.FBarGap;
+          int BarWidth = this.FBarWidth;
+          double YGrad = this.FYGrad;
+          double YTop = this.FYTop;
 
-          cv = this.FBitmap.Canvas;;
+          cv = this.FBitmap.Canvas;
           // Total is the sum of absolute values, so negative bars still count toward percentages.
           // StrToFloat throws on any value string that is not a number.
           this.Total = 0;
@@ -34,20 +34,20 @@ namespace drawgraphnet
             this.Total += Math.Abs(Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i)));
             if (i == lastIndex) break;
             i++;
-          };
+          }
 
-          cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);;
-          cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);;
+          cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);
+          cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);
           cv.Rectangle(0,0,(int)this.FWidth,(int)this.FHeight);
 
-          cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);;
-          cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);;
+          cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
+          cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
           // The plot area reaches FYAxisNegative pixels below the origin, so room for negative
           // bars is painted too. The +1 includes the bottom row, since Rectangle excludes its
           // right and bottom edges.
           cv.Rectangle(this.FOriginX,(this.FOriginY-(this.FMaxY-this.FYAxisNegative)),this.FOriginX+this.FMaxX,this.FOriginY+this.FYAxisNegative+1);
 
-          cv.Pen.Width = 1;;
+          cv.Pen.Width = 1;
 
           // The Y axis is drawn over the plot fill but before the border and zero line, so those
           // stay on top.
@@ -55,18 +55,18 @@ namespace drawgraphnet
 
           if ((bool)(this.FShowPlotBorder))
           {
-            cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FGraphPen);;
-            cv.Brush.Style = Borland.Vcl.TBrushStyle.bsClear;;
+            cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FGraphPen);
+            cv.Brush.Style = Borland.Vcl.TBrushStyle.bsClear;
             cv.Rectangle(this.FOriginX,(this.FOriginY-(this.FMaxY-this.FYAxisNegative)),this.FOriginX+this.FMaxX,this.FOriginY+this.FYAxisNegative+1);
 
-          };
+          }
 
           cv.PenPos = Borland.Vcl.Units.Types.Point((int)this.FOriginX,(int)this.FOriginY);
           cv.LineTo(this.FOriginX+this.FMaxX,this.FOriginY);
 
           // TextBottom starts at the lowest point of the plot area and is only ever pushed further
           // down by text below it.
-          this.TextBottom = this.FOriginY+this.FYAxisNegative;;
+          this.TextBottom = this.FOriginY+this.FYAxisNegative;
 
           if (this.NameList.Count>0)
           {
@@ -79,7 +79,7 @@ namespace drawgraphnet
               this.FBarWidth = (int)csNetUtilities.Units.csNetUtilities.RoundUpDown((double)this.FMaxX/(2*this.NameList.Count),false);
               this.FBarGap = this.FBarWidth;
               if ((this.FBarGap*(this.NameList.Count-1))+((this.FBarWidth+1)*this.NameList.Count)<=this.FMaxX) this.FBarWidth++;
-            };
+            }
             // When only one of width and gap is given, the other gets an equal share of what is
             // left. The gap is counted n times here, but only n-1 gaps are used, so the spare
             // pixels go into HSpace.
@@ -103,10 +103,10 @@ namespace drawgraphnet
             this.FLastBarPos = (int)((Math.Round(HSpace/2d))+this.FOriginX+Math.Round(this.FBarWidth/2d)+(this.FBarGap*(this.NameList.Count-1))+(this.FBarWidth*(this.NameList.Count-1)));
             // The sizes actually used are copied to the FRead fields before the fields are
             // restored at the end.
-            this.FReadYTop = this.FYTop;;
-            this.FReadYGrad = this.FYGrad;;
-            this.FReadBarGap = this.FBarGap;;
-            this.FReadBarWidth = this.FBarWidth;;
+            this.FReadYTop = this.FYTop;
+            this.FReadYGrad = this.FYGrad;
+            this.FReadBarGap = this.FBarGap;
+            this.FReadBarWidth = this.FBarWidth;
 
             // i is one-based here, so every list read uses i-1.
             i = 1;
@@ -116,7 +116,7 @@ namespace drawgraphnet
             {
               if (this.Total!=0) Percent = Math.Abs(Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))*(100.0/this.Total);
               else Percent = 0;
-              cv.Brush.Color = csNetUtilities.Units.csNetUtilities.StringToDelphiColour(this.ColourList.get_Strings(i-1));;
+              cv.Brush.Color = csNetUtilities.Units.csNetUtilities.StringToDelphiColour(this.ColourList.get_Strings(i-1));
               // up and down move the bar's base and tip by one pixel. A bar above the offset
               // starts one row below the axis, and a bar below it ends one row lower, so the fill
               // meets the axis line either way.
@@ -129,7 +129,7 @@ namespace drawgraphnet
               {
                 down = 1;
                 up = 0;
-              };
+              }
               // With FShowPercent on, the bar height is the percentage of Total rather than the
               // raw value, and the Y axis is read in percent units.
               if ((bool)(this.FShowPercent))
@@ -147,12 +147,12 @@ namespace drawgraphnet
                 {
                   this.AddRectIMArea((int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+this.FBarWidth*(i-1)+this.FOriginX,this.FOriginY+down,(int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+(this.FBarWidth*i)+this.FOriginX,(int)(this.FOriginY-(Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit))+up),i-1);
                 }
-              };
+              }
               // The brush is set back to the plot colour so value text drawn next has the plot
               // background, not the bar colour.
-              cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);;
+              cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
 
-              f = this.GetFormatStr();;
+              f = this.GetFormatStr();
               if ((bool)(this.FShowBarTotal))
               {
                 // A zero-height bar gets no value text unless FShowTotalIfZero is set. The test
@@ -178,7 +178,7 @@ namespace drawgraphnet
                     // Orientation 900 turns the text 90 degrees, so TextHeight becomes its
                     // horizontal extent and TextWidth its vertical extent. The centring and
                     // offsets below swap the two for that reason.
-                    cv.Font.Orientation = 900;;
+                    cv.Font.Orientation = 900;
                     if ((bool)(this.FShowPercent)) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-3,Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
                     else if (Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))<this.FYOffset)
                     {
@@ -188,17 +188,17 @@ namespace drawgraphnet
                     else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-3),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                   }
                 }
-              };
+              }
               // Orientation is reset on every bar because the value text may have left it rotated.
               cv.Font.Orientation = 0;
-              cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FLabelBGColour);;
+              cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FLabelBGColour);
               // The brush style is saved because the transparent-label setting changes it, and it
               // is restored at the end of each bar.
               Borland.Vcl.TBrushStyle oldBrushStyle = cv.Brush.Style;
               if ((bool)(this.FLabelTransparent))
               {
                 cv.Brush.Style = Borland.Vcl.TBrushStyle.bsClear;
-              };
+              }
 
               if ((bool)(this.FShowLabel))
               {
@@ -223,8 +223,8 @@ namespace drawgraphnet
                   // Only vertical labels load FLabelFont and FLabelColour. Horizontal labels use
                   // whatever font the canvas already has.
                   csNetUtilities.Units.csNetUtilities.NetFontToDelphiFont(cv.Font, this.FLabelFont);
-                  cv.Font.Orientation = 900;;
-                  cv.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FLabelColour);;
+                  cv.Font.Orientation = 900;
+                  cv.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FLabelColour);
                   // This branch tests the sign against zero, not against FYOffset, so the label
                   // side can differ from the bar direction when the offset is not zero.
                   if (Math.Sign(Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))<0)
@@ -239,20 +239,20 @@ namespace drawgraphnet
                     cv.TextOut((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)),this.NameList.get_Strings(i-1));
                     if ((bool)(this.FUseImageMap) && (bool)(this.FIMLabel)) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)),(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3,i-1);
                     if ((int)(this.TextBottom)<(int)(this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)))) this.TextBottom = this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1));
-                  };
+                  }
                   cv.Font.Orientation = 0;
-                };
-              };
-              cv.Brush.Style = oldBrushStyle;;
+                }
+              }
+              cv.Brush.Style = oldBrushStyle;
               if (i == lastBar) break;
               i++;
-            };
+            }
             // The caller's settings are put back. The sized values remain available through the
             // FRead fields.
-            this.FBarGap = BarGap;;
-            this.FBarWidth = BarWidth;;
-            this.FYGrad = YGrad;;
-            this.FYTop = YTop;;
+            this.FBarGap = BarGap;
+            this.FBarWidth = BarWidth;
+            this.FYGrad = YGrad;
+            this.FYTop = YTop;
           }
         }
     }
