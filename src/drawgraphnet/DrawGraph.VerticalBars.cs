@@ -38,7 +38,7 @@ namespace drawgraphnet
 
           cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);
           cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);
-          cv.Rectangle(0,0,(int)this.FWidth,(int)this.FHeight);
+          cv.Rectangle(0,0,this.FWidth,this.FHeight);
 
           cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
           cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
@@ -53,7 +53,7 @@ namespace drawgraphnet
           // stay on top.
           this.DrawYAxis(TGraphType.gtVBar);
 
-          if ((bool)(this.FShowPlotBorder))
+          if (this.FShowPlotBorder)
           {
             cv.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FGraphPen);
             cv.Brush.Style = Borland.Vcl.TBrushStyle.bsClear;
@@ -61,7 +61,7 @@ namespace drawgraphnet
 
           }
 
-          cv.PenPos = Borland.Vcl.Units.Types.Point((int)this.FOriginX,(int)this.FOriginY);
+          cv.PenPos = Borland.Vcl.Units.Types.Point(this.FOriginX,this.FOriginY);
           cv.LineTo(this.FOriginX+this.FMaxX,this.FOriginY);
 
           // TextBottom starts at the lowest point of the plot area and is only ever pushed further
@@ -89,7 +89,7 @@ namespace drawgraphnet
             // added on the left, which centres the group of bars. Example: 400 - (5*41 + 4*40) =
             // 35, giving a left margin of 18.
             HSpace = this.FMaxX-((this.FBarWidth*this.NameList.Count)+(this.FBarGap*(this.NameList.Count-1)));
-            if ((this.FYAxisNegative>0) && ((bool)(this.FShowNumbers))) this.TextBottom = this.TextBottom+(Math.Abs(cv.Font.Height)/2);
+            if ((this.FYAxisNegative>0) && (this.FShowNumbers)) this.TextBottom = this.TextBottom+(Math.Abs(cv.Font.Height)/2);
 
             up = (short)(this.FMaxY-this.FYAxisNegative);
             // A zero range would divide by zero, so the scale is set to zero and every bar has no
@@ -132,10 +132,10 @@ namespace drawgraphnet
               }
               // With FShowPercent on, the bar height is the percentage of Total rather than the
               // raw value, and the Y axis is read in percent units.
-              if ((bool)(this.FShowPercent))
+              if (this.FShowPercent)
               {
                 cv.Rectangle((int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+this.FBarWidth*(i-1)+this.FOriginX,this.FOriginY+down,(int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+(this.FBarWidth*i)+this.FOriginX,(int)(this.FOriginY-(Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit))+up));
-                if ((bool)(this.FUseImageMap) && (bool)(this.FIMDataArea))
+                if (this.FUseImageMap && this.FIMDataArea)
                 {
                   this.AddRectIMArea((int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+this.FBarWidth*(i-1)+this.FOriginX,this.FOriginY+down,(int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+(this.FBarWidth*i)+this.FOriginX,(int)(this.FOriginY-(Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit))+up),i-1);
                 }
@@ -143,7 +143,7 @@ namespace drawgraphnet
               else
               {
                 cv.Rectangle((int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+this.FBarWidth*(i-1)+this.FOriginX,this.FOriginY+down,(int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+(this.FBarWidth*i)+this.FOriginX,(int)(this.FOriginY-(Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit))+up));
-                if ((bool)(this.FUseImageMap) && (bool)(this.FIMDataArea))
+                if (this.FUseImageMap && this.FIMDataArea)
                 {
                   this.AddRectIMArea((int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+this.FBarWidth*(i-1)+this.FOriginX,this.FOriginY+down,(int)Math.Round(HSpace/2d)+this.FBarGap*(i-1)+(this.FBarWidth*i)+this.FOriginX,(int)(this.FOriginY-(Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit))+up),i-1);
                 }
@@ -153,7 +153,7 @@ namespace drawgraphnet
               cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
 
               f = this.GetFormatStr();
-              if ((bool)(this.FShowBarTotal))
+              if (this.FShowBarTotal)
               {
                 // A zero-height bar gets no value text unless FShowTotalIfZero is set. The test
                 // measures against FYOffset, not against zero.
@@ -161,15 +161,15 @@ namespace drawgraphnet
                 {
                   // Horizontal value text is centred on the bar. It sits above the tip of a
                   // positive bar and below the tip of a negative one.
-                  if (!(bool)(this.FBarTotalVertical))
+                  if (!this.FBarTotalVertical)
                   {
-                    if ((bool)(this.FShowPercent)) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X"),Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
+                    if (this.FShowPercent) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X"),Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
                     else if (Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))<this.FYOffset)
                     {
                       cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                       // Text drawn below a negative bar can reach past the axis area, so
                       // TextBottom is moved down to take it in.
-                      if ((int)(this.TextBottom)<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1+Math.Abs(cv.Font.Height))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1+Math.Abs(cv.Font.Height));
+                      if (this.TextBottom<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1+Math.Abs(cv.Font.Height))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1+Math.Abs(cv.Font.Height));
                     }
                     else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X")),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                   }
@@ -179,11 +179,11 @@ namespace drawgraphnet
                     // horizontal extent and TextWidth its vertical extent. The centring and
                     // offsets below swap the two for that reason.
                     cv.Font.Orientation = 900;
-                    if ((bool)(this.FShowPercent)) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-3,Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
+                    if (this.FShowPercent) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-3,Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
                     else if (Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))<this.FYOffset)
                     {
                       cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
-                      if ((int)(this.TextBottom)<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))));
+                      if (this.TextBottom<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))));
                     }
                     else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-3),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                   }
@@ -195,27 +195,27 @@ namespace drawgraphnet
               // The brush style is saved because the transparent-label setting changes it, and it
               // is restored at the end of each bar.
               Borland.Vcl.TBrushStyle oldBrushStyle = cv.Brush.Style;
-              if ((bool)(this.FLabelTransparent))
+              if (this.FLabelTransparent)
               {
                 cv.Brush.Style = Borland.Vcl.TBrushStyle.bsClear;
               }
 
-              if ((bool)(this.FShowLabel))
+              if (this.FShowLabel)
               {
-                if (!(bool)(this.FLabelVertical))
+                if (!this.FLabelVertical)
                 {
                   // Labels for bars below the offset go above the axis so they do not run into the
                   // bar that hangs below it.
                   if (Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))<this.FYOffset)
                   {
                     cv.TextOut((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-4-Math.Abs(cv.Font.Height),this.NameList.get_Strings(i-1));
-                    if ((bool)(this.FUseImageMap) && (bool)(this.FIMLabel)) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-4-Math.Abs(cv.Font.Height),(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3,i-1);
+                    if (this.FUseImageMap && this.FIMLabel) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-4-Math.Abs(cv.Font.Height),(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3,i-1);
                   }
                   else
                   {
                     cv.TextOut((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3,this.NameList.get_Strings(i-1));
-                    if ((bool)(this.FUseImageMap) && (bool)(this.FIMLabel)) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3,(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+Math.Abs(cv.Font.Height),i-1);
-                    if ((int)(this.TextBottom)<(int)(this.FOriginY+Math.Abs(cv.Font.Height)+3)) this.TextBottom = this.FOriginY+Math.Abs(cv.Font.Height)+3;
+                    if (this.FUseImageMap && this.FIMLabel) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3,(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextWidth(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+Math.Abs(cv.Font.Height),i-1);
+                    if (this.TextBottom<this.FOriginY+Math.Abs(cv.Font.Height)+3) this.TextBottom = this.FOriginY+Math.Abs(cv.Font.Height)+3;
                   }
                 }
                 else
@@ -230,15 +230,15 @@ namespace drawgraphnet
                   if (Math.Sign(Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))<0)
                   {
                     cv.TextOut((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3,this.NameList.get_Strings(i-1));
-                    if ((bool)(this.FUseImageMap) && (bool)(this.FIMLabel)) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3,(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3-cv.TextWidth(this.NameList.get_Strings(i-1)),i-1);
+                    if (this.FUseImageMap && this.FIMLabel) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3,(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY-3-cv.TextWidth(this.NameList.get_Strings(i-1)),i-1);
                   }
                   else
                   {
                     // Rotated text is drawn upward from its start point, so the start is moved
                     // down by the text length to make it end just below the axis.
                     cv.TextOut((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)),this.NameList.get_Strings(i-1));
-                    if ((bool)(this.FUseImageMap) && (bool)(this.FIMLabel)) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)),(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3,i-1);
-                    if ((int)(this.TextBottom)<(int)(this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)))) this.TextBottom = this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1));
+                    if (this.FUseImageMap && this.FIMLabel) this.AddRectIMArea((int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1)),(int)Math.Round((((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)+(cv.TextHeight(this.NameList.get_Strings(i-1))/2d))),this.FOriginY+3,i-1);
+                    if (this.TextBottom<this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1))) this.TextBottom = this.FOriginY+3+cv.TextWidth(this.NameList.get_Strings(i-1));
                   }
                   cv.Font.Orientation = 0;
                 }
