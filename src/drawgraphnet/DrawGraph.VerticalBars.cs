@@ -11,7 +11,7 @@ namespace drawgraphnet
         /// NameList, ValueList and ColourList are read by the same index, so they must hold the
         /// same number of entries.
         /// </summary>
-        internal void DrawBar() { int i=0; Borland.Vcl.TCanvas cv=null; int HSpace=0; double Percent=0; String f=null; short up=0; short down=0;
+        internal void DrawBar() { int i=0; Borland.Vcl.TCanvas cv=null; int HSpace=0; double Percent=0; String format=null; short up=0; short down=0;
           // Bar gap, bar width, Y top and Y grad are saved here because the sizing below may
           // overwrite the fields, and they are put back after the bars are drawn so the next call
           // sizes again from the caller's settings.
@@ -152,7 +152,7 @@ namespace drawgraphnet
               // background, not the bar colour.
               cv.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
 
-              f = this.GetFormatStr();
+              format = this.GetFormatStr();
               if (this.FShowBarTotal)
               {
                 // A zero-height bar gets no value text unless FShowTotalIfZero is set. The test
@@ -163,15 +163,15 @@ namespace drawgraphnet
                   // positive bar and below the tip of a negative one.
                   if (!this.FBarTotalVertical)
                   {
-                    if (this.FShowPercent) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X"),Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
+                    if (this.FShowPercent) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(Borland.Vcl.Units.SysUtils.FormatFloat(format,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X"),Borland.Vcl.Units.SysUtils.FormatFloat(format,Percent)+"%");
                     else if (Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))<this.FYOffset)
                     {
-                      cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
+                      cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                       // Text drawn below a negative bar can reach past the axis area, so
                       // TextBottom is moved down to take it in.
                       if (this.TextBottom<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1+Math.Abs(cv.Font.Height))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+1+Math.Abs(cv.Font.Height));
                     }
-                    else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X")),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
+                    else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-1-cv.TextHeight("X")),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                   }
                   else
                   {
@@ -179,13 +179,13 @@ namespace drawgraphnet
                     // horizontal extent and TextWidth its vertical extent. The centring and
                     // offsets below swap the two for that reason.
                     cv.Font.Orientation = 900;
-                    if (this.FShowPercent) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-3,Borland.Vcl.Units.SysUtils.FormatFloat(f,Percent)+"%");
+                    if (this.FShowPercent) cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(Borland.Vcl.Units.SysUtils.FormatFloat(format,Percent)+"%")/2d)),this.FOriginY-(int)Math.Round((Percent-this.FYOffset)*this.FYPixelsPerUnit)-3,Borland.Vcl.Units.SysUtils.FormatFloat(format,Percent)+"%");
                     else if (Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))<this.FYOffset)
                     {
-                      cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
-                      if (this.TextBottom<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))));
+                      cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
+                      if (this.TextBottom<(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))))) this.TextBottom = (int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)+3+cv.TextWidth(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))))));
                     }
-                    else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-3),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(f,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
+                    else cv.TextOut((int)Math.Round(((HSpace/2d+this.FBarGap*(i-1)+(this.FBarWidth*(i-1))+this.FOriginX)+this.FBarWidth/2d)-(cv.TextHeight(this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))))/2d)),(int)(this.FOriginY-Math.Round((Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1))-this.FYOffset)*this.FYPixelsPerUnit)-3),this.OutStr(Borland.Vcl.Units.SysUtils.FormatFloat(format,Borland.Vcl.Units.SysUtils.StrToFloat(this.ValueList.get_Strings(i-1)))));
                   }
                 }
               }
