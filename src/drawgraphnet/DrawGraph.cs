@@ -438,7 +438,7 @@ namespace drawgraphnet
             double Total = 0.0;
             TCanvas Canvas;
             int X, Y, XCheck;
-            bool Flag, Found;
+            bool TouchesSlice, TouchesOther;
             TBrushStyle TempBrushStyle;
             Canvas = FBitmap.Canvas;
             for (var Counter1 = 0; Counter1 <= NameList.Count - 1; ++Counter1)
@@ -518,20 +518,20 @@ namespace drawgraphnet
                             {
                                 if (Canvas[I, J] == csNetUtilities.NetColourToDelphiColour(FGraphPen))
                                 {
-                                    Flag = false;
-                                    Found = false;
+                                    TouchesSlice = false;
+                                    TouchesOther = false;
                                     for (var ITemp = -1; ITemp <= 1; ITemp++)
                                     {
                                         for (var JTemp = -1; JTemp <= 1; JTemp++)
                                         {
                                             if (Canvas[I + ITemp, J + JTemp] == Canvas[FCentreX + XCheck, FCentreY])
-                                                Flag = true;
+                                                TouchesSlice = true;
                                             if (Canvas[I + ITemp, J + JTemp] != csNetUtilities.NetColourToDelphiColour(FGraphPen) &&
                                                 Canvas[I + ITemp, J + JTemp] != Canvas[FCentreX + XCheck, FCentreY])
-                                                Found = true;
+                                                TouchesOther = true;
                                         }
                                     }
-                                    if (Flag && !Found)
+                                    if (TouchesSlice && !TouchesOther)
                                         Canvas[I, J] = csNetUtilities.StringToDelphiColour(ColourList.get_Strings(Counter1));
                                 }
                             }
