@@ -18,11 +18,10 @@ namespace drawgraphnet
 			LCanvas.Pen.Style = TPenStyle.psSolid;
 			LCanvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(this.FBGColour);
 			LCanvas.Brush.Style = TBrushStyle.bsSolid;
-			int Sz = LCanvas.Font.Height;
 			// A logical font is built from the canvas font so the escapement can be set. 900 means
 			// 90.0 degrees, which turns the labels to read bottom to top.
 			tagLOGFONT lf = new tagLOGFONT();
-			lf.lfHeight = Sz;
+			lf.lfHeight = LCanvas.Font.Height;
 			if (this.FXValuesVertical) { //text runs vertically
 				lf.lfEscapement = 900;
 				lf.lfOrientation = 900;
@@ -352,9 +351,8 @@ namespace drawgraphnet
 				if (this.FXValuesVertical == true) { //text runs vertically
 					// The rotated font is rebuilt and freed on every tick. Each pass has its own
 					// try and finally, so no handle outlives its pass.
-					int Sz = LCanvas.Font.Height;
 					tagLOGFONT lf = new tagLOGFONT();
-					lf.lfHeight = Sz;
+					lf.lfHeight = LCanvas.Font.Height;
 					lf.lfEscapement = 900;
 					lf.lfOrientation = 900;
 					if (((byte)LCanvas.Font.Style & (1 << (int)TFontStyle.fsBold)) != 0) {
@@ -447,9 +445,8 @@ namespace drawgraphnet
 					LCanvas.Pen.Style = TPenStyle.psSolid;
 				}
 				if (this.FXValuesVertical == true) { //text runs vertically
-					int Sz = LCanvas.Font.Height;
 					tagLOGFONT lf = new tagLOGFONT();
-					lf.lfHeight = Sz;
+					lf.lfHeight = LCanvas.Font.Height;
 					lf.lfEscapement = 900;
 					lf.lfOrientation = 900;
 					if (((byte)LCanvas.Font.Style & (1 << (int)TFontStyle.fsBold)) != 0) {
