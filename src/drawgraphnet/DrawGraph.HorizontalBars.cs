@@ -73,7 +73,7 @@ namespace drawgraphnet
 				// (80 + 30) = 90, a 45 pixel margin at each end.
 				Block = FMaxX - ((FBarWidth * NameList.Count) + (FBarGap * (NameList.Count - 1)));
 
-				int origin_x_w_y = FMaxY - FYAxisNegative;
+				int PositiveWidth = FMaxY - FYAxisNegative;
 
 				csNetUtilities.Units.csNetUtilities.NetFontToDelphiFont(Canvas.Font, FLabelFont);
 				Canvas.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLabelColour);
@@ -90,7 +90,7 @@ namespace drawgraphnet
 				   if (FYTop < 0)
 					div = Convert.ToDouble(FYAxisNegative / Math.Abs((Convert.ToDouble(FYTop - FYOffset))));
 				else
-				   div = Convert.ToDouble(origin_x_w_y / Math.Abs((Convert.ToDouble(FYTop - FYOffset))));
+				   div = Convert.ToDouble(PositiveWidth / Math.Abs((Convert.ToDouble(FYTop - FYOffset))));
 
 				FXPixelsPerUnit = div;
 				// One bar slot in pixels, width plus gap, is stored as the pixels-per-unit of the
