@@ -56,16 +56,16 @@ namespace drawgraphnet
 				// 20.
 				if ((FBarWidth == 0) && (FBarGap == 0))
 				{
-					FBarWidth = (int)Math.Round(Convert.ToDouble((FMaxX / Convert.ToDouble(2 * NameList.Count))));
+					FBarWidth = (int)Math.Round(FMaxX / Convert.ToDouble(2 * NameList.Count));
 					FBarGap = FBarWidth;
 				}
 				// Only one of width and gap is set here, so the other is derived from what remains
 				// of FMaxX divided over the bars. If the given value is too large the derived one
 				// goes negative.
 				if ((FBarWidth == 0) && (FBarGap != 0))
-					FBarWidth = (int)Math.Round(Convert.ToDouble(((FMaxX - (NameList.Count * FBarGap)) / Convert.ToDouble(NameList.Count))));
+					FBarWidth = (int)Math.Round((FMaxX - (NameList.Count * FBarGap)) / Convert.ToDouble(NameList.Count));
 				if ((FBarWidth != 0) && (FBarGap == 0))
-					FBarGap = (int)Math.Round(Convert.ToDouble(((FMaxX - (NameList.Count * FBarWidth)) / Convert.ToDouble(NameList.Count))));
+					FBarGap = (int)Math.Round((FMaxX - (NameList.Count * FBarWidth)) / Convert.ToDouble(NameList.Count));
 
 				// Block is the vertical space left over after all bars and the gaps between them;
 				// half of it goes above the first bar and half below the last, so the bars are
@@ -79,7 +79,7 @@ namespace drawgraphnet
 				Canvas.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLabelColour);
 				Canvas.Pen.Width = 1;
 
-				TextLeft = Convert.ToInt32(FOriginX - FYAxisNegative);
+				TextLeft = FOriginX - FYAxisNegative;
 				// div is pixels per value unit along the horizontal value axis. When FYTop is
 				// negative the whole range lies left of the origin, so it is scaled over
 				// FYAxisNegative instead of the positive width. A zero range gives 0, which keeps
@@ -88,9 +88,9 @@ namespace drawgraphnet
 					div = 0;
 				else
 				   if (FYTop < 0)
-					div = Convert.ToDouble(FYAxisNegative / Math.Abs((Convert.ToDouble(FYTop - FYOffset))));
+					div = FYAxisNegative / Math.Abs(FYTop - FYOffset);
 				else
-				   div = Convert.ToDouble(PositiveWidth / Math.Abs((Convert.ToDouble(FYTop - FYOffset))));
+				   div = PositiveWidth / Math.Abs(FYTop - FYOffset);
 
 				FXPixelsPerUnit = div;
 				// One bar slot in pixels, width plus gap, is stored as the pixels-per-unit of the
@@ -99,8 +99,8 @@ namespace drawgraphnet
 
 				// Pixel row of the middle of the first bar; FLastBarPos is the same for the last
 				// bar, one slot higher for each bar after the first.
-				FFirstBarPos = Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) - (Math.Round(Convert.ToDouble(FBarWidth / Convert.ToDouble(2)))));
-				FLastBarPos = Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) - (Math.Round(Convert.ToDouble(FBarWidth / Convert.ToDouble(2)))) - (FBarGap * (NameList.Count - 1)) - (FBarWidth * (NameList.Count - 1)));
+				FFirstBarPos = Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) - (Math.Round(FBarWidth / 2.0)));
+				FLastBarPos = Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) - (Math.Round(FBarWidth / 2.0)) - (FBarGap * (NameList.Count - 1)) - (FBarWidth * (NameList.Count - 1)));
 				FReadYTop = FYTop; FReadYGrad = FYGrad; FReadBarGap = FBarGap; FReadBarWidth = FBarWidth;
 			   for (i = 1; i <= NameList.Count; i++)
 				{
@@ -109,7 +109,7 @@ namespace drawgraphnet
 					// A total of zero would make the percentage divide by zero, so all bars fall
 					// back to 0%.
 					if (Total != 0)
-						percentage_bar = Math.Abs(SysUtilsBDS.StrToFloat((ValueList[i - 1])) * 100 / Convert.ToDouble(Total));
+						percentage_bar = Math.Abs(SysUtilsBDS.StrToFloat((ValueList[i - 1])) * 100 / Total);
 					else
 						percentage_bar = 0;
 
@@ -139,38 +139,38 @@ namespace drawgraphnet
 					// to the right.
 					if (FShowPercent)
 					{
-						Canvas.Rectangle(Convert.ToInt32(FOriginX),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+						Canvas.Rectangle(FOriginX,
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 							(FBarGap * (i - 1)) - (FBarWidth * (i - 1))),
-							Convert.ToInt32(FOriginX + 1 + Math.Round(Convert.ToDouble((percentage_bar - FYOffset) * div))),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+							Convert.ToInt32(FOriginX + 1 + Math.Round((percentage_bar - FYOffset) * div)),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 							(FBarGap * (i - 1)) - (FBarWidth * i)));
 
 						// The image-map area uses exactly the rectangle just drawn so the
 						// clickable region matches the bar; i - 1 is the zero-based data index.
 						if (FUseImageMap && FIMDataArea)
 							AddRectIMArea(FOriginX,
-										Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+										Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 										(FBarGap * (i - 1)) - (FBarWidth * (i - 1))),
-										Convert.ToInt32(FOriginX + 1 + Math.Round(Convert.ToDouble((percentage_bar - FYOffset) * div))),
-										Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+										Convert.ToInt32(FOriginX + 1 + Math.Round((percentage_bar - FYOffset) * div)),
+										Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 										(FBarGap * (i - 1)) - (FBarWidth * i)), i - 1);
 					}
 					else
 					{
 						Canvas.Rectangle(FOriginX + add,
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 							(FBarGap * (i - 1)) - (FBarWidth * (i - 1))),
-							Convert.ToInt32(FOriginX + subtract + Math.Round(Convert.ToDouble((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div))),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+							Convert.ToInt32(FOriginX + subtract + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 							(FBarGap * (i - 1)) - (FBarWidth * i)));
 
 						if (FUseImageMap && FIMDataArea)
 							AddRectIMArea(FOriginX + add,
-										Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+										Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 										(FBarGap * (i - 1)) - (FBarWidth * (i - 1))),
-										Convert.ToInt32(FOriginX + subtract + Math.Round(Convert.ToDouble((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div))),
-										Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / Convert.ToDouble(2))) -
+										Convert.ToInt32(FOriginX + subtract + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)),
+										Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 										(FBarGap * (i - 1)) - (FBarWidth * i)), i - 1);
 					}
 
@@ -188,8 +188,8 @@ namespace drawgraphnet
 						{
 							string OutBuf = SysUtilsBDS.FormatFloat(ToStr, percentage_bar) + "%";
 							Canvas.TextOut(
-						Convert.ToInt32(FOriginX + 1 + Math.Round(Convert.ToDouble((percentage_bar - FYOffset) * div)) + 3),
-						Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
+						Convert.ToInt32(FOriginX + 1 + Math.Round((percentage_bar - FYOffset) * div) + 3),
+						Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 						OutBuf);
 						}
 						else
@@ -201,12 +201,12 @@ namespace drawgraphnet
 						{
 							string OutBuf = OutStr(SysUtilsBDS.FormatFloat(ToStr, SysUtilsBDS.StrToFloat(ValueList[i - 1])));
 							Canvas.TextOut(
-							Convert.ToInt32(FOriginX + 1 + Math.Round(Convert.ToDouble((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)) - (Canvas.TextWidth(OutBuf)) - 3),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
+							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - (Canvas.TextWidth(OutBuf)) - 3),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 							OutBuf);
 
-							if (TextLeft > (int)FOriginX + 1 + Math.Round(Convert.ToDouble((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)) - Canvas.TextWidth(OutBuf) - 3)
-								TextLeft = Convert.ToInt32(FOriginX + 1 + Math.Round(Convert.ToDouble((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)) - Canvas.TextWidth(OutBuf) - 3);
+							if (TextLeft > FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - Canvas.TextWidth(OutBuf) - 3)
+								TextLeft = Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - Canvas.TextWidth(OutBuf) - 3);
 						}
 						else
 						{
@@ -214,8 +214,8 @@ namespace drawgraphnet
 							string OutBuf = OutStr(strPossibleLeadingSpaces);
 
 							Canvas.TextOut(
-							Convert.ToInt32(FOriginX + 1 + Math.Round(Convert.ToDouble((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)) + 3),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
+							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) + 3),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 							OutBuf);
 						}
 						}
@@ -235,34 +235,34 @@ namespace drawgraphnet
 						{
 							Canvas.TextOut(
 							FOriginX + 3,
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 							NameList[i - 1]);
 
 							if (FUseImageMap && FIMLabel)
 								AddRectIMArea(
-							(int)FOriginX + 3,
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
-							(int)FOriginX + 3 + Canvas.TextWidth(NameList[i - 1]),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 - Canvas.TextHeight(NameList[i - 1]) / 2.0))), i - 1);
+							FOriginX + 3,
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
+							FOriginX + 3 + Canvas.TextWidth(NameList[i - 1]),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 - Canvas.TextHeight(NameList[i - 1]) / 2.0)), i - 1);
 						}
 						else
 						{
 							Canvas.TextOut(
-							(int)FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
+							FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 							NameList[i - 1]);
 
 							if (FUseImageMap && FIMLabel)
 								AddRectIMArea(
-							(int)FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]),
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0))),
-							(int)FOriginX - 3,
-							Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 - Canvas.TextHeight(NameList[i - 1]) / 2.0))), i - 1);
+							FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]),
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
+							FOriginX - 3,
+							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 - Canvas.TextHeight(NameList[i - 1]) / 2.0)), i - 1);
 
 							// TextLeft tracks the leftmost text drawn so DrawAxisText can place
 							// the rotated caption to the left of all labels.
-							if (TextLeft > (int)FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]))
-								TextLeft = Convert.ToInt32(FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]));
+							if (TextLeft > FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]))
+								TextLeft = FOriginX - 3 - Canvas.TextWidth(NameList[i - 1]);
 						}
 					}
 
@@ -298,10 +298,10 @@ namespace drawgraphnet
 				case TGraphType.gtVBar:
 				case TGraphType.gtLine:
 				case TGraphType.gtVStackedBar:
-					Canvas.TextOut(Convert.ToInt32(FOriginX + Math.Round(Convert.ToDouble((FMaxX - Canvas.TextWidth(FXAxisText)) / 2.0)) - FXAxisNegative), 3 + TextBottom, FXAxisText);
+					Canvas.TextOut(Convert.ToInt32(FOriginX + Math.Round((FMaxX - Canvas.TextWidth(FXAxisText)) / 2.0) - FXAxisNegative), 3 + TextBottom, FXAxisText);
 					break;
 				default:
-					Canvas.TextOut(Convert.ToInt32(FOriginX + Math.Round(Convert.ToDouble((FMaxY - Canvas.TextWidth(FYAxisText)) / 2.0)) - FYAxisNegative), FOriginY +
+					Canvas.TextOut(Convert.ToInt32(FOriginX + Math.Round((FMaxY - Canvas.TextWidth(FYAxisText)) / 2.0) - FYAxisNegative), FOriginY +
 					3 + Math.Abs(Canvas.Font.Height) + TextBottom + FXMarkSize, FYAxisText);
 					break;
 			}
@@ -315,10 +315,10 @@ namespace drawgraphnet
 				case TGraphType.gtVBar:
 				case TGraphType.gtLine:
 				case TGraphType.gtVStackedBar:
-					Canvas.TextOut(TextLeft - Canvas.TextHeight(FYAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble((FMaxY - Canvas.TextWidth(FYAxisText)) / 2.0)) + FYAxisNegative), FYAxisText);
+					Canvas.TextOut(TextLeft - Canvas.TextHeight(FYAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round((FMaxY - Canvas.TextWidth(FYAxisText)) / 2.0) + FYAxisNegative), FYAxisText);
 					break;
 				default:
-					Canvas.TextOut(TextLeft - Canvas.TextHeight(FXAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round(Convert.ToDouble((FMaxX - Canvas.TextWidth(FXAxisText)) / 2.0)) + FXAxisNegative), FXAxisText);
+					Canvas.TextOut(TextLeft - Canvas.TextHeight(FXAxisText) - 5, Convert.ToInt32(FOriginY - Math.Round((FMaxX - Canvas.TextWidth(FXAxisText)) / 2.0) + FXAxisNegative), FXAxisText);
 					break;
 			}
 			Canvas.Brush.Style = saveStyle;
@@ -392,7 +392,7 @@ namespace drawgraphnet
 				if (FYTop - FYOffset != 0)
 				{
 				lineYPixels = YMaxPixel * (FYGrad / Math.Abs((FYTop - FYOffset)));
-				YLinePX = Convert.ToDouble(YMaxPixel) / Math.Abs((FYTop - FYOffset));
+				YLinePX = YMaxPixel / Math.Abs((FYTop - FYOffset));
 				}
 			}
 			else
@@ -400,14 +400,14 @@ namespace drawgraphnet
 				if (Math.Abs((FYTop - FYOffset)) != 0)
 				{
 				lineYPixels = FYAxisNegative * (FYGrad / Math.Abs((FYTop - FYOffset)));
-				YLinePX = Convert.ToDouble(FYAxisNegative) / Math.Abs((FYTop - FYOffset));
+				YLinePX = FYAxisNegative / Math.Abs((FYTop - FYOffset));
 				}
 			}
 
-			Canvas.PenPos = Borland.Vcl.Units.Types.Point(FOriginX, Convert.ToInt32(FOriginY - YMaxPixel));  
-			Canvas.LineTo(FOriginX, Convert.ToInt32(FOriginY + FYAxisNegative + 1));
+			Canvas.PenPos = Borland.Vcl.Units.Types.Point(FOriginX, FOriginY - YMaxPixel);  
+			Canvas.LineTo(FOriginX, FOriginY + FYAxisNegative + 1);
 			ToStr = GetYFormatStr();
-			TextLeft = Convert.ToInt32(FOriginX - FXAxisNegative);
+			TextLeft = FOriginX - FXAxisNegative;
 			if (FXAxisNegative > 0 && FShowNumbers)
 				TextLeft = TextLeft - Math.Abs(Canvas.Font.Height)/2;
 
@@ -450,7 +450,7 @@ namespace drawgraphnet
 					{
 						Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%"), Convert.ToInt32(FOriginY - Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), OutBuf+"%");
 						if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%"))
-							TextLeft = Convert.ToInt32(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%"));
+							TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%");
 					}
 					else
 					{
@@ -458,13 +458,13 @@ namespace drawgraphnet
 						{
 							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf), Convert.ToInt32(FOriginY - Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), outBuf);
 							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf))
-								TextLeft = Convert.ToInt32(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf));
+								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf);
 						}
 						else
 						{
 							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf)), Convert.ToInt32(FOriginY - Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), GetYLabel(OutBuf));
 							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf)))
-								TextLeft = Convert.ToInt32(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf)));
+								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf));
 						}
 					}
 				}
@@ -492,7 +492,7 @@ namespace drawgraphnet
 					{
 						Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%"), Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), OutBuf+"%");
 						if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%"))
-							TextLeft = (int)FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%");
+							TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(OutBuf+"%");
 					}
 					else
 					{
@@ -500,13 +500,13 @@ namespace drawgraphnet
 						{
 							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf), Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), outBuf);
 							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf))
-								TextLeft = Convert.ToInt32(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf));
+								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf);
 						}
 						else
 						{
 							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf)), Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), GetYLabel(OutBuf));
 							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf)))
-								TextLeft = Convert.ToInt32(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf)));
+								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(OutBuf));
 						}
 					}
 				}
