@@ -177,7 +177,7 @@ namespace drawgraphnet
 					// Totals are drawn on the plot-area colour so their text background blends
 					// with the plot.
 					Canvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FPlotAreaColour);
-					string ToStr = GetFormatStr();
+					string format = GetFormatStr();
 					if (FShowBarTotal)
 					{
 					// A bar whose value equals the offset has no length; its total is skipped
@@ -186,7 +186,7 @@ namespace drawgraphnet
 					{
 						if (FShowPercent)
 						{
-							string OutBuf = SysUtilsBDS.FormatFloat(ToStr, percentage_bar) + "%";
+							string OutBuf = SysUtilsBDS.FormatFloat(format, percentage_bar) + "%";
 							Canvas.TextOut(
 						Convert.ToInt32(FOriginX + 1 + Math.Round((percentage_bar - FYOffset) * div) + 3),
 						Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
@@ -199,7 +199,7 @@ namespace drawgraphnet
 						// left to keep the axis caption clear of it.
 						if (SysUtilsBDS.StrToFloat(ValueList[i - 1]) < FYOffset)
 						{
-							string OutBuf = OutStr(SysUtilsBDS.FormatFloat(ToStr, SysUtilsBDS.StrToFloat(ValueList[i - 1])));
+							string OutBuf = OutStr(SysUtilsBDS.FormatFloat(format, SysUtilsBDS.StrToFloat(ValueList[i - 1])));
 							Canvas.TextOut(
 							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - (Canvas.TextWidth(OutBuf)) - 3),
 							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
@@ -210,7 +210,7 @@ namespace drawgraphnet
 						}
 						else
 						{
-							string strPossibleLeadingSpaces = SysUtilsBDS.FormatFloat(ToStr, SysUtilsBDS.StrToFloat(ValueList[i - 1]));
+							string strPossibleLeadingSpaces = SysUtilsBDS.FormatFloat(format, SysUtilsBDS.StrToFloat(ValueList[i - 1]));
 							string OutBuf = OutStr(strPossibleLeadingSpaces);
 
 							Canvas.TextOut(
@@ -360,7 +360,7 @@ namespace drawgraphnet
 			int i;
 			TCanvas Canvas = FBitmap.Canvas;
 			double lineYPixels;
-			string ToStr;
+			string format;
 		  	string OutBuf;
 
 			//Font Properties
@@ -406,7 +406,7 @@ namespace drawgraphnet
 
 			Canvas.PenPos = Borland.Vcl.Units.Types.Point(FOriginX, FOriginY - YMaxPixel);  
 			Canvas.LineTo(FOriginX, FOriginY + FYAxisNegative + 1);
-			ToStr = GetYFormatStr();
+			format = GetYFormatStr();
 			TextLeft = FOriginX - FXAxisNegative;
 			if (FXAxisNegative > 0 && FShowNumbers)
 				TextLeft = TextLeft - Math.Abs(Canvas.Font.Height)/2;
@@ -415,7 +415,7 @@ namespace drawgraphnet
 			for (i = 1; i <= Convert.ToInt32(Math.Round(Math.Abs(FYTop - FYOffset)/FYGrad)); i++)
 			{
 				if(this.UseYAxisDates) OutBuf = GetDateTimeString(FYGrad*i+FYOffset);
-				else OutBuf = SysUtilsBDS.FormatFloat(ToStr, FYGrad*i + FYOffset);
+				else OutBuf = SysUtilsBDS.FormatFloat(format, FYGrad*i + FYOffset);
 				string outBuf = OutYStr(OutBuf);
 
 				// Both values are scaled to one decimal place more than the set precision before
@@ -483,7 +483,7 @@ namespace drawgraphnet
 
 				Canvas.PenPos = Borland.Vcl.Units.Types.Point(FOriginX - FYMarkSize, Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels)));
 				if(UseYAxisDates) OutBuf = GetDateTimeString((-1) * (FYGrad*i)+FYOffset);
-				else OutBuf = SysUtilsBDS.FormatFloat(ToStr, (-1) * (FYGrad*i) + FYOffset);
+				else OutBuf = SysUtilsBDS.FormatFloat(format, (-1) * (FYGrad*i) + FYOffset);
 				string outBuf = OutYStr(OutBuf);
 				Canvas.LineTo(FOriginX,  Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels)) );
 				if (FShowNumbers)
@@ -516,7 +516,7 @@ namespace drawgraphnet
 			if (FXAxisNegative == 0 && FShowNumbers)
 			{
 				if(UseYAxisDates) OutBuf = OutYStr(GetDateTimeString(FYOffset));
-				else OutBuf = OutYStr(SysUtilsBDS.FormatFloat(ToStr, FYOffset));
+				else OutBuf = OutYStr(SysUtilsBDS.FormatFloat(format, FYOffset));
 				if (FShowPercent)
 				   Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth("0%"), Convert.ToInt32(FOriginY-Math.Round(Math.Abs(Canvas.Font.Height)/2.0)),"0%");
 				else
