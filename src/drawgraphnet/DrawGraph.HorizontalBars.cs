@@ -210,8 +210,7 @@ namespace drawgraphnet
 						}
 						else
 						{
-							string strPossibleLeadingSpaces = SysUtilsBDS.FormatFloat(format, SysUtilsBDS.StrToFloat(ValueList[i - 1]));
-							string OutBuf = OutStr(strPossibleLeadingSpaces);
+							string OutBuf = OutStr(SysUtilsBDS.FormatFloat(format, SysUtilsBDS.StrToFloat(ValueList[i - 1])));
 
 							Canvas.TextOut(
 							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) + 3),
