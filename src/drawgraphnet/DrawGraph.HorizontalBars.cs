@@ -415,7 +415,7 @@ namespace drawgraphnet
 			{
 				if(this.UseYAxisDates) OutBuf = GetDateTimeString(FYGrad*i+FYOffset);
 				else OutBuf = SysUtilsBDS.FormatFloat(format, FYGrad*i + FYOffset);
-				string outBuf = OutYStr(OutBuf);
+				string outstr = OutYStr(OutBuf);
 
 				// Both values are scaled to one decimal place more than the set precision before
 				// comparing, so rounding noise in FYGrad*i cannot add an extra tick past FYTop.
@@ -455,9 +455,9 @@ namespace drawgraphnet
 					{
 						if(!this.FUseYAxisLabels)
 						{
-							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf), Convert.ToInt32(FOriginY - Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), outBuf);
-							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf))
-								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf);
+							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outstr), Convert.ToInt32(FOriginY - Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), outstr);
+							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outstr))
+								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outstr);
 						}
 						else
 						{
@@ -483,7 +483,7 @@ namespace drawgraphnet
 				Canvas.PenPos = Borland.Vcl.Units.Types.Point(FOriginX - FYMarkSize, Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels)));
 				if(UseYAxisDates) OutBuf = GetDateTimeString((-1) * (FYGrad*i)+FYOffset);
 				else OutBuf = SysUtilsBDS.FormatFloat(format, (-1) * (FYGrad*i) + FYOffset);
-				string outBuf = OutYStr(OutBuf);
+				string outstr = OutYStr(OutBuf);
 				Canvas.LineTo(FOriginX,  Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels)) );
 				if (FShowNumbers)
 				{
@@ -497,9 +497,9 @@ namespace drawgraphnet
 					{
 						if(!this.FUseYAxisLabels)
 						{
-							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf), Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), outBuf);
-							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf))
-								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outBuf);
+							Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outstr), Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels) - Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), outstr);
+							if (TextLeft > FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outstr))
+								TextLeft = FOriginX-(FYMarkSize+2)-Canvas.TextWidth(outstr);
 						}
 						else
 						{
