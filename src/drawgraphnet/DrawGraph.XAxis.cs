@@ -95,9 +95,9 @@ namespace drawgraphnet
 				//mark X axis
 				LCanvas.PenPos = Borland.Vcl.Units.Types.Point(this.FOriginX + TM, this.FOriginY);
 				LCanvas.LineTo(this.FOriginX - this.FXAxisNegative - 1, this.FOriginY);
-				string format2;
-				string outstr2;
-				format2 = GetXFormatStr();
+				string format;
+				string outstr;
+				format = GetXFormatStr();
 				// TextBottom collects the lowest pixel reached by the labels. It starts at the
 				// foot of the negative Y area, plus half a text height when numbers are shown
 				// there.
@@ -126,9 +126,9 @@ namespace drawgraphnet
 						str = GetDateTimeString(this.FXGrad * intXVal + this.FXOffset);
 					}
 					else {
-						str = Borland.Vcl.Units.SysUtils.FormatFloat(format2, (this.FXGrad * intXVal + this.FXOffset));
+						str = Borland.Vcl.Units.SysUtils.FormatFloat(format, (this.FXGrad * intXVal + this.FXOffset));
 					}
-					outstr2 = OutXStr(str);
+					outstr = OutXStr(str);
 					// Stop once the label value passes FXTop or the tick would land past TM
 					// pixels. Both values are scaled by ten to the power of Decimals plus one and
 					// rounded before the compare, so floating error in Grad * n + Offset does not
@@ -144,9 +144,9 @@ namespace drawgraphnet
 								// is moved down by the text width so that the string ends just
 								// below the tick. x is moved left by half the font height to
 								// centre it on the tick.
-								LCanvas.TextOut((int)(this.FOriginX + Math.Round(intXVal * XVal) - Math.Round(Math.Abs(LCanvas.Font.Height) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2), outstr2);
-								if (this.TextBottom < this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2)) {
-									this.TextBottom = this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2);
+								LCanvas.TextOut((int)(this.FOriginX + Math.Round(intXVal * XVal) - Math.Round(Math.Abs(LCanvas.Font.Height) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr), outstr);
+								if (this.TextBottom < this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr)) {
+									this.TextBottom = this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr);
 								}
 							}
 							else {
@@ -159,7 +159,7 @@ namespace drawgraphnet
 					}
 					else if (this.FShowNumbers == true) {
 						if (this.FUseXAxisLabels == false) {
-							LCanvas.TextOut((int)(this.FOriginX + Math.Round(intXVal * XVal) - Math.Round(LCanvas.TextWidth(outstr2) / 2d)), this.FOriginY + (this.FXMarkSize + 2), outstr2);
+							LCanvas.TextOut((int)(this.FOriginX + Math.Round(intXVal * XVal) - Math.Round(LCanvas.TextWidth(outstr) / 2d)), this.FOriginY + (this.FXMarkSize + 2), outstr);
 							// Horizontal labels take one text height below the tick, plus two
 							// pixels of gap.
 							if (this.TextBottom < this.FOriginY + (this.FXMarkSize + 2) + Math.Abs(LCanvas.Font.Height)) {
@@ -183,9 +183,9 @@ namespace drawgraphnet
 						str = GetDateTimeString(-1 * this.FXGrad * intXValn + this.FXOffset);
 					}
 					else {
-						str = Borland.Vcl.Units.SysUtils.FormatFloat(format2, -1 * this.FXGrad * intXValn + this.FXOffset);
+						str = Borland.Vcl.Units.SysUtils.FormatFloat(format, -1 * this.FXGrad * intXValn + this.FXOffset);
 					}
-					outstr2 = OutXStr(str);
+					outstr = OutXStr(str);
 					// Negative ticks continue only while they fit inside the FXAxisNegative pixels
 					// left of the origin. When FXAxisNegative is zero this breaks on the first
 					// pass and nothing is drawn.
@@ -203,9 +203,9 @@ namespace drawgraphnet
 					if (this.FXValuesVertical) { //text runs vertically
 						if (this.FShowNumbers == true) {
 							if (this.FUseXAxisLabels == false) {
-								LCanvas.TextOut((int)(this.FOriginX - Math.Round(intXValn * XVal) - Math.Round(Math.Abs(LCanvas.Font.Height) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2), outstr2);
-								if (this.TextBottom < this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2)) {
-									this.TextBottom = this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2);
+								LCanvas.TextOut((int)(this.FOriginX - Math.Round(intXValn * XVal) - Math.Round(Math.Abs(LCanvas.Font.Height) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr), outstr);
+								if (this.TextBottom < this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr)) {
+									this.TextBottom = this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr);
 								}
 							}
 							else {
@@ -218,7 +218,7 @@ namespace drawgraphnet
 					}
 					else if (this.FShowNumbers == true) {
 						if (this.FUseXAxisLabels == false) {
-							LCanvas.TextOut((int)(this.FOriginX - Math.Round(intXValn * XVal) - Math.Round(LCanvas.TextWidth(outstr2) / 2d)), this.FOriginY + (this.FXMarkSize + 2), outstr2);
+							LCanvas.TextOut((int)(this.FOriginX - Math.Round(intXValn * XVal) - Math.Round(LCanvas.TextWidth(outstr) / 2d)), this.FOriginY + (this.FXMarkSize + 2), outstr);
 							if (this.TextBottom < this.FOriginY + (this.FXMarkSize + 2) + Math.Abs(LCanvas.Font.Height)) {
 								this.TextBottom = this.FOriginY + (this.FXMarkSize + 2) + Math.Abs(LCanvas.Font.Height);
 							}
@@ -232,10 +232,10 @@ namespace drawgraphnet
 					}
 				}
 				if (UseXAxisDates) {
-					outstr2 = OutXStr(GetDateTimeString(this.FXOffset));
+					outstr = OutXStr(GetDateTimeString(this.FXOffset));
 				}
 				else {
-					outstr2 = OutXStr(Borland.Vcl.Units.SysUtils.FormatFloat(format2, this.FXOffset));
+					outstr = OutXStr(Borland.Vcl.Units.SysUtils.FormatFloat(format, this.FXOffset));
 				}
 				// The origin label is drawn only when there is no negative Y area. Custom labels
 				// are looked up by the raw offset in general format, not the display string.
@@ -246,14 +246,14 @@ namespace drawgraphnet
 								// The origin uses Font.Size, in points, to centre vertical text,
 								// while the ticks use Font.Height in pixels, so the two can sit
 								// slightly apart.
-								LCanvas.TextOut((int)(this.FOriginX - Math.Round(Math.Abs(LCanvas.Font.Size) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr2), outstr2);
+								LCanvas.TextOut((int)(this.FOriginX - Math.Round(Math.Abs(LCanvas.Font.Size) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(outstr), outstr);
 							}
 							else {
 								LCanvas.TextOut((int)(this.FOriginX - Math.Round(Math.Abs(LCanvas.Font.Size) / 2d)), this.FOriginY + (this.FXMarkSize + 2) + LCanvas.TextWidth(GetXLabel(Borland.Vcl.Units.SysUtils.FloatToStrF(this.FXOffset, TFloatFormat.ffGeneral, 15, 0))), GetXLabel(Borland.Vcl.Units.SysUtils.FloatToStrF(this.FXOffset, TFloatFormat.ffGeneral, 15, 0)));
 							}
 						}
 						else if (this.FUseXAxisLabels == false) {
-							LCanvas.TextOut((int)(this.FOriginX - Math.Round(LCanvas.TextWidth(outstr2) / 2d)), this.FOriginY + (this.FXMarkSize + 2), outstr2);
+							LCanvas.TextOut((int)(this.FOriginX - Math.Round(LCanvas.TextWidth(outstr) / 2d)), this.FOriginY + (this.FXMarkSize + 2), outstr);
 						}
 						else {
 							LCanvas.TextOut((int)(this.FOriginX - Math.Round(LCanvas.TextWidth(GetXLabel(Borland.Vcl.Units.SysUtils.FloatToStrF(this.FXOffset, TFloatFormat.ffGeneral, 15, 0))) / 2d)), this.FOriginY + (this.FXMarkSize + 2), GetXLabel(Borland.Vcl.Units.SysUtils.FloatToStrF(this.FXOffset, TFloatFormat.ffGeneral, 15, 0)));
