@@ -44,16 +44,16 @@ namespace drawgraphnet
 			tagLOGFONT LR = default(tagLOGFONT);
 			int LabelLeft;
 			int LabelTop;
-			uint FHandle;
+			uint FontHandle;
 			string S;
 			byte TextRight = 0;
 			byte TextTop = 0;
 			double FRatio;
 			int OldBarGap;
 			int OldBarWidth;
-			double FGrad;
-			double FTop;
-			TBrushStyle FBrushStyle;
+			double OldYGrad;
+			double OldYTop;
+			TBrushStyle OldBrushStyle;
 
 			int BarSpace;
 
@@ -62,8 +62,8 @@ namespace drawgraphnet
 			// Putting them back afterwards keeps zero meaning "auto" on the next draw.
 			OldBarGap = FBarGap;
 			OldBarWidth = FBarWidth;
-			FGrad = FYGrad;
-			FTop = FYTop;
+			OldYGrad = FYGrad;
+			OldYTop = FYTop;
 
 			TCanvas FCanvas = FBitmap.Canvas;
 			FCanvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FBGColour);
@@ -80,7 +80,7 @@ namespace drawgraphnet
 			DrawYAxis(TGraphType.gtVStackedBar);
 			// Remembered so the brush style can be reset after labels switch it between clear and
 			// solid.
-			FBrushStyle = FCanvas.Brush.Style;
+			OldBrushStyle = FCanvas.Brush.Style;
 
 			if (FShowPlotBorder)
 			{
@@ -271,16 +271,16 @@ namespace drawgraphnet
 										// This GDI font is created for one TextOut only and
 										// deleted in finally even if drawing throws, so no handle
 										// is held past this label.
-										FHandle = Windows.CreateFontIndirect(ref LR);
+										FontHandle = Windows.CreateFontIndirect(ref LR);
 										try
 										{
-											FCanvas.Font.Handle = FHandle;
+											FCanvas.Font.Handle = FontHandle;
 											FCanvas.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FStackedTextColour);
 											FCanvas.TextOut(LabelLeft, LabelTop, StackedValueList.get_Strings(I));
 										}
 										finally
 										{
-											Windows.DeleteObject(FHandle);
+											Windows.DeleteObject(FontHandle);
 										}
 									}
 									else
@@ -366,10 +366,10 @@ namespace drawgraphnet
 									LR.lfStrikeOut = 0;
 								}
 								LR.lfFaceName = FCanvas.Font.Name;
-								FHandle = Windows.CreateFontIndirect(ref LR);
+								FontHandle = Windows.CreateFontIndirect(ref LR);
 								try
 								{
-									FCanvas.Font.Handle = FHandle;
+									FCanvas.Font.Handle = FontHandle;
 									FCanvas.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLabelColour);
 									// For vertical group labels the start point is the label's
 									// bottom, 3 pixels below the axis plus the text width, so the
@@ -382,7 +382,7 @@ namespace drawgraphnet
 								}
 								finally
 								{
-									Windows.DeleteObject(FHandle);
+									Windows.DeleteObject(FontHandle);
 								}
 								// The canvas font still refers to the deleted rotated handle, so
 								// it is rebuilt from FLabelFont before any further text.
@@ -390,7 +390,7 @@ namespace drawgraphnet
 								FCanvas.Font.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLabelColour);
 							}
 						}
-						FCanvas.Brush.Style = FBrushStyle;
+						FCanvas.Brush.Style = OldBrushStyle;
 						FCanvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FPlotAreaColour);
 						S = GetFormatStr();
 						if (FShowBarTotal)
@@ -406,8 +406,8 @@ namespace drawgraphnet
 				}
 				FBarGap = OldBarGap;
 				FBarWidth = OldBarWidth;
-				FYGrad = FGrad;
-				FYTop = FTop;
+				FYGrad = OldYGrad;
+				FYTop = OldYTop;
 			}
 		}
 
@@ -430,9 +430,9 @@ namespace drawgraphnet
 			double FRatio;
 			int OldBarGap;
 			int OldBarWidth;
-			double FGrad;
-			double FTop;
-			TBrushStyle FBrushStyle;
+			double OldYGrad;
+			double OldYTop;
+			TBrushStyle OldBrushStyle;
 
 			int BarSpace;
 
@@ -441,8 +441,8 @@ namespace drawgraphnet
 			// persist between draws.
 			OldBarGap = FBarGap;
 			OldBarWidth = FBarWidth;
-			FGrad = FYGrad;
-			FTop = FYTop;
+			OldYGrad = FYGrad;
+			OldYTop = FYTop;
 
 			TCanvas FCanvas = FBitmap.Canvas;
 			FCanvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FBGColour);
@@ -458,7 +458,7 @@ namespace drawgraphnet
 			FCanvas.Pen.Width = 1;
 
 			DrawHBarAxis(TGraphType.gtHStackedBar);
-			FBrushStyle = FCanvas.Brush.Style;
+			OldBrushStyle = FCanvas.Brush.Style;
 
 			if (FShowPlotBorder)
 			{
@@ -621,13 +621,13 @@ namespace drawgraphnet
 								TextLeft = FOriginX - 3 - FCanvas.TextWidth(StackedGroupList.get_Strings(K));
 							}
 						}
-						FCanvas.Brush.Style = FBrushStyle;
+						FCanvas.Brush.Style = OldBrushStyle;
 					} //end of each namelist ie DrawBar for StackedValueList[K] which shows all items with that name.
 				}
 				FBarGap = OldBarGap;
 				FBarWidth = OldBarWidth;
-				FYGrad = FGrad;
-				FYTop = FTop;
+				FYGrad = OldYGrad;
+				FYTop = OldYTop;
 			}
 		}
 
