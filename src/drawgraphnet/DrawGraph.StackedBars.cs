@@ -126,8 +126,7 @@ namespace drawgraphnet
 				// Leftover pixels after all bars and inner gaps. Half goes before the first bar,
 				// so the bars sit centred. For example, 400 - (41*5 + 40*4) = 35, giving a left
 				// margin of Math.Round(17.5) = 18.
-				var _tempBarSpace = FMaxX - ((FBarWidth) * StackedGroupList.Count + (FBarGap) * (StackedGroupList.Count - 1));
-				BarSpace = _tempBarSpace;
+				BarSpace = FMaxX - ((FBarWidth) * StackedGroupList.Count + (FBarGap) * (StackedGroupList.Count - 1));
 				if ((FYAxisNegative > 0) && (FShowNumbers))
 				{
 					// Negative values put numbers below the origin, so the bottom text line drops
@@ -494,8 +493,7 @@ namespace drawgraphnet
 					FBarGap = (int)Math.Round((double)(FMaxX - (StackedGroupList.Count * FBarWidth)) / StackedGroupList.Count);
 				}
 
-				var _tempBarSpace = FMaxX - ((FBarWidth) * StackedGroupList.Count + (FBarGap) * (StackedGroupList.Count - 1));
-				BarSpace = _tempBarSpace;
+				BarSpace = FMaxX - ((FBarWidth) * StackedGroupList.Count + (FBarGap) * (StackedGroupList.Count - 1));
 
 				//remember that the max value is the total of all the stacked value items in that groupsList item at any one time
 				var Diff = FMaxY - (FYAxisNegative);
@@ -641,7 +639,6 @@ namespace drawgraphnet
 			// this method will return the max value that is used in the stacked bars. Actually i am not using stacked list value on
 			// purpose as i need to allow for groups with values that equal the total being different to each other
 			//        get Max Total
-			int Result;
 			int I;
 			int K;
 			int _Value = 0;
@@ -680,9 +677,7 @@ namespace drawgraphnet
 					}
 				}
 			}
-			Result = _Value;
-
-			return Result;
+			return _Value;
 		}
 	}
 }
