@@ -497,9 +497,9 @@ namespace drawgraphnet
 
 				//remember that the max value is the total of all the stacked value items in that groupsList item at any one time
 				var Diff = FMaxY - (FYAxisNegative);
-				TextTop = Convert.ToByte(0);
+				TextTop = 0;
 
-				TextRight = Convert.ToByte(1);
+				TextRight = 1;
 				if (FYTop > 0f)
 				{
 					FRatio = CheckFloat(Diff / FYTop);
@@ -539,11 +539,11 @@ namespace drawgraphnet
 								// TextRight adds one pixel to the right edge so that adjoining
 								// segments meet. In this layout the top edge of bar K is its K + 1
 								// side.
-								FCanvas.Rectangle(FOriginX + TextTop + (int)(Math.Round(TotalVal * FRatio)), (int)(FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * K), FOriginX + TextRight + (int)(Math.Round((TotalVal + _Value) * FRatio)), (int)(FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * (K + 1)));
+								FCanvas.Rectangle(FOriginX + TextTop + (int)(Math.Round(TotalVal * FRatio)), FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * K, FOriginX + TextRight + (int)(Math.Round((TotalVal + _Value) * FRatio)), FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * (K + 1));
 
 								if ((FUseImageMap) && (FIMDataArea))
 								{
-									AddRectIMArea(FOriginX + TextTop + (int)(Math.Round(TotalVal * FRatio)), (int)(FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * K), FOriginX + TextRight + (int)(Math.Round((TotalVal + _Value) * FRatio)), (int)(FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * (K + 1)), I);
+									AddRectIMArea(FOriginX + TextTop + (int)(Math.Round(TotalVal * FRatio)), FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * K, FOriginX + TextRight + (int)(Math.Round((TotalVal + _Value) * FRatio)), FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * (K + 1), I);
 								}
 								if ((FShowStackedValue) && _Value != 0f)
 								{
@@ -573,11 +573,11 @@ namespace drawgraphnet
 											break;
 										case TStackedTextAlign.stLeftH:
 										case TStackedTextAlign.stLeftV:
-											LabelTop = (int)(FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * (K + 1) - FCanvas.TextHeight(StackedValueList.get_Strings(I)) - 2);
+											LabelTop = FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * (K + 1) - FCanvas.TextHeight(StackedValueList.get_Strings(I)) - 2;
 											break;
 										case TStackedTextAlign.stRightH:
 										case TStackedTextAlign.stRightV:
-											LabelTop = (int)(FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * K + 3);
+											LabelTop = FOriginY - (int)(Math.Round((BarSpace) / 2d)) - FBarGap * K - FBarWidth * K + 3;
 											break;
 									}
 
