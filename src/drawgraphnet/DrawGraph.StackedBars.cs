@@ -641,43 +641,43 @@ namespace drawgraphnet
 			//        get Max Total
 			int I;
 			int K;
-			int _Value = 0;
-			int _IntermValue = 0;
+			int MaxTotal = 0;
+			int GroupTotal = 0;
 
 			for (K = 0; K < StackedGroupList.Count; K++)
 			{
-				_IntermValue = 0;
+				GroupTotal = 0;
 				for (I = 0; I < StackedValueList.Count; I++)
 				{
 					if (StackedNameList.get_Names(I) == StackedGroupList.get_Strings(K))
 					{
 						// Each value is rounded half up before summing. For example, 1.5 and 2.5 give
 						// 2 + 3 = 5, not 4.
-						_IntermValue = (int)(_IntermValue + csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true));
+						GroupTotal = (int)(GroupTotal + csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true));
 					}
 
 				}
 				// for each item loop
-				if (_IntermValue > _Value)
+				if (GroupTotal > MaxTotal)
 				{
-					_Value = _IntermValue;
+					MaxTotal = GroupTotal;
 				}
 
 			}
 			//for each group loop
 
 			//now if we find that StackedMax = null then we will find the max value in the StackedValueList to build it.
-			if (_Value == 0)
+			if (MaxTotal == 0)
 			{
 				for (I = 0; I < StackedValueList.Count; I++)
 				{
-					if (csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true) < _Value)
+					if (csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true) < MaxTotal)
 					{
-						_Value = (int)csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true);
+						MaxTotal = (int)csNetUtilities.Units.csNetUtilities.RoundUpDown(SysUtils.StrToFloat(StackedValueList.get_Strings(I)), true);
 					}
 				}
 			}
-			return _Value;
+			return MaxTotal;
 		}
 	}
 }
