@@ -364,15 +364,15 @@ namespace drawgraphnet {
             // Draws a least-squares straight line through ValueList. The index of each value (0,
             // 1, 2, ...) is the x coordinate and the value itself is the y coordinate.
             int i = 0;
-            double y = 0, x = 0, a = 0, b = 0, slope = 0, y_intercept = 0, r = 0;
+            double sumI = 0, sumIV = 0, sumV = 0, sumII = 0, slope = 0, y_intercept = 0, endValue = 0;
             int count = ValueList.Count;
             // At least two values are needed to fit a line. With fewer, nothing is drawn.
             if ( count >= 2 )
             {
-                y = 0;
-                a = 0;
-                x = 0;
-                b = 0;
+                sumI = 0;
+                sumV = 0;
+                sumIV = 0;
+                sumII = 0;
                 {
                     int lastIndex = count - 1;
                     i = 0;
@@ -380,13 +380,10 @@ namespace drawgraphnet {
                     {
                         lastIndex += 1;
                         do {
-                            // Despite their names, y is the sum of the indices, a is the sum of
-                            // the values, x is the sum of index times value, and b is the sum of
-                            // the squared indices.
-                            y = y + i;
-                            a = a + Borland.Vcl.Units.SysUtils.StrToFloat(ValueList.get_Strings(i));
-                            x = x + i * Borland.Vcl.Units.SysUtils.StrToFloat(ValueList.get_Strings(i));
-                            b = b + i * i;
+                            sumI = sumI + i;
+                            sumV = sumV + Borland.Vcl.Units.SysUtils.StrToFloat(ValueList.get_Strings(i));
+                            sumIV = sumIV + i * Borland.Vcl.Units.SysUtils.StrToFloat(ValueList.get_Strings(i));
+                            sumII = sumII + i * i;
                             i += 1;
                         } while(i != lastIndex);
                     }
@@ -394,17 +391,17 @@ namespace drawgraphnet {
                 // Standard regression formulas. For the values 2, 4, 6: n=3, sum of i=3, sum of
                 // v=12, sum of i*v=16, sum of i squared=5. The denominator is 15 - 9 = 6, the
                 // slope is (48 - 36) / 6 = 2, and the intercept is (60 - 48) / 6 = 2.
-                slope = (count * x - y * a) / (count * b - y * y);
-                y_intercept = (a * b - y * x) / (count * b - y * y);
+                slope = (count * sumIV - sumI * sumV) / (count * sumII - sumI * sumI);
+                y_intercept = (sumV * sumII - sumI * sumIV) / (count * sumII - sumI * sumI);
                 int oldPenWidth;
                 Borland.Vcl.TColor oldPenColour;
                 Borland.Vcl.TCanvas canvas;
-                // r is the fitted value at the last index. In the example above it is 2 * 2 + 2 =
+                // endValue is the fitted value at the last index. In the example above it is 2 * 2 + 2 =
                 // 6, which is where the line ends.
-                r = slope * (count - 1) + y_intercept;
+                endValue = slope * (count - 1) + y_intercept;
                 // A NaN or infinite result, for example from a huge value, throws
                 // OverflowException instead of drawing.
-                if ( double.IsNaN(slope) || double.IsInfinity(slope) || double.IsNaN(y_intercept) || double.IsInfinity(y_intercept) || double.IsNaN(r) || double.IsInfinity(r) )
+                if ( double.IsNaN(slope) || double.IsInfinity(slope) || double.IsNaN(y_intercept) || double.IsInfinity(y_intercept) || double.IsNaN(endValue) || double.IsInfinity(endValue) )
                 {
                     throw new OverflowException();
                 }
@@ -420,11 +417,11 @@ namespace drawgraphnet {
                 {
                     case TGraphType.gtVBar:
                         canvas.MoveTo(FFirstBarPos, (int) (FOriginY - Math.Round(y_intercept * FYPixelsPerUnit)));
-                        canvas.LineTo(FLastBarPos, (int) (FOriginY - Math.Round(r * FYPixelsPerUnit)));
+                        canvas.LineTo(FLastBarPos, (int) (FOriginY - Math.Round(endValue * FYPixelsPerUnit)));
                         break;
                     case TGraphType.gtHBar:
                         canvas.MoveTo((int) (FOriginX + Math.Round(y_intercept * FXPixelsPerUnit)), FFirstBarPos);
-                        canvas.LineTo((int) (FOriginX + Math.Round(r * FXPixelsPerUnit)), FLastBarPos);
+                        canvas.LineTo((int) (FOriginX + Math.Round(endValue * FXPixelsPerUnit)), FLastBarPos);
                         break;
                 } // end of switch
                 // Pen width and colour are restored. The pen position stays at the end of the
