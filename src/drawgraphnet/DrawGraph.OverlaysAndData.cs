@@ -17,9 +17,9 @@ namespace drawgraphnet {
             int lx = 0;
             Borland.Vcl.TCanvas canvas = null;
             Borland.Vcl.TBrushStyle TempBrushStyle;
-            int padding = 0;
-            int intSquare = 0;
-            Borland.Vcl.TStringList sl2 = null;
+            int rowHeight = 0;
+            int boxHeight = 0;
+            Borland.Vcl.TStringList colours = null;
             Borland.Vcl.TStringList sl = null;
             int ly = 0;
             int lw = 0;
@@ -36,7 +36,7 @@ namespace drawgraphnet {
                 TempBrushStyle = canvas.Brush.Style;
                 canvas.Brush.Style = Borland.Vcl.TBrushStyle.bsSolid;
                 sl = new Borland.Vcl.TStringList();
-                sl2 = new Borland.Vcl.TStringList();
+                colours = new Borland.Vcl.TStringList();
                 try {
                     {
                         int lastIndex = StackedNameList.Count - 1;
@@ -68,7 +68,7 @@ namespace drawgraphnet {
                             do {
                                 // Names repeat once per group, so each name is kept only at its
                                 // first hit. The colour list is filled in step with the name list,
-                                // which keeps sl and sl2 index-aligned. When FLegendInvert is set,
+                                // which keeps sl and colours index-aligned. When FLegendInvert is set,
                                 // the walk runs from the end of StackedNameList, so the last-added
                                 // names come first.
                                 if ( !FLegendInvert )
@@ -76,7 +76,7 @@ namespace drawgraphnet {
                                     if ( ( !FLegendHideEmptyNames || Borland.Vcl.Units.SysUtils.CompareStr(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, i), "") != 0 ) && sl.IndexOf(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, i)) == -1 )
                                     {
                                         sl.Add(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, i));
-                                        sl2.Add(StackedColourList.get_Strings(i));
+                                        colours.Add(StackedColourList.get_Strings(i));
                                     }
                                 }
                                 else
@@ -86,7 +86,7 @@ namespace drawgraphnet {
                                         if ( sl.IndexOf(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, StackedNameList.Count - 1 - i)) == -1 )
                                         {
                                             sl.Add(csNetUtilities.Units.csNetUtilities.GetListValue(StackedNameList, StackedNameList.Count - 1 - i));
-                                            sl2.Add(StackedColourList.get_Strings(StackedNameList.Count - 1 - i));
+                                            colours.Add(StackedColourList.get_Strings(StackedNameList.Count - 1 - i));
                                         }
                                         // if
                                     }
@@ -102,13 +102,13 @@ namespace drawgraphnet {
                     // 5 = 53.
                     if ( sl.Count * Math.Abs(canvas.Font.Height) > sl.Count * FSquare )
                     {
-                        padding = Math.Abs(canvas.Font.Height) + FPadding;
+                        rowHeight = Math.Abs(canvas.Font.Height) + FPadding;
                     }
                     else
                     {
-                        padding = FSquare + FPadding;
+                        rowHeight = FSquare + FPadding;
                     }
-                    intSquare = padding * sl.Count + FPadding;
+                    boxHeight = rowHeight * sl.Count + FPadding;
                     // A horizontal legend is one row high. Its width is the sum of all text
                     // widths, plus FPadding on each side of every square and one more at the end,
                     // plus all the squares. Three names of width 30 give 90 + 5 * 7 + 24 = 149.
@@ -128,7 +128,7 @@ namespace drawgraphnet {
                             }
                         }
                         lw = lw + FPadding * (2 * sl.Count + 1) + sl.Count * FSquare;
-                        intSquare = padding + FPadding;
+                        boxHeight = rowHeight + FPadding;
                     }
                     // With the box turned off, the frame is drawn in the background colour, so it
                     // blends into the fill.
@@ -159,33 +159,33 @@ namespace drawgraphnet {
                             break;
                         case TTextAlign.taBaselineLeft:
                             lx = 0;
-                            ly = intSquare / 2;
+                            ly = boxHeight / 2;
                             break;
                         case TTextAlign.taBaselineCentre:
                             lx = lw / 2;
-                            ly = intSquare / 2;
+                            ly = boxHeight / 2;
                             break;
                         case TTextAlign.taBaselineRight:
                             lx = lw;
-                            ly = intSquare / 2;
+                            ly = boxHeight / 2;
                             break;
                         case TTextAlign.taBottomLeft:
                             lx = 0;
-                            ly = intSquare;
+                            ly = boxHeight;
                             break;
                         case TTextAlign.taBottomCentre:
                             lx = lw / 2;
-                            ly = intSquare;
+                            ly = boxHeight;
                             break;
                         case TTextAlign.taBottomRight:
                             lx = lw;
-                            ly = intSquare;
+                            ly = boxHeight;
                             break;
                     } // end of switch
-                    canvas.Rectangle(FLegendX - lx, FLegendY - ly, FLegendX + lw - lx, FLegendY + intSquare - ly);
+                    canvas.Rectangle(FLegendX - lx, FLegendY - ly, FLegendX + lw - lx, FLegendY + boxHeight - ly);
                     // ltop is the vertical centre of the first row. Squares and text are centred
                     // on it by subtracting half their height.
-                    ltop = (int) (FLegendY + Math.Round((double) (padding + FPadding) / 2));
+                    ltop = (int) (FLegendY + Math.Round((double) (rowHeight + FPadding) / 2));
                     xc = 0;
                     // With no names, only the empty box is drawn before returning.
                     if ( sl.Count == 0 )
@@ -204,7 +204,7 @@ namespace drawgraphnet {
                                 // Pen and brush are set again on every entry, because the previous
                                 // entry left the brush in the text background colour.
                                 canvas.Pen.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FLegendTextColour);
-                                canvas.Brush.Color = csNetUtilities.Units.csNetUtilities.StringToDelphiColour(sl2.get_Strings(i));
+                                canvas.Brush.Color = csNetUtilities.Units.csNetUtilities.StringToDelphiColour(colours.get_Strings(i));
                                 if ( FLegendVertical )
                                 {
                                     canvas.Rectangle(FLegendX + FPadding - lx,
@@ -230,7 +230,7 @@ namespace drawgraphnet {
                                         (int) (ltop - Math.Round(Math.Abs(canvas.Font.Height) / 2.0) - ly), csNetUtilities.Units.csNetUtilities.GetListValue(sl, i));
                                     // A vertical legend steps down one row per entry. A horizontal
                                     // legend steps right by this entry's text width.
-                                    ltop = ltop + padding;
+                                    ltop = ltop + rowHeight;
                                 }
                                 else
                                 {
@@ -246,7 +246,7 @@ namespace drawgraphnet {
                 } finally {
                     // The lists are freed in finally, so they are released even if drawing throws.
                     sl.Free();
-                    sl2.Free();
+                    colours.Free();
                 }
                 // The brush style is put back so later drawing is not forced to solid.
                 canvas.Brush.Style = TempBrushStyle;
