@@ -179,11 +179,11 @@ namespace drawgraphnet
 									// Flag 1024 is DT_CALCRECT. It measures the text into ORect
 									// without drawing. If no width comes back, it tries again with
 									// plain DrawText.
-									Borland.Vcl.Units.Windows.DrawTextEx(C.Handle, this.LineGraphTextList[J - 1].Value, ((this.LineGraphTextList[J - 1].Value != null) ? this.LineGraphTextList[J - 1].Value.Length : 0), ref ORect, ((uint)(1024)), System.IntPtr.Zero);
+									Borland.Vcl.Units.Windows.DrawTextEx(C.Handle, this.LineGraphTextList[J - 1].Value, ((this.LineGraphTextList[J - 1].Value != null) ? this.LineGraphTextList[J - 1].Value.Length : 0), ref ORect, 1024, System.IntPtr.Zero);
 									if (ORect.Right == 0)
 									{
 										S = this.LineGraphTextList[J - 1].Value;
-										Borland.Vcl.Units.Windows.DrawText(C.Handle, S, -1, ref ORect, ((uint)(1024)));
+										Borland.Vcl.Units.Windows.DrawText(C.Handle, S, -1, ref ORect, 1024);
 									}
 									// Sizes the border box relative to the anchor point so that it
 									// matches the alignment set above. The 2 px left and 1 px
@@ -299,7 +299,7 @@ namespace drawgraphnet
 												TextRect.Left = (0 - tm.tmAscent);
 												TextRect.Top = (C.TextWidth(this.LineGraphTextList[J - 1].Value) + 1);
 												TextRect.Right = (tm.tmDescent + 1);
-												TextRect.Bottom = ((short)(-2));
+												TextRect.Bottom = -2;
 											}
 											break;
 										case TTextAlign.taBaselineCentre:
@@ -377,8 +377,8 @@ namespace drawgraphnet
 							ORect.Top = YPos;
 							// The first call (DT_CALCRECT) sizes ORect from the label position.
 							// The second call draws with flag 256, DT_NOCLIP.
-							Borland.Vcl.Units.Windows.DrawTextEx(C.Handle, this.LineGraphTextList[J - 1].Value, ((this.LineGraphTextList[J - 1].Value != null) ? this.LineGraphTextList[J - 1].Value.Length : 0), ref ORect, ((uint)(1024)), System.IntPtr.Zero);
-							Borland.Vcl.Units.Windows.DrawTextEx(C.Handle, this.LineGraphTextList[J - 1].Value, ((this.LineGraphTextList[J - 1].Value != null) ? this.LineGraphTextList[J - 1].Value.Length : 0), ref ORect, ((uint)(256)), System.IntPtr.Zero);
+							Borland.Vcl.Units.Windows.DrawTextEx(C.Handle, this.LineGraphTextList[J - 1].Value, ((this.LineGraphTextList[J - 1].Value != null) ? this.LineGraphTextList[J - 1].Value.Length : 0), ref ORect, 1024, System.IntPtr.Zero);
+							Borland.Vcl.Units.Windows.DrawTextEx(C.Handle, this.LineGraphTextList[J - 1].Value, ((this.LineGraphTextList[J - 1].Value != null) ? this.LineGraphTextList[J - 1].Value.Length : 0), ref ORect, 256, System.IntPtr.Zero);
 						}
 						Borland.Vcl.Units.Windows.SetTextAlign(C.Handle, OldMode);
 						++J;
@@ -618,7 +618,7 @@ namespace drawgraphnet
 					// Finds the power of ten at or below MaxValue. Example: 4,321 gives Mult 3,
 					// because 4321 / 10^3 = 4.3 < 10. This assumes MaxValue >= 0. A negative value
 					// stops at once with Mult 0.
-					if (Borland.Delphi.Units.System.Int((((double)(MaxValue))) / System.Math.Pow(10, Mult)) < 10)
+					if (Borland.Delphi.Units.System.Int(MaxValue / System.Math.Pow(10, Mult)) < 10)
 					{
 						topfound = true;
 					}
@@ -645,11 +645,11 @@ namespace drawgraphnet
 					// 4000, stays as it is.
 					if (MaxValue % ((long)System.Math.Round(System.Math.Pow(10, Mult))) == 0)
 					{
-						ATop = ((double)(MaxValue));
+						ATop = MaxValue;
 					}
 					else
 					{
-						ATop = ((double)(System.Math.Round(((Borland.Delphi.Units.System.Int(((((double)(MaxValue))) / System.Math.Pow(10, Mult)))) + 1.0) * System.Math.Pow(10, Mult))));
+						ATop = System.Math.Round(((Borland.Delphi.Units.System.Int((MaxValue / System.Math.Pow(10, Mult)))) + 1.0) * System.Math.Pow(10, Mult));
 					}
 					// In percent mode the axis is capped at 100.
 					if (this.FShowPercent && ATop > 100)
@@ -712,7 +712,7 @@ namespace drawgraphnet
 				{
 					if (GradCount != 0)
 					{
-						AGrad = ((double)(System.Math.Round(((ATop - ABottom) / GradCount))));
+						AGrad = System.Math.Round(((ATop - ABottom) / GradCount));
 						// A range smaller than the gradient count rounds down to 0. It is forced
 						// up to 1 so the grid loop below never divides by zero.
 						if (AGrad == 0 && MaxValue != 0)
@@ -722,7 +722,7 @@ namespace drawgraphnet
 					}
 					else
 					{
-						AGrad = ((double)(MaxValue));
+						AGrad = MaxValue;
 					}
 				}
 				// Callers divide by AGrad and assume it is positive.
