@@ -597,11 +597,11 @@ namespace drawgraphnet
 		internal void CalcTop(ref double AGrad, ref double ATop, ref double ABottom, long MaxValue, int AxisMax)
 		{
 			Borland.Vcl.TFont font;
-			int TopValue;
+			int BestScore;
 			bool topfound;
 			int Mult;
 			int BestPos;
-			int OneLabel;
+			int Score;
 			long YLabelMax;
 			int XLabel;
 			long LabelStep;
@@ -657,12 +657,12 @@ namespace drawgraphnet
 						ATop = 100;
 					}
 				}
-				TopValue = 3;
+				BestScore = 3;
 				BestPos = 2;
 				XLabel = 2;
 				do
 				{
-					OneLabel = 3;
+					Score = 3;
 					// A label takes font.Size * XLabel pixels. XLabel runs from 2 to 10, so the
 					// loop tries spacings of 2 to 10 font heights. A zero count means the axis is
 					// too short, so the search stops there.
@@ -679,25 +679,25 @@ namespace drawgraphnet
 					// ties go to the spacing nearest 6 times the font size.
 					if (((long)System.Math.Round((ATop - ABottom))) % YLabelMax == 0)
 					{
-						OneLabel = 1;
+						Score = 1;
 					}
 					else
 					{
 						if (LabelStep % 2 == 0)
 						{
-							OneLabel = 2;
+							Score = 2;
 						}
 					}
-					if (OneLabel < TopValue)
+					if (Score < BestScore)
 					{
-						TopValue = OneLabel;
+						BestScore = Score;
 						BestPos = XLabel;
 					}
 					else
 					{
-						if (TopValue == OneLabel && System.Math.Abs((6 - XLabel)) < System.Math.Abs((6 - BestPos)))
+						if (BestScore == Score && System.Math.Abs((6 - XLabel)) < System.Math.Abs((6 - BestPos)))
 						{
-							TopValue = OneLabel;
+							BestScore = Score;
 							BestPos = XLabel;
 						}
 					}
