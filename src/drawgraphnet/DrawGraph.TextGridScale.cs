@@ -394,7 +394,7 @@ namespace drawgraphnet
 			int XGridMax;
 			int I;
 			TCanvas C;
-			int YCalc;
+			int GridSteps;
 			double Position;
 			int MaxValue;
 			int YGridMax;
@@ -466,10 +466,10 @@ namespace drawgraphnet
 				I = 1;
 				// Number of grid steps above the origin. It divides by FYGrad, which CalcTop makes
 				// non-zero when it has data to work with.
-				YCalc = ((int)(System.Math.Round((System.Math.Abs((this.FYTop - this.FYOffset)) / this.FYGrad))));
-				if (YCalc >= I)
+				GridSteps = ((int)(System.Math.Round((System.Math.Abs((this.FYTop - this.FYOffset)) / this.FYGrad))));
+				if (GridSteps >= I)
 				{
-					YCalc = YCalc + 1;
+					GridSteps = GridSteps + 1;
 					do
 					{
 						// Stops once the next grid value is past FYTop. Both sides are scaled by
@@ -492,7 +492,7 @@ namespace drawgraphnet
 						}
 						I = I + 1;
 					}
-					while (I != YCalc);
+					while (I != GridSteps);
 				}
 				I = 1;
 				// Draws lines below the origin, through the negative part of the axis, until the
@@ -546,10 +546,10 @@ namespace drawgraphnet
 				if (!(this.FHideVGrid))
 				{
 					I = 1;
-					YCalc = ((int)(System.Math.Round((System.Math.Abs((this.FXTop - this.FXOffset)) / this.FXGrad))));
-					if (YCalc >= I)
+					GridSteps = ((int)(System.Math.Round((System.Math.Abs((this.FXTop - this.FXOffset)) / this.FXGrad))));
+					if (GridSteps >= I)
 					{
-						YCalc = YCalc + 1;
+						GridSteps = GridSteps + 1;
 						do
 						{
 							if (this.FYAxisNegative == 0)
@@ -564,7 +564,7 @@ namespace drawgraphnet
 							}
 							I = I + 1;
 						}
-						while (I != YCalc);
+						while (I != GridSteps);
 					}
 					I = 1;
 					while (!((Position <= 0.0) || (System.Math.Round((I * Position)) > this.FXAxisNegative)))
