@@ -395,7 +395,7 @@ namespace drawgraphnet
 			int I;
 			TCanvas C;
 			int GridSteps;
-			double Position;
+			double XPosition;
 			int MaxValue;
 			int YGridMax;
 			double YPosition;
@@ -528,19 +528,19 @@ namespace drawgraphnet
 				{
 					this.CalcTop(ref this.FXGrad, ref this.FXTop, ref this.FXOffset, MaxValue, XGridMax);
 				}
-				Position = 0.0;
+				XPosition = 0.0;
 				if (MaxValue > 0 || this.FXAxisNegative == 0)
 				{
 					if (!((this.FXTop - this.FXOffset) == 0.0))
 					{
-						Position = (XGridMax * ((this.FXGrad / System.Math.Abs(this.FXTop - this.FXOffset))));
+						XPosition = (XGridMax * ((this.FXGrad / System.Math.Abs(this.FXTop - this.FXOffset))));
 					}
 				}
 				else
 				{
 					if (!(System.Math.Abs((this.FXTop - this.FXOffset)) == 0.0))
 					{
-						Position = (this.FXAxisNegative * ((this.FXGrad / System.Math.Abs((this.FXTop - this.FXOffset)))));
+						XPosition = (this.FXAxisNegative * ((this.FXGrad / System.Math.Abs((this.FXTop - this.FXOffset)))));
 					}
 				}
 				if (!(this.FHideVGrid))
@@ -554,23 +554,23 @@ namespace drawgraphnet
 						{
 							if (this.FYAxisNegative == 0)
 							{
-								C.PenPos = Borland.Vcl.Units.Types.Point((this.FOriginX + ((int)(System.Math.Round((I * Position))))), this.FOriginY);
-								C.LineTo((this.FOriginX + ((int)(System.Math.Round((I * Position))))), (this.FOriginY - this.FMaxY));
+								C.PenPos = Borland.Vcl.Units.Types.Point((this.FOriginX + ((int)(System.Math.Round((I * XPosition))))), this.FOriginY);
+								C.LineTo((this.FOriginX + ((int)(System.Math.Round((I * XPosition))))), (this.FOriginY - this.FMaxY));
 							}
 							else
 							{
-								C.PenPos = Borland.Vcl.Units.Types.Point((this.FOriginX + ((int)(System.Math.Round((I * Position))))), (this.FOriginY + this.FYAxisNegative));
-								C.LineTo((this.FOriginX + ((int)(System.Math.Round((I * Position))))), (this.FOriginY - (this.FMaxY - this.FYAxisNegative)));
+								C.PenPos = Borland.Vcl.Units.Types.Point((this.FOriginX + ((int)(System.Math.Round((I * XPosition))))), (this.FOriginY + this.FYAxisNegative));
+								C.LineTo((this.FOriginX + ((int)(System.Math.Round((I * XPosition))))), (this.FOriginY - (this.FMaxY - this.FYAxisNegative)));
 							}
 							I = I + 1;
 						}
 						while (I != GridSteps);
 					}
 					I = 1;
-					while (!((Position <= 0.0) || (System.Math.Round((I * Position)) > this.FXAxisNegative)))
+					while (!((XPosition <= 0.0) || (System.Math.Round((I * XPosition)) > this.FXAxisNegative)))
 					{
-						C.PenPos = Borland.Vcl.Units.Types.Point(((int)((this.FOriginX - System.Math.Round((I * Position))))), (this.FOriginY + this.FYAxisNegative));
-						C.LineTo(((int)((this.FOriginX - System.Math.Round((I * Position))))), (this.FOriginY - (this.FMaxY - this.FYAxisNegative)));
+						C.PenPos = Borland.Vcl.Units.Types.Point(((int)((this.FOriginX - System.Math.Round((I * XPosition))))), (this.FOriginY + this.FYAxisNegative));
+						C.LineTo(((int)((this.FOriginX - System.Math.Round((I * XPosition))))), (this.FOriginY - (this.FMaxY - this.FYAxisNegative)));
 						I = I + 1;
 					}
 				}
