@@ -92,16 +92,14 @@ namespace gifoutput
 		}
 		protected internal override int GetHeight()
 		{
-			global::System.Int32 m = FBitmap.Height;
-			return m;
+			return FBitmap.Height;
 		}
 		protected internal override void SetHeight(int Value)
 		{
 		}
 		protected internal override int GetWidth()
 		{
-			global::System.Int32 m = FBitmap.Width;
-			return m;
+			return FBitmap.Width;
 		}
 		protected internal override void SetWidth(int Value)
 		{
@@ -110,13 +108,11 @@ namespace gifoutput
 		{
 			global::System.Double PaletteSize_ = (global::System.Double)((uint)(FGCTSize+1));
 			global::System.Double Colours = global::System.Math.Pow(2, PaletteSize_);
-			global::System.UInt16 m = (global::System.UInt16)(checked ((long)(global::System.Math.Round(Colours))));
-			return m;
+			return (global::System.UInt16)(checked ((long)(global::System.Math.Round(Colours))));
 		}
 		protected internal global::Borland.Vcl.TColor GetGCTEntry(byte Index)
 		{
-			global::Borland.Vcl.TColor m = FGlobalColourTable[(int)Index];
-			return m;
+			return FGlobalColourTable[(int)Index];
 		}
 		protected internal void SetGCTEntry(byte Index, global::Borland.Vcl.TColor Value)
 		{
@@ -255,8 +251,7 @@ namespace gifoutput
 		{
 			get
 			{
-				bool m = FIsTransparent;
-				return m;
+				return FIsTransparent;
 			}
 			set
 			{
@@ -268,8 +263,7 @@ namespace gifoutput
 		{
 			get
 			{
-				System.Byte m = FTransColour;
-				return m;
+				return FTransColour;
 			}
 			set
 			{
@@ -281,8 +275,7 @@ namespace gifoutput
 		{
 			get
 			{
-				global::Borland.Vcl.TColor m = FTransTColor;
-				return m;
+				return FTransTColor;
 			}
 			set
 			{
@@ -294,8 +287,7 @@ namespace gifoutput
 		{
 			get
 			{
-				System.Byte m = FGCTSize;
-				return m;
+				return FGCTSize;
 			}
 		}
 		[System.ComponentModel.BrowsableAttribute(false)]
@@ -320,8 +312,7 @@ namespace gifoutput
 		{
 			get
 			{
-				System.UInt16 m = this.GetNumGCTEntries();
-				return m;
+				return this.GetNumGCTEntries();
 			}
 		}
 		[global::System.Runtime.CompilerServices.IndexerName("GCTEntry")]
@@ -330,8 +321,7 @@ namespace gifoutput
 		{
 			get
 			{
-				global::Borland.Vcl.TColor m = this.GetGCTEntry(Index);
-				return m;
+				return this.GetGCTEntry(Index);
 			}
 			set
 			{
@@ -360,8 +350,7 @@ namespace gifoutput
 			}
 			public virtual Object CreateInstance(String ID)
 			{
-				Object m = new global::gifoutput.TGIFOut(ID);
-				return m;
+				return new global::gifoutput.TGIFOut(ID);
 			}
 		}
 	}
