@@ -296,15 +296,15 @@ namespace gifoutput
 			get
 			{
 				// The getter returns a copy, so changing the result leaves the table unchanged.
-				global::Borland.Vcl.TColor[] m = new global::Borland.Vcl.TColor[256];
-				global::System.Array.Copy(((global::System.Array)(FGlobalColourTable)), ((global::System.Array)(m)), 256);
-				return m;
+				global::Borland.Vcl.TColor[] Copy = new global::Borland.Vcl.TColor[256];
+				global::System.Array.Copy(FGlobalColourTable, Copy, 256);
+				return Copy;
 			}
 			set
 			{
 				// Exactly 256 entries are copied, so value needs at least 256 elements or
 				// Array.Copy throws.
-				global::System.Array.Copy(((global::System.Array)(value)), ((global::System.Array)(FGlobalColourTable)), 256);
+				global::System.Array.Copy(value, FGlobalColourTable, 256);
 			}
 		}
 		[System.ComponentModel.BrowsableAttribute(false)]
