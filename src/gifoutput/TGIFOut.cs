@@ -21,7 +21,7 @@ namespace gifoutput
 		{
 			// Copying to a TBitmap hands over the held bitmap. Every other target is left to the
 			// base class.
-			if ((Object)Dest is global::Borland.Vcl.TBitmap) 
+			if (Dest is global::Borland.Vcl.TBitmap) 
 			{
 				((global::Borland.Vcl.TBitmap)Dest).Assign(FBitmap);
 			}
@@ -48,7 +48,7 @@ namespace gifoutput
 				FTransColour = Value;
 				// The colour is read from the table as it stands now. Changing that entry later
 				// does not update FTransTColor.
-				FTransTColor = ((global::Borland.Vcl.TColor)(this[Value]));
+				FTransTColor = this[Value];
 			}
 		}
 		protected internal void SetTransTColor(global::Borland.Vcl.TColor Value)
@@ -68,11 +68,11 @@ namespace gifoutput
 				do {
 					if (this[((byte)(I_))] == Value) 
 					{
-						FTransTColor = ((global::Borland.Vcl.TColor)(this[((byte)(I_))]));
+						FTransTColor = this[((byte)(I_))];
 						FTransColour = ((byte)(I_));
 						break;
 					}
-					I_ = (int)unchecked(I_+1);
+					I_ = unchecked(I_+1);
 				} while (!(I_ == Limit));
 			}
 		}
@@ -112,11 +112,11 @@ namespace gifoutput
 		}
 		protected internal global::Borland.Vcl.TColor GetGCTEntry(byte Index)
 		{
-			return FGlobalColourTable[(int)Index];
+			return FGlobalColourTable[Index];
 		}
 		protected internal void SetGCTEntry(byte Index, global::Borland.Vcl.TColor Value)
 		{
-			FGlobalColourTable[(int)Index] = Value;
+			FGlobalColourTable[Index] = Value;
 		}
 		public TGIFOut(String ID) : base()
 		{
@@ -205,17 +205,17 @@ namespace gifoutput
 		}
 		public override void Assign(global::System.MarshalByRefObject Source)
 		{
-			if (Object.Equals((Object)Source, (Object)this))
+			if (Object.Equals(Source, this))
 			{
 				return;
 			}
 			// A null source replaces the bitmap with an empty one, so GetEmpty then reports true.
-			if ((Object)Source == null)
+			if (Source == null)
 			{
 				FBitmap.Free();
 				FBitmap = new global::Borland.Vcl.TBitmap();
 			}
-			else if ((Object)Source is global::Borland.Vcl.TBitmap)
+			else if (Source is global::Borland.Vcl.TBitmap)
 			{
 				FBitmap.Assign(Source);
 				// Only palette formats with 2, 16 or 256 colours are accepted. Any other pixel
