@@ -79,16 +79,16 @@ namespace gifoutput
 		protected internal bool Disposed_;
 		protected internal override bool GetEmpty()
 		{
-			bool b;
+			bool Result;
 			if (FBitmap.Height == 0) 
 			{
-				b = true;
+				Result = true;
 			}
 			else
 			{
-				b = false;
+				Result = false;
 			}
-			return b;
+			return Result;
 		}
 		protected internal override int GetHeight()
 		{
