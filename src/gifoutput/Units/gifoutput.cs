@@ -216,9 +216,7 @@ namespace gifoutput.Units
         /// </summary>
         public static short HashKey(int Key)
         {
-            short f;
-            f = (short)(((int)((uint)Key >> 4) ^ Key) % 8009);
-            return f;
+            return (short)(((int)((uint)Key >> 4) ^ Key) % 8009);
         }
 
         /// <summary>
@@ -227,7 +225,6 @@ namespace gifoutput.Units
         /// </summary>
         public static short NextHashKey(short HKey)
         {
-            short f;
             short b = (short)(8009 - HKey);
             if (HKey == 0)
             {
@@ -238,8 +235,7 @@ namespace gifoutput.Units
             {
                 HKey += 8009;
             }
-            f = HKey;
-            return f;
+            return HKey;
         }
 
         /// <summary>
