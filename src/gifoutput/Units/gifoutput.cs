@@ -216,7 +216,7 @@ namespace gifoutput.Units
         /// </summary>
         public static short HashKey(int Key)
         {
-            return (short)(((int)((uint)Key >> 4) ^ Key) % 8009);
+            return (short)(((int)((uint)Key >> 4) ^ Key) % HashSize);
         }
 
         /// <summary>
@@ -225,7 +225,7 @@ namespace gifoutput.Units
         /// </summary>
         public static short NextHashKey(short HKey)
         {
-            short b = (short)(8009 - HKey);
+            short b = (short)(HashSize - HKey);
             if (HKey == 0)
             {
                 b = 1;
@@ -233,7 +233,7 @@ namespace gifoutput.Units
             HKey -= (short)(b);
             if (HKey < 0)
             {
-                HKey += 8009;
+                HKey += (short)HashSize;
             }
             return HKey;
         }
