@@ -137,75 +137,75 @@ namespace gifoutput.Units
         /// </summary>
         public static void NewGetDIBColorTable(TBitmap bmp, ushort PalMin, ushort PalMax, ref uint[] RGBArray)
         {
-            ushort b;
-            TMemoryStream f;
-            ushort n;
-            TBitmap p;
-            TBitmap r;
-            byte s = default, t = default, u = default;
+            ushort I;
+            TMemoryStream BitmapStream;
+            ushort Limit;
+            TBitmap Probe;
+            TBitmap BitmapCopy;
+            byte Red = default, Green = default, Blue = default;
             if (bmp.PixelFormat <= TPixelFormat.pf8bit)
             {
-                p = new TBitmap();
+                Probe = new TBitmap();
                 try
                 {
                     // The probe bitmap only asks whether the display is palette-based, which
                     // decides how the table is read.
-                    if ((Windows.GetDeviceCaps(p.Canvas.Handle, Windows.RASTERCAPS) & Windows.RC_PALETTE) == Windows.RC_PALETTE)
+                    if ((Windows.GetDeviceCaps(Probe.Canvas.Handle, Windows.RASTERCAPS) & Windows.RC_PALETTE) == Windows.RC_PALETTE)
                     {
-                        r = new TBitmap();
-                        f = new TMemoryStream();
+                        BitmapCopy = new TBitmap();
+                        BitmapStream = new TMemoryStream();
                         try
                         {
-                            r.Assign(bmp);
-                            r.SaveToStream(f);
+                            BitmapCopy.Assign(bmp);
+                            BitmapCopy.SaveToStream(BitmapStream);
                             // 54 skips the 14-byte file header and the 40-byte info header. Each
                             // entry is blue, green, red and a skipped byte; red goes into the low
                             // byte, as in the branch below.
-                            f.Position = 54;
+                            BitmapStream.Position = 54;
 
-                            n = (ushort)(PalMax - 1);
-                            b = (ushort)(0);
-                            if (n >= b)
+                            Limit = (ushort)(PalMax - 1);
+                            I = (ushort)(0);
+                            if (Limit >= I)
                             {
-                                n++;
+                                Limit++;
                                 do
                                 {
-                                    f.Read(ref u, 1);
-                                    f.Read(ref t, 1);
-                                    f.Read(ref s, 1);
-                                    RGBArray[b] = (uint)(s) + ((uint)(t) << 8) + ((uint)(u) << 16);
-                                    f.Position += 1;
-                                    b++;
-                                } while (b != n);
+                                    BitmapStream.Read(ref Blue, 1);
+                                    BitmapStream.Read(ref Green, 1);
+                                    BitmapStream.Read(ref Red, 1);
+                                    RGBArray[I] = (uint)(Red) + ((uint)(Green) << 8) + ((uint)(Blue) << 16);
+                                    BitmapStream.Position += 1;
+                                    I++;
+                                } while (I != Limit);
                             }
                         }
                         finally
                         {
-                            f.Free();
-                            r.Free();
+                            BitmapStream.Free();
+                            BitmapCopy.Free();
                         }
                     }
                     else
                     {
                         Windows.GetDIBColorTable(bmp.Canvas.Handle, PalMin, PalMax, RGBArray);
-                        n = (ushort)(PalMax - 1);
-                        b = (ushort)(0);
-                        if (n >= b)
+                        Limit = (ushort)(PalMax - 1);
+                        I = (ushort)(0);
+                        if (Limit >= I)
                         {
-                            n++;
+                            Limit++;
                             do
                             {
                                 // Swaps the low byte with bits 16-23 and drops the top byte, so
                                 // 0x44112233 becomes 0x00332211.
-                                RGBArray[b] = (uint)((byte)(RGBArray[b] >> 16)) + ((uint)((byte)(RGBArray[b] >> 8)) << 8) + ((uint)((byte)(RGBArray[b])) << 16);
-                                b++;
-                            } while (b != n);
+                                RGBArray[I] = (uint)((byte)(RGBArray[I] >> 16)) + ((uint)((byte)(RGBArray[I] >> 8)) << 8) + ((uint)((byte)(RGBArray[I])) << 16);
+                                I++;
+                            } while (I != Limit);
                         }
                     }
                 }
                 finally
                 {
-                    p.Free();
+                    Probe.Free();
                 }
             }
         }
