@@ -85,39 +85,39 @@ namespace gifoutput.Units
         /// </summary>
         public static void GetColourMap(TBitmap ABitmap, ref TColor[] AColourMap)
         {
-            int f;
+            int Count;
             var RGBQuadStructs = new uint[256];
             switch (ABitmap.PixelFormat)
             {
                 case TPixelFormat.pf1bit:
                     {
-                        f = 2;
+                        Count = 2;
                     }
                     break;
                 case TPixelFormat.pf4bit:
                     {
-                        f = 16;
+                        Count = 16;
                     }
                     break;
 
                 default:
                     {
-                        f = 256;
+                        Count = 256;
                     }
                     break;
             }
-            NewGetDIBColorTable(ABitmap, 0, (ushort)(f), ref RGBQuadStructs);
+            NewGetDIBColorTable(ABitmap, 0, (ushort)(Count), ref RGBQuadStructs);
             int g = 0;
-            f--;
-            var b = g;
-            if (f >= b)
+            Count--;
+            var I = g;
+            if (Count >= I)
             {
-                f++;
+                Count++;
                 do
                 {
-                    AColourMap[b] = (TColor)(Windows.RGB((byte)(RGBQuadStructs[b]), (byte)(RGBQuadStructs[b] >> 8), (byte)(RGBQuadStructs[b] >> 16)));
-                    b++;
-                } while (b != f);
+                    AColourMap[I] = (TColor)(Windows.RGB((byte)(RGBQuadStructs[I]), (byte)(RGBQuadStructs[I] >> 8), (byte)(RGBQuadStructs[I] >> 16)));
+                    I++;
+                } while (I != Count);
             }
         }
         private static class UnitTypes
@@ -225,12 +225,12 @@ namespace gifoutput.Units
         /// </summary>
         public static short NextHashKey(short HKey)
         {
-            short b = (short)(HashSize - HKey);
+            short Step = (short)(HashSize - HKey);
             if (HKey == 0)
             {
-                b = 1;
+                Step = 1;
             }
-            HKey -= (short)(b);
+            HKey -= (short)(Step);
             if (HKey < 0)
             {
                 HKey += (short)HashSize;
