@@ -107,9 +107,8 @@ namespace gifoutput.Units
                     break;
             }
             NewGetDIBColorTable(ABitmap, 0, (ushort)(Count), ref RGBQuadStructs);
-            int g = 0;
             Count--;
-            var I = g;
+            var I = 0;
             if (Count >= I)
             {
                 Count++;
@@ -245,9 +244,8 @@ namespace gifoutput.Units
         public static void WriteGIFGCM(ref TMemoryStream AStream, TColor[] ColourMap, byte ColourDepth)
         {
             ColourMap = (TColor[])ColourMap.Clone();
-            int f = 0;
             var n = (int)(System.Math.Round(System.Math.Pow(2, (ColourDepth + 1))) - 1);
-            var b = f;
+            var b = 0;
             if (n >= b)
             {
                 n++;
@@ -293,10 +291,8 @@ namespace gifoutput.Units
         {
             var b = (byte)(44);
             AStream.Write(b, 1);
-            var f = (ushort)(ImageLeft);
-            AStream.Write(f, 2);
-            f = (ushort)(ImageTop);
-            AStream.Write(f, 2);
+            AStream.Write(ImageLeft, 2);
+            AStream.Write(ImageTop, 2);
             AStream.Write(Width, 2);
             AStream.Write(Height, 2);
             b = (byte)(0);
