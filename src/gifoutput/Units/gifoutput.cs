@@ -71,7 +71,7 @@ namespace gifoutput.Units
             b = (byte)(b | (ushort)((ushort)(ColourDepth) << 4));
             if (HasGCT)
             {
-                b |= (byte)(GCTSize);
+                b |= GCTSize;
             }
             AStream.Write(b, 1);
             AStream.Write(BGColour, 1);
@@ -229,7 +229,7 @@ namespace gifoutput.Units
             {
                 Step = 1;
             }
-            HKey -= (short)(Step);
+            HKey -= Step;
             if (HKey < 0)
             {
                 HKey += (short)HashSize;
