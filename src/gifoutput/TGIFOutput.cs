@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Borland.Delphi;
 using Borland.Vcl;
+using static gifoutput.Units.gifoutput;
 
 namespace gifoutput
 {
@@ -194,7 +195,7 @@ namespace gifoutput
 					prefix = (ushort)value;
 					// GIF codes can be at most 12 bits wide, so after 4096 entries the table is
 					// cleared and the width returns to CodeSize.
-					if (state.FreeEntry == 4096)
+					if (state.FreeEntry == TableMaxMaxCode)
 					{
 						state.DataOut = ClearCode;
 						TGIFOutput.WriteCode(ref state, this);
