@@ -36,14 +36,12 @@ namespace csNetUtilities.Units
         /// </summary>
         public static System.Drawing.Color DelphiColourToNetColour(TColor Colour)
         {
-            var Result = System.Drawing.Color.FromArgb((byte)(Colour), (byte)((int)Colour >> 8), (byte)((int)Colour >> 16));
-            return Result;
+            return System.Drawing.Color.FromArgb((byte)(Colour), (byte)((int)Colour >> 8), (byte)((int)Colour >> 16));
         }
 
         public static TColor NetColourToDelphiColour(System.Drawing.Color Colour)
         {
-            TColor Result = (TColor)(Windows.RGB(Colour.R, Colour.G, Colour.B));
-            return Result;
+            return (TColor)(Windows.RGB(Colour.R, Colour.G, Colour.B));
         }
 
         /// <summary>
@@ -51,12 +49,10 @@ namespace csNetUtilities.Units
         /// </summary>
         public static string NetColourToString(System.Drawing.Color Colour)
         {
-            string Result;
             var HexRed = IntToHex(Colour.R, 2);
             var HexGreen = IntToHex(Colour.G, 2);
             var HexBlue = IntToHex(Colour.B, 2);
-            Result = HexRed + HexGreen + HexBlue;
-            return Result;
+            return HexRed + HexGreen + HexBlue;
         }
 
         /// <summary>
@@ -292,12 +288,9 @@ namespace csNetUtilities.Units
         /// </summary>
         public static string GetListValue([In] TStringList StringList, int Index)
         {
-            string Result;
             int pos = LastDelimiter("=", StringList.get_Strings(Index)) + 1;
             string x = StringList.get_Strings(Index);
-            int count = pos;
-            Result = Borland.Delphi.Units.System.Copy(x, count, (x?.Length ?? 0) - pos + 1);
-            return Result;
+            return Borland.Delphi.Units.System.Copy(x, pos, (x?.Length ?? 0) - pos + 1);
         }
 
         public static void Initialization()
