@@ -289,8 +289,8 @@ namespace csNetUtilities.Units
         public static string GetListValue([In] TStringList StringList, int Index)
         {
             int pos = LastDelimiter("=", StringList.get_Strings(Index)) + 1;
-            string x = StringList.get_Strings(Index);
-            return Borland.Delphi.Units.System.Copy(x, pos, (x?.Length ?? 0) - pos + 1);
+            string Line = StringList.get_Strings(Index);
+            return Borland.Delphi.Units.System.Copy(Line, pos, (Line?.Length ?? 0) - pos + 1);
         }
 
         public static void Initialization()
