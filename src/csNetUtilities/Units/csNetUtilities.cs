@@ -136,7 +136,7 @@ namespace csNetUtilities.Units
                 IntX = (int)(Borland.Delphi.Units.System.Trunc(X));
                 if (RoundUp)
                 {
-                    if (X >= (double)(IntX + 0.5))
+                    if (X >= (IntX + 0.5))
                     {
                         Result = IntX + 1;
                     }
@@ -145,7 +145,7 @@ namespace csNetUtilities.Units
                         Result = IntX;
                     }
                 }
-                else if (X > (double)(IntX + 0.5))
+                else if (X > (IntX + 0.5))
                 {
                     Result = IntX + 1;
                 }
@@ -171,7 +171,7 @@ namespace csNetUtilities.Units
                 IntX = (int)(Borland.Delphi.Units.System.Trunc(X));
                 if (RoundUp)
                 {
-                    if (X >= (double)(IntX + 0.5))
+                    if (X >= (IntX + 0.5))
                     {
                         Result = IntX + 1;
                     }
@@ -180,7 +180,7 @@ namespace csNetUtilities.Units
                         Result = IntX;
                     }
                 }
-                else if (X > (double)(IntX + 0.5))
+                else if (X > (IntX + 0.5))
                 {
                     Result = IntX + 1;
                 }
@@ -206,7 +206,7 @@ namespace csNetUtilities.Units
                 IntX = (int)(Borland.Delphi.Units.System.Trunc(X));
                 if (RoundUp)
                 {
-                    if (X >= (double)(IntX + 0.5))
+                    if (X >= (IntX + 0.5))
                     {
                         Result = IntX + 1;
                     }
@@ -215,7 +215,7 @@ namespace csNetUtilities.Units
                         Result = IntX;
                     }
                 }
-                else if (X > (double)(IntX + 0.5))
+                else if (X > (IntX + 0.5))
                 {
                     Result = IntX + 1;
                 }
