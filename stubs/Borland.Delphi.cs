@@ -148,13 +148,6 @@ namespace Borland.Delphi
         }
     }
 
-    /// <summary>
-    /// Type information of an enumerated type.
-    /// </summary>
-    public class EnumTypeInfo
-    {
-    }
-
     [AttributeUsage(AttributeTargets.All)]
     public sealed class TUnitNameAttribute : Attribute
     {

@@ -3,12 +3,10 @@ namespace drawgraphnet
 	using System;
 	using System.Runtime.CompilerServices;
 	using Borland.Delphi;
-	using System.Drawing;//(classes/ types/ instances)
+	using System.Drawing;
 	using csNetUtilities;
 	using Borland.Vcl;
 	using System.Web;
-	using TGraphTypeTypeInfo = Borland.Delphi.EnumTypeInfo;
-	using TStackedTextAlignTypeInfo = Borland.Delphi.EnumTypeInfo;
 	using Borland.Vcl.Units;
 	using Math = System.Math;
 
