@@ -3,7 +3,7 @@ using System.Drawing;
 using csNetUtilities.Units;
 using Borland.Delphi;
 using Borland.Vcl;
-using SysUtilsBDS = Borland.Vcl.Units.SysUtils;
+using SysUtils = Borland.Vcl.Units.SysUtils;
 
 namespace drawgraphnet
 {
@@ -27,7 +27,7 @@ namespace drawgraphnet
 			// ValueList must hold at least NameList.Count entries, each readable as a number, or
 			// StrToFloat throws.
 			for (i = 0; i <= NameList.Count - 1; i++)
-				Total = Total + Math.Abs(SysUtilsBDS.StrToFloat(ValueList[i]));
+				Total = Total + Math.Abs(SysUtils.StrToFloat(ValueList[i]));
 			//Background Colour:
 
 			Canvas.Brush.Color = csNetUtilities.Units.csNetUtilities.NetColourToDelphiColour(FBGColour);
@@ -109,7 +109,7 @@ namespace drawgraphnet
 					// A total of zero would make the percentage divide by zero, so all bars fall
 					// back to 0%.
 					if (Total != 0)
-						percentage_bar = Math.Abs(SysUtilsBDS.StrToFloat((ValueList[i - 1])) * 100 / Total);
+						percentage_bar = Math.Abs(SysUtils.StrToFloat((ValueList[i - 1])) * 100 / Total);
 					else
 						percentage_bar = 0;
 
@@ -121,7 +121,7 @@ namespace drawgraphnet
 					// For values below the offset the bar grows leftward from the origin, so the
 					// 1-pixel shift moves from the far end to the origin side, keeping the axis
 					// line uncovered.
-					if (SysUtilsBDS.StrToFloat(ValueList[i - 1]) < FYOffset)
+					if (SysUtils.StrToFloat(ValueList[i - 1]) < FYOffset)
 					{
 						subtract = 0;
 						add = 1;
@@ -161,7 +161,7 @@ namespace drawgraphnet
 						Canvas.Rectangle(FOriginX + add,
 							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 							(FBarGap * (i - 1)) - (FBarWidth * (i - 1))),
-							Convert.ToInt32(FOriginX + subtract + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)),
+							Convert.ToInt32(FOriginX + subtract + Math.Round((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) * div)),
 							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 							(FBarGap * (i - 1)) - (FBarWidth * i)));
 
@@ -169,7 +169,7 @@ namespace drawgraphnet
 							AddRectIMArea(FOriginX + add,
 										Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 										(FBarGap * (i - 1)) - (FBarWidth * (i - 1))),
-										Convert.ToInt32(FOriginX + subtract + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div)),
+										Convert.ToInt32(FOriginX + subtract + Math.Round((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) * div)),
 										Convert.ToInt32(FOriginY - Math.Round(Block / 2.0) -
 										(FBarGap * (i - 1)) - (FBarWidth * i)), i - 1);
 					}
@@ -182,11 +182,11 @@ namespace drawgraphnet
 					{
 					// A bar whose value equals the offset has no length; its total is skipped
 					// unless FShowTotalIfZero is set.
-					if (FShowTotalIfZero || ((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) != 0))
+					if (FShowTotalIfZero || ((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) != 0))
 					{
 						if (FShowPercent)
 						{
-							string OutBuf = SysUtilsBDS.FormatFloat(format, percentage_bar) + "%";
+							string OutBuf = SysUtils.FormatFloat(format, percentage_bar) + "%";
 							Canvas.TextOut(
 						Convert.ToInt32(FOriginX + 1 + Math.Round((percentage_bar - FYOffset) * div) + 3),
 						Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
@@ -197,23 +197,23 @@ namespace drawgraphnet
 						// Totals of bars pointing left are right-aligned 3 pixels past the bar
 						// end, which can push text beyond the axis labels, so TextLeft is pulled
 						// left to keep the axis caption clear of it.
-						if (SysUtilsBDS.StrToFloat(ValueList[i - 1]) < FYOffset)
+						if (SysUtils.StrToFloat(ValueList[i - 1]) < FYOffset)
 						{
-							string OutBuf = OutStr(SysUtilsBDS.FormatFloat(format, SysUtilsBDS.StrToFloat(ValueList[i - 1])));
+							string OutBuf = OutStr(SysUtils.FormatFloat(format, SysUtils.StrToFloat(ValueList[i - 1])));
 							Canvas.TextOut(
-							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - (Canvas.TextWidth(OutBuf)) - 3),
+							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - (Canvas.TextWidth(OutBuf)) - 3),
 							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 							OutBuf);
 
-							if (TextLeft > FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - Canvas.TextWidth(OutBuf) - 3)
-								TextLeft = Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - Canvas.TextWidth(OutBuf) - 3);
+							if (TextLeft > FOriginX + 1 + Math.Round((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - Canvas.TextWidth(OutBuf) - 3)
+								TextLeft = Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) * div) - Canvas.TextWidth(OutBuf) - 3);
 						}
 						else
 						{
-							string OutBuf = OutStr(SysUtilsBDS.FormatFloat(format, SysUtilsBDS.StrToFloat(ValueList[i - 1])));
+							string OutBuf = OutStr(SysUtils.FormatFloat(format, SysUtils.StrToFloat(ValueList[i - 1])));
 
 							Canvas.TextOut(
-							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtilsBDS.StrToFloat(ValueList[i - 1]) - FYOffset) * div) + 3),
+							Convert.ToInt32(FOriginX + 1 + Math.Round((SysUtils.StrToFloat(ValueList[i - 1]) - FYOffset) * div) + 3),
 							Convert.ToInt32(FOriginY - Math.Round(Block / 2.0 + FBarGap * (i - 1) + FBarWidth * (i - 1) + FBarWidth / 2.0 + Canvas.TextHeight(NameList[i - 1]) / 2.0)),
 							OutBuf);
 						}
@@ -230,7 +230,7 @@ namespace drawgraphnet
 					{
 						// Labels go on the side opposite the bar: right of the axis for leftward
 						// bars, left of the axis otherwise, 3 pixels from the origin.
-						if (SysUtilsBDS.StrToFloat(ValueList[i - 1]) < FYOffset)
+						if (SysUtils.StrToFloat(ValueList[i - 1]) < FYOffset)
 						{
 							Canvas.TextOut(
 							FOriginX + 3,
@@ -414,7 +414,7 @@ namespace drawgraphnet
 			for (i = 1; i <= Convert.ToInt32(Math.Round(Math.Abs(FYTop - FYOffset)/FYGrad)); i++)
 			{
 				if(this.UseYAxisDates) OutBuf = GetDateTimeString(FYGrad*i+FYOffset);
-				else OutBuf = SysUtilsBDS.FormatFloat(format, FYGrad*i + FYOffset);
+				else OutBuf = SysUtils.FormatFloat(format, FYGrad*i + FYOffset);
 				string outstr = OutYStr(OutBuf);
 
 				// Both values are scaled to one decimal place more than the set precision before
@@ -482,7 +482,7 @@ namespace drawgraphnet
 
 				Canvas.PenPos = Borland.Vcl.Units.Types.Point(FOriginX - FYMarkSize, Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels)));
 				if(UseYAxisDates) OutBuf = GetDateTimeString((-1) * (FYGrad*i)+FYOffset);
-				else OutBuf = SysUtilsBDS.FormatFloat(format, (-1) * (FYGrad*i) + FYOffset);
+				else OutBuf = SysUtils.FormatFloat(format, (-1) * (FYGrad*i) + FYOffset);
 				string outstr = OutYStr(OutBuf);
 				Canvas.LineTo(FOriginX,  Convert.ToInt32(FOriginY + Math.Round(i*lineYPixels)) );
 				if (FShowNumbers)
@@ -515,7 +515,7 @@ namespace drawgraphnet
 			if (FXAxisNegative == 0 && FShowNumbers)
 			{
 				if(UseYAxisDates) OutBuf = OutYStr(GetDateTimeString(FYOffset));
-				else OutBuf = OutYStr(SysUtilsBDS.FormatFloat(format, FYOffset));
+				else OutBuf = OutYStr(SysUtils.FormatFloat(format, FYOffset));
 				if (FShowPercent)
 				   Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth("0%"), Convert.ToInt32(FOriginY-Math.Round(Math.Abs(Canvas.Font.Height)/2.0)),"0%");
 				else
@@ -526,7 +526,7 @@ namespace drawgraphnet
 				   {
 					 // Custom labels are looked up with the offset in general format, not through
 					 // the number format string used for plain labels.
-					 Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(SysUtilsBDS.FloatToStrF(FYOffset, TFloatFormat.ffGeneral, 15, 0))), Convert.ToInt32(FOriginY-Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), GetYLabel(SysUtilsBDS.FloatToStrF(FYOffset, TFloatFormat.ffGeneral, 15, 0)));
+					 Canvas.TextOut(FOriginX-(FYMarkSize+2)-Canvas.TextWidth(GetYLabel(SysUtils.FloatToStrF(FYOffset, TFloatFormat.ffGeneral, 15, 0))), Convert.ToInt32(FOriginY-Math.Round(Math.Abs(Canvas.Font.Height)/2.0)), GetYLabel(SysUtils.FloatToStrF(FYOffset, TFloatFormat.ffGeneral, 15, 0)));
 				   }
 				}
 			}
