@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Web;
 using Borland.Vcl;
 using Borland.Delphi;
-using DelfComp = csNetUtilities.Units.csNetUtilities;
+using NetUtilities = csNetUtilities.Units.csNetUtilities;
 using DelphiSystem = Borland.Delphi.Units.System;
 using SysUtils = Borland.Vcl.Units.SysUtils;
 using Types = Borland.Vcl.Units.Types;
@@ -59,9 +59,9 @@ public partial class DrawGraph: IDisposable
 				LineCanvas = this.FBitmap.Canvas;
 
 				//Get Legend font
-				DelfComp.NetFontToDelphiFont(LineCanvas.Font, this.FLegendFont);
-				LineCanvas.Font.Color = DelfComp.NetColourToDelphiColour(this.FLegendTextColour);
-				LineCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FLegendBGColour);
+				NetUtilities.NetFontToDelphiFont(LineCanvas.Font, this.FLegendFont);
+				LineCanvas.Font.Color = NetUtilities.NetColourToDelphiColour(this.FLegendTextColour);
+				LineCanvas.Brush.Color = NetUtilities.NetColourToDelphiColour(this.FLegendBGColour);
 
 				for (i = 0; i <= (Names.Count - 1); i++)
 				{
@@ -87,13 +87,13 @@ public partial class DrawGraph: IDisposable
 
 				if (this.FShowLegendBox)
 				{
-					LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FLegendTextColour);
+					LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FLegendTextColour);
 				}
 				else
 				{
 					// Using the background colour for the pen makes the box border invisible while
 					// keeping the filled background.
-					LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FLegendBGColour);
+					LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FLegendBGColour);
 				}
 
 				if (! this.FLegendVertical)
@@ -181,10 +181,10 @@ public partial class DrawGraph: IDisposable
 				{
 					for (i = 0; i <= (Names.Count - 1); i++)
 					{
-						LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FLegendTextColour);
-						LineCanvas.Brush.Color = DelfComp.StringToDelphiColour(Colours.get_Strings(i));
+						LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FLegendTextColour);
+						LineCanvas.Brush.Color = NetUtilities.StringToDelphiColour(Colours.get_Strings(i));
 						LineCanvas.Rectangle(this.FLegendX + this.FPadding - LX, ((int) (YPos - System.Math.Round(this.FSquare / 2d) - LY)), this.FLegendX + this.FPadding + this.FSquare - LX, ((int) (YPos - System.Math.Round(this.FSquare / 2d) + this.FSquare - LY)));
-						LineCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FLegendBGColour);
+						LineCanvas.Brush.Color = NetUtilities.NetColourToDelphiColour(this.FLegendBGColour);
 						LineCanvas.TextOut(this.FLegendX + 2 * this.FPadding + this.FSquare - LX, ((int) (YPos - System.Math.Round(Math.Abs(LineCanvas.Font.Height) / 2d) - LY)), Names.get_Strings(i));
 						// Each entry gets two areas with the same index, one for the square and
 						// one for the text. The index is the entry's place in the legend, and it
@@ -201,13 +201,13 @@ public partial class DrawGraph: IDisposable
 				{
 					for (i = 0; i <= (Names.Count - 1); i++)
 					{
-						LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FLegendTextColour);
-						LineCanvas.Brush.Color = DelfComp.StringToDelphiColour(Colours.get_Strings(i));
+						LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FLegendTextColour);
+						LineCanvas.Brush.Color = NetUtilities.StringToDelphiColour(Colours.get_Strings(i));
 						// The x position adds up the widths of all earlier texts (TotalWidth) plus
 						// two paddings and one square for each earlier entry.
 						LineCanvas.Rectangle(this.FLegendX + this.FPadding * (2 * i + 1) + this.FSquare * i + TotalWidth - LX, this.FLegendY + (LegendHeight - this.FSquare) / 2 - LY, this.FLegendX + this.FPadding * (2 * i + 1) + this.FSquare * i + TotalWidth + this.FSquare - LX, this.FLegendY + (LegendHeight - this.FSquare) / 2 + this.FSquare - LY);
 
-						LineCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FLegendBGColour);
+						LineCanvas.Brush.Color = NetUtilities.NetColourToDelphiColour(this.FLegendBGColour);
 						LineCanvas.TextOut(this.FLegendX + this.FPadding * (2 * i + 2) + this.FSquare * (i + 1) + TotalWidth - LX, ((int) (YPos - System.Math.Round(Math.Abs(LineCanvas.Font.Height) / 2d) - LY)), Names.get_Strings(i));
 						if (this.FUseImageMap && this.FIMLegend)
 						{
@@ -248,19 +248,19 @@ public partial class DrawGraph: IDisposable
 		SavedYTop = this.FYTop;
 
 		LineCanvas = this.FBitmap.Canvas;
-		LineCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FBGColour);
-		LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FBGColour);
+		LineCanvas.Brush.Color = NetUtilities.NetColourToDelphiColour(this.FBGColour);
+		LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FBGColour);
 		LineCanvas.Rectangle(0, 0, this.FWidth, this.FHeight);
 
 		AFont = new TFont();
 		try
 		{
-			DelfComp.NetFontToDelphiFont(AFont, this.FLabelFont);
+			NetUtilities.NetFontToDelphiFont(AFont, this.FLabelFont);
 
-			AFont.Color = DelfComp.NetColourToDelphiColour(this.FLabelColour);
+			AFont.Color = NetUtilities.NetColourToDelphiColour(this.FLabelColour);
 
-			LineCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FPlotAreaColour);
-			LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FPlotAreaColour);
+			LineCanvas.Brush.Color = NetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
+			LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FPlotAreaColour);
 
 			// When axis numbers are shown on a negative side, the plot area grows by the label
 			// font size so the numbers sit on the plot colour.
@@ -316,7 +316,7 @@ public partial class DrawGraph: IDisposable
 
 		if (this.FShowPlotBorder)
 		{
-			LineCanvas.Pen.Color = DelfComp.NetColourToDelphiColour(this.FGraphPen);
+			LineCanvas.Pen.Color = NetUtilities.NetColourToDelphiColour(this.FGraphPen);
 			LineCanvas.Brush.Style = TBrushStyle.bsClear;
 			LineCanvas.Rectangle(YAxLeftLim, YAxBaseLim, YAxRightLim + 1, YAxTopLim + 1);
 		}
@@ -330,7 +330,7 @@ public partial class DrawGraph: IDisposable
 			if (DelphiSystem.CompareString(this.LColourList.get_Strings(i), LastColour) != 0)
 			{
 				LastColour = this.LColourList.get_Strings(i);
-				LineCanvas.Pen.Color = DelfComp.StringToDelphiColour(LastColour);
+				LineCanvas.Pen.Color = NetUtilities.StringToDelphiColour(LastColour);
 				// A colour that differs from the previous point's starts a new series, so the pen
 				// only moves there and no line joins the end of one series to the start of the
 				// next. Points of one series must therefore sit next to each other in the lists.
@@ -350,7 +350,7 @@ public partial class DrawGraph: IDisposable
 		{
 			if (this.FPointStyle != TPointStyle.ptNone)
 			{
-				LineCanvas.Pen.Color = DelfComp.StringToDelphiColour(this.LColourList.get_Strings(i));
+				LineCanvas.Pen.Color = NetUtilities.StringToDelphiColour(this.LColourList.get_Strings(i));
 				// Data to pixel: X grows right from FOriginX and Y is subtracted from FOriginY
 				// because the bitmap's Y axis points down. For example, with YLinePX 2, FYOffset
 				// 10 and a value of 35, the point is round(2 * 25) = 50 pixels above the origin.
@@ -385,7 +385,7 @@ public partial class DrawGraph: IDisposable
 			PointCanvas.Brush.Color = PointCanvas.Pen.Color;
 			Radius = this.FPointSize;
 			PointCanvas.Ellipse(X - Radius, Y - Radius, X + Radius, Y + Radius);
-			PointCanvas.Brush.Color = DelfComp.NetColourToDelphiColour(this.FBGColour);
+			PointCanvas.Brush.Color = NetUtilities.NetColourToDelphiColour(this.FBGColour);
 		}
 
 		if (this.FPointStyle == TPointStyle.ptCircle)
@@ -422,10 +422,10 @@ public partial class DrawGraph: IDisposable
 		MaxValue = 0;
 		for (i = 0; i <= (ValueList.Count - 1); i++)
 		{
-			if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) > MaxValue)
+			if (NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) > MaxValue)
 			{
 				//Round the result up
-				MaxValue = DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
+				MaxValue = NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
 			}
 		}
 
@@ -433,7 +433,7 @@ public partial class DrawGraph: IDisposable
 			{
 				// In percent mode the maximum becomes a share of Total. For example, a max of 50
 				// with a Total of 200 gives 25. The check on Total avoids dividing by zero.
-				MaxValue = DelfComp.RoundUpDown(MaxValue * (100 / this.Total), true);
+				MaxValue = NetUtilities.RoundUpDown(MaxValue * (100 / this.Total), true);
 			}
 
 		// If no value is above zero, the result is the smallest (most negative) rounded value
@@ -442,9 +442,9 @@ public partial class DrawGraph: IDisposable
 		{
 			for (i = 0; i <= (this.ValueList.Count - 1); i++)
 			{
-				if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) < MaxValue)
+				if (NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true) < MaxValue)
 				{
-					MaxValue = DelfComp.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
+					MaxValue = NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.ValueList.get_Strings(i)), true);
 				}
 			}
 		}
@@ -460,10 +460,10 @@ public partial class DrawGraph: IDisposable
 		MaxValue = 0;
 		for (i = 0; i <= (this.XList.Count - 1); i++)
 		{
-			if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.XList.get_Strings(i)), true) > MaxValue)
+			if (NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.XList.get_Strings(i)), true) > MaxValue)
 			{
 				//Round the result up
-				MaxValue = DelfComp.RoundUpDown(SysUtils.StrToFloat(this.XList.get_Strings(i)), true);
+				MaxValue = NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.XList.get_Strings(i)), true);
 			}
 		}
 		return MaxValue;
@@ -477,10 +477,10 @@ public partial class DrawGraph: IDisposable
 		MaxValue = 0;
 		for (i = 0; i <= (this.YList.Count - 1); i++)
 		{
-			if (DelfComp.RoundUpDown(SysUtils.StrToFloat(this.YList.get_Strings(i)), true) > MaxValue)
+			if (NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.YList.get_Strings(i)), true) > MaxValue)
 			{
 				//Round the result up
-				MaxValue = (int) DelfComp.RoundUpDown(SysUtils.StrToFloat(this.YList.get_Strings(i)), true);
+				MaxValue = (int) NetUtilities.RoundUpDown(SysUtils.StrToFloat(this.YList.get_Strings(i)), true);
 			}
 		}
 		return MaxValue;
